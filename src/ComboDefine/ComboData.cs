@@ -1,0 +1,6 @@
+using UnityEngine;
+using ObjectDefine;
+
+namespace ComboDefine
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Copies share the same three label widgets; defaults are all null.
+/// </summary>
+public struct InvenStatInfo
+{
+	public UILabel m_Label;
+	public UILabel m_Value;
+	public UILabel m_Option;
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+using System.Collections.Generic;
+using SimpleJson;
+
+/// <summary>
+/// Sends every item queued in the inventory sell list together with ItemUID in one request.
+/// </summary>
+public class Packet_SellItem : BasePacket
+{
+	public string	ItemUID;
+	private List<object> listSell;
+
+	public Packet_SellItem(){
+		this.eProtocol		= NetworkDefine.e_ProtocolID.Item_Sell;
+		this.PacketName		= "sellitem";
+		this.IsDelayPacket	= true;
+		this.ItemUID		= string.Empty;
+	}
+	~Packet_SellItem()
+	{
+		if (listSell != null)
+		{
+			listSell.Clear();
+			listSell = null;
+		}
+	}
+	protected override void GetSendData()
+	{
+		base.GetSendData();
+		// This is the shared list from MyInventory, not a copy, so ItemUID is appended to the
+		// inventory's own list.
+		listSell = Singleton<MyInventory>.Instance.SellList;
+
+		listSell.Add(ItemUID);
+		
+		dicSendData.Add(	"s_UUID", 		Singleton<MyAccount>.Instance.UserUID);
+		dicSendData.Add(	"s_charIndx", 	Singleton<MyCharacter>.Instance.GetCurrentCharIndex());
+		dicSendData.Add(	"list_indexs", 	listSell);
+		
+		m_SendData = FXJson.Write(dicSendData);
+
+		// The queued items are removed and the screen refreshed at send time, before the server
+		// has replied.
+		Singleton<MyInventory>.Instance.RemoveFromSellList(listSell);
+		Singleton<MyInventory>.Instance.ClearSellListInven();
+		UI.EquipInven.RefreshInven();
+	}
+
+	public override bool Receive ()
+	{
+		if (false == base.Receive())
+			return false;
+		
+		long goldMine	= GetLongData("i_Gold");
+		// goldGet must be computed before SetGold, because afterwards Money_Gold already holds the
+		// new total.
+		long goldGet	= goldMine - Singleton<MyAccount>.Instance.Money_Gold;
+
+		Singleton<MyAccount>.Instance.SetGold(goldMine);
+
+		if(UI.CompleteNowDlg != null){
+			UI.CompleteNowDlg.OnReceiveSellItem();
+		}	
+
+		return true;
+	}
+}
