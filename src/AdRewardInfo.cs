@@ -9,6 +9,27 @@ using DBDefine;
 /// </summary>
 public class AdRewardInfo : Singleton<AdRewardInfo>
 {
+    /// <summary>
+    /// Result icon slots of Panel_Ads (Sprite_Icon0 to 3); the first two show reward buff icons.
+    /// </summary>
+    public enum eReward
+    {
+        Cash = 0,
+        RuneTicket,
+        CashShopTicket,
+        Dia,
+        Max,
+    }
+
+    /// <summary>
+    /// The two shop ad slots, the Num of the cooldown methods.
+    /// </summary>
+    public enum e_Type
+    {
+        Gold = 1,
+        Powder = 2,
+    }
+
     public static float CoolTime = 0.0f;
 
     public Dictionary<int, float> m_dicRemainCoolTime = new Dictionary<int, float>();
@@ -35,6 +56,8 @@ public class AdRewardInfo : Singleton<AdRewardInfo>
         m_dicRemainCoolTime.TryGetValue(Num, out fTime);
         return fTime;
     }
+
+    public float GetRemainTime(e_Type Type) { return GetRemainTime((int)Type); }
 
     public override void Release()
     {

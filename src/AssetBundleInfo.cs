@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
@@ -7,9 +8,44 @@ public class AssetBundleInfo {
     public AssetBundle                          AssetBundle = null;
     public int                                  iVersion = -1;
     public Dictionary<string, UnityEngine.Object> dicObject = new Dictionary<string, UnityEngine.Object>();
+    public bool                                 IsSceneLoad = false;
     public AssetBundleInfo(int iVersion, AssetBundle assetBundle) {
         this.iVersion      = iVersion;
         this.AssetBundle   = assetBundle;
+    }
+
+    /// <summary>
+    /// An info whose bundle LoadBundle downloads later; IsSceneLoad marks a scene bundle.
+    /// </summary>
+    public AssetBundleInfo(bool IsSceneLoad) {
+        this.IsSceneLoad   = IsSceneLoad;
+    }
+
+    /// <summary>
+    /// Downloads the bundle file at Url and opens it, finishing when the download is done. A
+    /// failed download, or a file larger than MaxFileSizeByte, logs an error and leaves
+    /// AssetBundle null.
+    /// </summary>
+    public IEnumerator LoadBundle(int Version, string Url, int MaxFileSizeByte) {
+        iVersion = Version;
+
+        using (WWW www = new WWW(Url)) {
+            while (www.isDone == false)
+                yield return null;
+
+            if (www.error != null) {
+                Debug.LogErrorFormat("Can not Download : {0} ({1})", Url, www.error);
+                yield break;
+            }
+
+            byte[] bytes = www.bytes;
+            if (bytes.Length > MaxFileSizeByte) {
+                Debug.LogErrorFormat("Bundle file is too large : {0} ({1} bytes)", Url, bytes.Length);
+                yield break;
+            }
+
+            AssetBundle = AssetBundle.FromBytes(bytes, Url.Substring(Url.LastIndexOf('/') + 1));
+        }
     }
 
     public UnityEngine.Object GetObject(string Name, Type type=null) {

@@ -61,7 +61,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 
         // Language COUNT marks that no language is chosen yet. The selection panel is shown
         // instead, and MsgParse is not called here.
-        if (MyPlayerPrefs.LoadLanguageType() == (int)GameManager.Language.COUNT)
+        if (MyPlayerPrefs.LoadLanguageType() == (int)GameOption.e_Language.Max)
         {
             m_SelectLanguage.gameObject.SetActive(true);
         }
@@ -77,10 +77,10 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
         string file = string.Empty;
         switch(MyPlayerPrefs.LoadLanguageType())
         {
-            case (int)GameManager.Language.KOR: file = "Patch_Kor"; break;
-            case (int)GameManager.Language.ENG: file = "Patch_Eng"; break;
-            case (int)GameManager.Language.CHI: file = "Patch_Chi"; break;
-            case (int)GameManager.Language.JPN: file = "Patch_Jpn"; break;
+            case (int)GameOption.e_Language.Kor: file = "Patch_Kor"; break;
+            case (int)GameOption.e_Language.Eng: file = "Patch_Eng"; break;
+            case (int)GameOption.e_Language.China: file = "Patch_Chi"; break;
+            case (int)GameOption.e_Language.Jpn: file = "Patch_Jpn"; break;
         }
 
         TextAsset text = Resources.Load(file) as TextAsset;

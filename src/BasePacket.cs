@@ -101,7 +101,7 @@ public class BasePacket
 			// integer.
 			m_ErrorId = (NetworkDefine.e_ServerErrorId)System.Convert.ToInt32(dicRecvData["i_Result"]);
 
-			if(m_ErrorId == NetworkDefine.e_ServerErrorId.Success)
+			if(m_ErrorId == NetworkDefine.e_ServerErrorId.Succeed)
 				return true;
 		}
 				
@@ -122,8 +122,8 @@ public class BasePacket
 		
 				if (UI.Panel_NickName != null)
 				{
-					string	strError = Singleton<TableManager>.Instance.GetStringInfo((int)m_ErrorId);
-					UI.Panel_NickName.SetErrorMessage(strError);
+					string	strNickError = Singleton<TableManager>.Instance.GetStringInfo((int)m_ErrorId);
+					UI.Panel_NickName.SetErrorMessage(strNickError);
 				}
 				break;
 

@@ -437,7 +437,7 @@ public class BattleScene : Singleton<BattleScene>
         if (true == GameManager.IsStartNotify)
         {
             //한국어만 지원
-            if (MyPlayerPrefs.LoadLanguageType() == (int)GameDefine.e_LanguageType.Korean)
+            if (MyPlayerPrefs.LoadLanguageType() == (int)GameOption.e_Language.Kor)
             {
                 GLink.sharedInstance().setWidgetStartPosition(false, 60);
                 GLink.sharedInstance().executeNotice();

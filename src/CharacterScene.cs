@@ -126,13 +126,13 @@ public class CharacterScene : Singleton<CharacterScene>
 						// The weapons go onto the pooled character prefab itself, so every later
 						// spawn of this prefab already carries them.
 						socketInfo.Init(charObj);
-						GameObject instMain = MonoBehaviour.Instantiate(mainWeapon, socketInfo.GetSocket(ObjectDefine.e_SocketType.Main).position, socketInfo.GetSocket(ObjectDefine.e_SocketType.Main).rotation) as GameObject;
-						instMain.transform.parent = socketInfo.GetSocket(ObjectDefine.e_SocketType.Main);
+						GameObject instMain = MonoBehaviour.Instantiate(mainWeapon, socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_R).position, socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_R).rotation) as GameObject;
+						instMain.transform.parent = socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_R);
 						instMain.name = mainWeapon.name;
 						
 						GameObject subWeapon = (GameObject)Singleton<ObjectPoolManager>.Instance.GetPrefab(ObjectDefine.e_ObjectPoolType.Weapon, iter.SecondaryWeapon);
-						GameObject instSub = MonoBehaviour.Instantiate(subWeapon, socketInfo.GetSocket(ObjectDefine.e_SocketType.Sub).position, socketInfo.GetSocket(ObjectDefine.e_SocketType.Sub).rotation) as GameObject;
-						instSub.transform.parent = socketInfo.GetSocket(ObjectDefine.e_SocketType.Sub);
+						GameObject instSub = MonoBehaviour.Instantiate(subWeapon, socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_L).position, socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_L).rotation) as GameObject;
+						instSub.transform.parent = socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_L);
 						instSub.name = subWeapon.name;
 						
 						// The loop index becomes the set type, so set order in the table must

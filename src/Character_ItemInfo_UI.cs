@@ -600,7 +600,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 							ClearStatInfo(2);
 							SetStatDiff(2, UIDefine.eDiffState.Equal);
 
-							ItemDefine.EquipOutfit ArmorInfo = CharInfo.EquipItem[(int)ItemDefine.e_EquipType.Armor_Lower] as ItemDefine.EquipOutfit;
+							ItemDefine.EquipOutfit ArmorInfo = CharInfo.EquipItem[(int)ItemDefine.e_EquipPartType.Outfit] as ItemDefine.EquipOutfit;
 							if (ArmorInfo == null)
 							{
 								SetStatDiff(0, CompareStatValue((ulong)0, Equip.StatInfo.UpperDef));
@@ -626,7 +626,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 					break;
                 case ItemDefine.e_ItemStatType.Ring:
                     {
-                        ItemDefine.EquipRing CurEquip = CharInfo.EquipItem[(int)ItemDefine.e_EquipType.Ring] as ItemDefine.EquipRing;
+                        ItemDefine.EquipRing CurEquip = CharInfo.EquipItem[(int)ItemDefine.e_EquipPartType.Ring] as ItemDefine.EquipRing;
                         ItemDefine.EquipRing Ring = ItemInfo as ItemDefine.EquipRing;
                         if (Ring != null)
                         {
@@ -669,7 +669,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 					break;
 				case ItemDefine.e_ItemStatType.Amulet:
 					{
-						ItemDefine.EquipAmulet CurEquip = CharInfo.EquipItem[(int)ItemDefine.e_EquipType.Necklace] as ItemDefine.EquipAmulet;
+						ItemDefine.EquipAmulet CurEquip = CharInfo.EquipItem[(int)ItemDefine.e_EquipPartType.Amulet] as ItemDefine.EquipAmulet;
 						ItemDefine.EquipAmulet Amulet = ItemInfo as ItemDefine.EquipAmulet;
 
                         if (Amulet != null)
@@ -729,7 +729,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 	#region Upgrade
 	public void StartUpgradeItem(ItemDefine.Equip equip)
 	{
-		if(equip.Mode != ItemDefine.e_EquipMode.Normal)
+		if(equip.Mode != ItemDefine.e_UpgradeMode.None)
 		{
 
 			m_ItemDesc.text = string.Empty;

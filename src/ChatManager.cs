@@ -198,7 +198,7 @@ public class ChatManager : Singleton<ChatManager>
     }
 
     void SocketOpened(object sender, System.EventArgs e) { Helper.Log("### Chatting Opened!! ###"); }
-    void SocketError<EventArgs>(object sender, EventArgs e) { Debug.LogWarningFormat("### Socket Error : {0} ###", e.ToString());}
+    void SocketError(object sender, System.EventArgs e) { Debug.LogWarningFormat("### Socket Error : {0} ###", e.ToString());}
     void SocketConnetRetryAttempt(object sender, System.EventArgs e) { Helper.Log("### Socket Connet Retry Attempt!! ###"); }
     void SocketConnectionClosed(object sender, System.EventArgs e) { Helper.Log("### Socket Connection Closed!! ###"); }
 }

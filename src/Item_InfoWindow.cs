@@ -10,6 +10,7 @@ public class Item_InfoWindow : MonoBehaviour, IEscProcessor
     {
         Equiped,
         InInven,
+        Unequip,
     }
 
     private Character_ItemInfo_UI m_EquipInfo;

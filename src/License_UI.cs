@@ -57,25 +57,25 @@ public class License_UI : MonoBehaviour
         // strings.
         switch (MyPlayerPrefs.LoadLanguageType())
         {
-            case (int)GameDefine.e_Language.Korean:
+            case (int)GameOption.e_Language.Kor:
                 {
                     szLICENSE = "License_Kor";
                     szAGREEMENT = "Agreement_Kor";
                 }
                 break;
-            case (int)GameDefine.e_Language.English:
+            case (int)GameOption.e_Language.Eng:
                 {
                     szLICENSE = "License_Eng";
                     szAGREEMENT = "Agreement_Eng";
                 }
                 break;
-            case (int)GameDefine.e_Language.ChinaType1:
+            case (int)GameOption.e_Language.China:
                 {
                     szLICENSE = "License_Chi";
                     szAGREEMENT = "Agreement_Chi";
                 }
                 break;
-            case (int)GameDefine.e_Language.Japanese:
+            case (int)GameOption.e_Language.Jpn:
                 {
                     szLICENSE = "License_Jpn";
                     szAGREEMENT = "Agreement_Jpn";

@@ -44,9 +44,9 @@ public class LoginScene : Singleton<LoginScene>
             // value stored in a bundle build stays as it is.
             int LanguageIndex = MyPlayerPrefs.LoadLanguageType();
             // 2023.03.03 PC언어 지원 중지로 인한 Default 값 처리
-            if (LanguageIndex == (int)e_LanguageType.Default)
+            if (LanguageIndex == (int)GameOption.e_Language.Max)
             {
-                MyPlayerPrefs.SaveLanguageType((int)e_LanguageType.English);
+                MyPlayerPrefs.SaveLanguageType((int)GameOption.e_Language.Eng);
             }
         }
 

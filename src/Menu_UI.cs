@@ -421,7 +421,7 @@ public class Menu_UI : MonoBehaviour
     public void SetNotifyButton()
     {
         // The notify button, which opens GLink, is shown only when the language is Korean.
-        if (GameOption.eLanguage != GameDefine.e_Language.Korean)
+        if (GameOption.eLanguage != GameOption.e_Language.Kor)
         {
             m_buttonNotify.gameObject.SetActive(false);
         }

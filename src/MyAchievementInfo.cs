@@ -69,7 +69,10 @@ public class MyAchievementInfo : Singleton<MyAchievementInfo>
 		return true;
 	}
 
-	public void UpdateActiveAchieve( int Index, int CurCount, int MaxCount, int Status )
+	/// <summary>
+	/// Without a Status (the reciveachivement push carries none) the stored status is kept.
+	/// </summary>
+	public void UpdateActiveAchieve( int Index, int CurCount, int MaxCount, int Status = -1 )
 	{
 		AchievementStatusInfo AchieveInfo = null;
 		if( m_dicActiveAchievement.TryGetValue( Index, out AchieveInfo ) == false) 
@@ -77,7 +80,7 @@ public class MyAchievementInfo : Singleton<MyAchievementInfo>
 
 		AchieveInfo.CurCount = CurCount;
 		AchieveInfo.MaxCount = MaxCount;
-		AchieveInfo.Status = Status;
+		if( Status >= 0 ) AchieveInfo.Status = Status;
 	}
 
 	public void SetSort()

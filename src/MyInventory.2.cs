@@ -130,7 +130,7 @@ public class MyInventory : Singleton<MyInventory>
             NewItem.BaseInfo.bPVPLock = false;
             NewItem.BaseInfo.OwnPlayer = CurChar;
             NewItem.Count = 1;
-            ItemHelper.SetItem(Info, NewItem.BaseInfo, ObjectDefine.e_ComboSlotType.Weapon, ObjectDefine.e_ComboSlotType.Glove, ObjectDefine.e_ComboSlotType.Boot, ObjectDefine.e_ComboSlotType.Armor);
+            ItemHelper.SetItem(Info, NewItem.BaseInfo, 0, 0, 0, 0);
             Inventory.AddItem(NewItem);
         }
     }

@@ -105,9 +105,9 @@ public class CharInventory
 	public CharInventory()
     {
         dicInven.Add((int)ItemDefine.e_ItemKind.Weapon,         new Inventory());
-        dicInven.Add((int)ItemDefine.e_ItemKind.Pickaxe,        new Inventory());
+        dicInven.Add((int)ItemDefine.e_ItemKind.Armor,          new Inventory());
         dicInven.Add((int)ItemDefine.e_ItemKind.Accessory,      new Inventory());
-        dicInven.Add((int)ItemDefine.e_ItemKind.Consumable,     new Inventory());
+        dicInven.Add((int)ItemDefine.e_ItemKind.Etc,            new Inventory());
 
         Count = 0;
     }

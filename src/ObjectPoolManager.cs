@@ -35,8 +35,7 @@ public class ObjectPoolManager : Singleton<ObjectPoolManager>
     static List<GameObject> tempList = new List<GameObject>();
     void DontRelease(ObjectDefine.e_ObjectPoolType PoolType, bool bDontRelease = true)
     {
-        // Indexed by the pool type's integer value; the array has 6 slots, so the enum values must
-        // stay below 6.
+        // Indexed by the pool type's integer value; the array has one slot per pool type (Max).
         m_DontRecycle[(int)PoolType] = bDontRelease;
     }
         
@@ -103,6 +102,10 @@ public class ObjectPoolManager : Singleton<ObjectPoolManager>
         DestroyAll(null, bUseFilter);
 
         tempList.Clear();
+
+        foreach (GameObject Prefab in m_dicPrefab.Values)
+            if (Prefab != null) GameObject.Destroy(Prefab);
+        m_dicPrefab.Clear();
 
         m_dicEffectPool.Clear();
         m_dicEffectSpawned.Clear();
@@ -607,6 +610,40 @@ public class ObjectPoolManager : Singleton<ObjectPoolManager>
         return (listPool != null) ? listPool[0] : null;
     }
 
+    /// <summary>
+    /// Loads a prefab by name (Weapon from the weapon prefabs, any other type from the character
+    /// prefabs) and keeps one inactive copy of it as a template: a caller may attach children to it,
+    /// and every Spawn of the template copies them. A name already made returns that template.
+    /// </summary>
+    public GameObject CreatePrefab(ObjectDefine.e_ObjectPoolType PoolType, string Name)
+    {
+        GameObject Prefab = GetPrefab(PoolType, Name);
+        if (Prefab != null)
+            return Prefab;
+
+        ResourceDefine.e_PathType PathType = (PoolType == ObjectDefine.e_ObjectPoolType.Weapon) ? ResourceDefine.e_PathType.Prefab_Weapon : ResourceDefine.e_PathType.Prefab_Character;
+        GameObject Asset = Singleton<ResourceManager>.Instance.GetGameObject(PathType, Name);
+        if (Asset == null)
+            return null;
+
+        Prefab = GameObject.Instantiate(Asset) as GameObject;
+        Prefab.name = Asset.name;
+        Prefab.SetActive(false);
+        SetObjectParent(PoolType, Prefab);
+        m_dicPrefab[PoolType.ToString() + "/" + Name] = Prefab;
+        return Prefab;
+    }
+
+    /// <summary>
+    /// The template CreatePrefab made for this name, or null.
+    /// </summary>
+    public GameObject GetPrefab(ObjectDefine.e_ObjectPoolType PoolType, string Name)
+    {
+        GameObject Prefab = null;
+        m_dicPrefab.TryGetValue(PoolType.ToString() + "/" + Name, out Prefab);
+        return Prefab;
+    }
+
     void SetObjectParent(ObjectDefine.e_ObjectPoolType PoolType, GameObject Obj)
     {
         if (Obj == null)
@@ -835,5 +872,9 @@ public class ObjectPoolManager : Singleton<ObjectPoolManager>
     Transform   m_transformEtc;
     Transform   m_transformStage;
     Transform   m_transformGUI;
-    bool[]      m_DontRecycle = new bool[6];
+    bool[]      m_DontRecycle = new bool[(int)ObjectDefine.e_ObjectPoolType.Max];
+    /// <summary>
+    /// Templates made by CreatePrefab, keyed by pool type and prefab name.
+    /// </summary>
+    Dictionary<string, GameObject> m_dicPrefab = new Dictionary<string, GameObject>();
 }

@@ -78,7 +78,7 @@ public class Packet_PvpSearch : BasePacket
 						int batchDur					= GetIntData("i_Dur", ItemDict);
 						int batchLuk					= GetIntData("i_Luk", ItemDict);
 
-						charInfo.EquipItem[i]			= ItemDefine.ItemCreator.CreateEquip((ItemDefine.e_ItemKind)tableInfo.iKind, (ItemDefine.e_ItemType)tableInfo.iType);
+						charInfo.EquipItem[i]			= ItemDefine.ItemCreator.CreateEquip(tableInfo.iKind, tableInfo.iType);
 						// The option is applied only when the key is present and its value is
 						// above zero.
 						if(FindKey("i_Option", ItemDict) )

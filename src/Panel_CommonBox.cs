@@ -24,6 +24,14 @@ public class Panel_CommonBox : MonoBehaviour
     UILabel m_labelTwoOk;
     UILabel m_labelTwoCancel;
 
+    /// <summary>
+    /// Button index for AddOnClickEvent; Left is the OK button, index 0.
+    /// </summary>
+    public enum ButtonName
+    {
+        Left = 0,
+    }
+
     EventDelegate OkEventDelegate;
     EventDelegate CancelEventDelegate;
     

@@ -442,7 +442,7 @@ public class Shop_Item : MonoBehaviour
     /// </summary>
     public void UpdateAlert()
     {
-        if (Singleton<AdRewardInfo>.Instance.GetRemainTime((int)eRewardType.EXP) > 0.0f || Singleton<AdRewardInfo>.Instance.GetRemainTime((int)eRewardType.GOLD) > 0.0f)
+        if (Singleton<AdRewardInfo>.Instance.GetRemainTime(AdRewardInfo.e_Type.Gold) > 0.0f || Singleton<AdRewardInfo>.Instance.GetRemainTime(AdRewardInfo.e_Type.Powder) > 0.0f)
         {
             m_Alert.gameObject.SetActive(false);
         }
@@ -593,7 +593,7 @@ public class Shop_Item : MonoBehaviour
             
             // Only misc items priced in Cash carry a billing id; every other item returns an empty
             // string.
-            if( misc_info.iBuyCurrency == (int)ItemDefine.e_MoneyType.Cash )
+            if( ItemHelper.GetMoneyType(misc_info.iBuyCurrency) == ItemDefine.e_MoneyType.Currency )
             {
                 CashIndex = misc_info.strCashItemList;
             }

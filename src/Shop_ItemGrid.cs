@@ -25,7 +25,7 @@ public class Shop_ItemGrid : MonoBehaviour
  
 	void InitShopItemUIPool()
     {
-        Singleton<ObjectPoolManager>.Instance.CreatePool( ObjectDefine.e_ObjectPoolType.GUI, m_prefabUI );
+        Singleton<ObjectPoolManager>.Instance.CreatePool( ObjectDefine.e_ObjectPoolType.GUI, m_prefabUI, 1 );
     }
 
     public void UpdateShopItem(int ShopTab = (int)ShopDefine.e_ShopTabType.Free)
@@ -46,7 +46,7 @@ public class Shop_ItemGrid : MonoBehaviour
                 int heroType = characterInfo.GetChracterType();
                 if (Info[i].iUseType == 0 || Info[i].iUseType == heroType)
                 {
-                    GameObject obj = Singleton<ObjectPoolManager>.Instance.Spawn(ObjectDefine.e_ObjectPoolType.GUI, m_prefabUI, transform);
+                    GameObject obj = Singleton<ObjectPoolManager>.Instance.Spawn(ObjectDefine.e_ObjectPoolType.GUI, m_prefabUI, transform, Vector3.zero, Quaternion.identity);
                     if (obj != null)
                     {
                         obj.transform.localScale = Vector3.one;

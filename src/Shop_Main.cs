@@ -87,7 +87,7 @@ public class Shop_Main : MonoBehaviour, IEscProcessor
 
     private void _Popup()
     {
-        BattlePopup battlePopup = UI.BattlePopup;
+        BattlePopup_UI battlePopup = UI.BattlePopup;
         battlePopup.CheckActive();
         // Pushed only on the first open so repeated Popup calls do not stack the window twice.
         if (!gameObject.activeSelf)

@@ -428,6 +428,52 @@ public class TableManager : Singleton<TableManager>
 		return m_CharacterDB.GetInfo( Index );
 	}
 
+	/// <summary>
+	/// The character select scene's lobby list: one entry per player type among the player
+	/// characters (type = index / 10000 % 100, 1 Lexi, 2 Sherin), Count being its rows, the costume
+	/// sets in index order.
+	/// </summary>
+	public System.Collections.Generic.List<TableDefine.CharacterSetTable> dicLobyList
+	{
+		get
+		{
+			System.Collections.Generic.List<TableDefine.CharacterSetTable> listLoby = new System.Collections.Generic.List<TableDefine.CharacterSetTable>();
+			System.Collections.Generic.List<DBDefine.CharacterInfo> listPlayer = GetPlayerList();
+			if( null == listPlayer )
+				return listLoby;
+
+			foreach( DBDefine.CharacterInfo Info in listPlayer )
+			{
+				int iType = ( Info.iIndex / 10000 ) % 100;
+				TableDefine.CharacterSetTable Set = listLoby.Find( x => x.Index == iType );
+				if( null == Set )
+				{
+					Set = new TableDefine.CharacterSetTable { Index = iType, PlayerType = (ObjectDefine.e_PlayerType)( iType - 1 ) };
+					listLoby.Add( Set );
+				}
+				Set.Count++;
+			}
+			return listLoby;
+		}
+	}
+
+	/// <summary>
+	/// Code name of set SetNum of the lobby entry Index; empty past its last set.
+	/// </summary>
+	public string GetCharacterSet( int Index, int SetNum )
+	{
+		System.Collections.Generic.List<DBDefine.CharacterInfo> listPlayer = GetPlayerList();
+		if( null == listPlayer )
+			return string.Empty;
+
+		foreach( DBDefine.CharacterInfo Info in listPlayer )
+		{
+			if( ( Info.iIndex / 10000 ) % 100 == Index && SetNum-- == 0 )
+				return Info.CharCodename;
+		}
+		return string.Empty;
+	}
+
 	public System.Collections.Generic.List<DBDefine.CharacterInfo> GetPlayerList()
 	{
 		if( null == m_CharacterDB )

@@ -35,6 +35,14 @@ namespace DBDefine
 		public int    iHitType;
 		public string strDeathSoundName;
 		public int[]  iDefaultAction = new int[5];
+
+		/// <summary>
+		/// The names the character select scene loads by: the prefab, and the right and left hand
+		/// prefabs of the default weapon (empty without one).
+		/// </summary>
+		public string CharCodename		{ get { return strPrefabName; } }
+		public string PrimaryWeapon		{ get { CommonItemInfo Weapon = Singleton<TableManager>.Instance.GetItemInfo(iDefaultWeapon); return Weapon != null ? Weapon.s_PrefabR : string.Empty; } }
+		public string SecondaryWeapon	{ get { CommonItemInfo Weapon = Singleton<TableManager>.Instance.GetItemInfo(iDefaultWeapon); return Weapon != null ? Weapon.s_PrefabL : string.Empty; } }
 	}
 
 	public class ComboLevelInfo

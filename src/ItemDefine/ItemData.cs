@@ -114,6 +114,7 @@ namespace ItemDefine
 
 	public enum e_ItemKind
 	{
+		Neutrality	= 0,
 		Weapon		= 1,
 		Armor		= 2,
 		Accessory	= 3,

@@ -375,7 +375,7 @@ namespace ItemDefine
             // 스텟 계산.
             PrivateComplete();
 
-            if (Location == e_ItemLocationType.Equipment)
+            if (Location == e_ItemLocationType.Equip)
             {
                 BattleObject ReinforceUnit = Singleton<MyCharacter>.Instance.GetPlayer(OwnPlayer);
                 if (ReinforceUnit != null)

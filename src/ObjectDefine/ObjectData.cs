@@ -97,6 +97,7 @@ namespace ObjectDefine
 		Stage,
 		GUI,
         Etc,
+		Weapon,
 		Max,
 	}
 

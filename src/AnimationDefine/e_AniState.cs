@@ -1,0 +1,58 @@
+namespace AnimationDefine
+{
+	/// <summary>
+	/// Animation state a clip is mapped to by its name (AniClipInfo); only states between None and Max are played.
+	/// Winner0 is Win0: BattleScene plays Winner0 + WinAniNum, so the win states stay consecutive.
+	/// </summary>
+	public enum e_AniState
+	{
+		None = 0,
+		Idle,
+		PreIdle,
+		LobbyIdle,
+		Run,
+		Walk,
+		Walk_Back,
+		Death,
+		Win0,
+		Win1,
+		Win2,
+		Hit,
+		HoldFailAttack,
+		HoldFailTarget,
+		Touch0,
+		Touch1,
+		Lose0,
+		Lose1,
+		Lose2,
+		LoseIdle0,
+		LoseIdle1,
+		LoseLoop0,
+		LoseLoop1,
+		LoseLoop2,
+		GuardUpper,
+		GuardLower,
+		Abnormal_Stun,
+		Abnormal_KnockUp,
+		Abnormal_KnockUpIdle,
+		Abnormal_KnockUpHit,
+		Abnormal_KnockFall,
+		Abnormal_KnockFallStrong,
+		Abnormal_KnockDownBack,
+		Abnormal_KnockBackBack,
+		Down_Front,
+		Down_Back,
+		Rising_Front,
+		Rising_Back,
+		Spawn0,
+		Spawn1,
+		Spawn2,
+		Crouch,
+		Jump,
+		Stand,
+		Defence,
+		Action,
+		Max,
+		Winner0 = Win0,
+	}
+}

@@ -1,0 +1,27 @@
+-- Table database "Actiondb" (BaseDB.ReadSqliteDB("Actiondb")): actions of up to 3 move units; i_AniEndFrame is in frames (30 per second); i_PowerType = e_MovePowerType
+CREATE TABLE Actioninfo (i_Index INTEGER, s_IconName TEXT, i_MoveIndex0 INTEGER, i_PowerType0 INTEGER, i_AttackValue0 INTEGER, f_AnimSpeed0 REAL, i_AniEndFrame0 INTEGER, i_MoveIndex1 INTEGER, i_PowerType1 INTEGER, i_AttackValue1 INTEGER, f_AnimSpeed1 REAL, i_AniEndFrame1 INTEGER, i_MoveIndex2 INTEGER, i_PowerType2 INTEGER, i_AttackValue2 INTEGER, f_AnimSpeed2 REAL, i_AniEndFrame2 INTEGER);
+INSERT INTO Actioninfo VALUES (3101001, 'Icon_Action_01', 4101001, 1, 100, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3101002, 'Icon_Action_02', 4101002, 2, 110, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3101003, 'Icon_Action_03', 4101003, 3, 120, 1.0, 24, 4101004, 1, 120, 1.0, 24, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3101004, 'Icon_Action_04', 4101004, 1, 130, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3101005, 'Icon_Action_05', 4101005, 2, 140, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3101006, 'Icon_Action_01', 4101001, 3, 150, 1.0, 24, 4101002, 1, 150, 1.0, 24, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3101007, 'Icon_Action_02', 4101002, 1, 160, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3101008, 'Icon_Action_03', 4101003, 2, 170, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3101009, 'Icon_Action_04', 4101004, 3, 180, 1.0, 24, 4101005, 1, 180, 1.0, 24, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3101010, 'Icon_Action_05', 4101005, 1, 190, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102001, 'Icon_Action_01', 4102001, 1, 100, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102002, 'Icon_Action_02', 4102002, 2, 110, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102003, 'Icon_Action_03', 4102003, 3, 120, 1.0, 24, 4102004, 1, 120, 1.0, 24, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102004, 'Icon_Action_04', 4102004, 1, 130, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102005, 'Icon_Action_05', 4102005, 2, 140, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102006, 'Icon_Action_01', 4102001, 3, 150, 1.0, 24, 4102002, 1, 150, 1.0, 24, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102007, 'Icon_Action_02', 4102002, 1, 160, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102008, 'Icon_Action_03', 4102003, 2, 170, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102009, 'Icon_Action_04', 4102004, 3, 180, 1.0, 24, 4102005, 1, 180, 1.0, 24, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3102010, 'Icon_Action_05', 4102005, 1, 190, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120001, 'Icon_Action_01', 4120001, 1, 100, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120002, 'Icon_Action_02', 4120002, 2, 110, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120003, 'Icon_Action_03', 4120003, 3, 120, 1.0, 24, 4120004, 1, 120, 1.0, 24, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120004, 'Icon_Action_04', 4120004, 1, 130, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120005, 'Icon_Action_05', 4120005, 2, 140, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);

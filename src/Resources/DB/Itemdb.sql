@@ -1,0 +1,25 @@
+-- Table database "Itemdb" (BaseDB.ReadSqliteDB("Itemdb")): equipment (Itemdb; index/10^7 = set prefix 60 Sky, 61 Balanced, 62 Earth) and misc items (MiscInfo)
+CREATE TABLE Itemdb (i_Index INTEGER, i_Kind INTEGER, i_Type INTEGER, i_UseType INTEGER, i_Name INTEGER, i_Text INTEGER, s_Icon TEXT, s_PrefabNameLeft TEXT, s_PrefabNameRight TEXT, i_CharacterIndex INTEGER, i_SetOption INTEGER, i_Grade INTEGER, i_StrBase INTEGER, i_DexBase INTEGER, i_DurBase INTEGER, i_LucBase INTEGER, i_BuyCurrency INTEGER, i_SellCurrency INTEGER, i_ItemVarId INTEGER, i_BuffOptionMin INTEGER, i_BuffOptionMax INTEGER, i_2ndOptionMin INTEGER, i_2ndOptionMax INTEGER);
+INSERT INTO Itemdb VALUES (600100000, 1, 1, 0, 30001, 31001, 'Icon_Item_600100000', 'Wpn_Lexi_01_L', 'Wpn_Lexi_01_R', 110010100, 0, 1, 20, 15, 5, 5, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (600200000, 1, 1, 0, 30002, 31002, 'Icon_Item_600200000', 'Wpn_Lexi_02_L', 'Wpn_Lexi_02_R', 110010100, 0, 2, 25, 18, 6, 6, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (610100000, 1, 1, 0, 30003, 31003, 'Icon_Item_610100000', '', 'Wpn_Sherin_01', 110020100, 0, 1, 20, 15, 5, 5, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (610200000, 1, 1, 0, 30004, 31004, 'Icon_Item_610200000', '', 'Wpn_Sherin_02', 110020100, 0, 2, 25, 18, 6, 6, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (620010000, 2, 1, 0, 30005, 31005, 'Icon_Item_620010000', '', '', 0, 0, 1, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (620020000, 2, 2, 0, 30006, 31006, 'Icon_Item_620020000', '', '', 0, 0, 2, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (620030000, 2, 3, 0, 30007, 31007, 'Icon_Item_620030000', '', '', 0, 0, 3, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (620040000, 2, 4, 0, 30008, 31008, 'Icon_Item_620040000', '', '', 0, 0, 1, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (620050000, 2, 5, 0, 30009, 31009, 'Icon_Item_620050000', '', '', 0, 0, 2, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (620100000, 3, 1, 0, 30010, 31010, 'Icon_Item_620100000', '', '', 0, 0, 2, 8, 8, 8, 8, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (620200000, 3, 2, 0, 30011, 31011, 'Icon_Item_620200000', '', '', 0, 0, 3, 8, 8, 8, 8, 1, 1, 1, 1, 1, 1, 3);
+CREATE TABLE MiscInfo (i_Index INTEGER, i_Name INTEGER, i_Text INTEGER, s_Icon TEXT, i_Kind INTEGER, i_Type INTEGER, i_UseType INTEGER, i_Grade INTEGER, i_StrBase INTEGER, i_DexBase INTEGER, i_DurBase INTEGER, i_LucBase INTEGER, i_BuyCurrency INTEGER, i_SellCurrency INTEGER, i_ItemVarId INTEGER, i_BuffId INTEGER, i_BuyMoneyKind INTEGER, i_BuyMoneyValue INTEGER, i_BuyAddValue INTEGER, i_ComboKind INTEGER, i_ComboId INTEGER, s_CashItemList TEXT);
+INSERT INTO MiscInfo VALUES (700100000, 40001, 41001, 'Icon_Misc_700100000', 4, 1, 0, 1, 1, 1, 1, 1, 4, 0, 1, 900000201, 0, 0, 0, 0, 0, '');
+INSERT INTO MiscInfo VALUES (700200000, 40002, 41002, 'Icon_Misc_700200000', 4, 1, 0, 1, 1, 1, 1, 1, 4, 0, 1, 900000101, 0, 0, 0, 0, 0, '');
+INSERT INTO MiscInfo VALUES (700300000, 40003, 41003, 'Icon_Misc_700300000', 4, 2, 0, 2, 1, 1, 1, 1, 4, 0, 1, 0, 0, 0, 0, 0, 0, '');
+INSERT INTO MiscInfo VALUES (710000100, 40004, 41004, 'Icon_Misc_710000100', 5, 4, 1, 3, 1, 1, 1, 1, 4, 0, 1, 0, 0, 0, 0, 1, 210106004, '');
+INSERT INTO MiscInfo VALUES (710000200, 40005, 41005, 'Icon_Misc_710000200', 5, 5, 1, 3, 1, 1, 1, 1, 4, 0, 1, 0, 0, 0, 0, 1, 210106005, '');
+INSERT INTO MiscInfo VALUES (710000300, 40006, 41006, 'Icon_Misc_710000300', 5, 4, 2, 3, 1, 1, 1, 1, 4, 0, 1, 0, 0, 0, 0, 1, 210206004, '');
+INSERT INTO MiscInfo VALUES (710000400, 40007, 41007, 'Icon_Misc_710000400', 5, 5, 2, 3, 1, 1, 1, 1, 4, 0, 1, 0, 0, 0, 0, 1, 210206005, '');
+INSERT INTO MiscInfo VALUES (720000100, 40008, 41008, 'Icon_Misc_720000100', 4, 3, 0, 1, 1, 1, 1, 1, 4, 0, 1, 0, 0, 1000, 0, 0, 0, '');
+INSERT INTO MiscInfo VALUES (720000200, 40009, 41009, 'Icon_Misc_720000200', 4, 3, 0, 1, 1, 1, 1, 1, 4, 0, 1, 0, 0, 5000, 0, 0, 0, '');
+INSERT INTO MiscInfo VALUES (730000100, 40010, 41010, 'Icon_Misc_730000100', 4, 3, 0, 1, 1, 1, 1, 1, 5, 0, 1, 0, 1, 80, 0, 0, 0, 'buydiamond80');
+INSERT INTO MiscInfo VALUES (730000200, 40011, 41011, 'Icon_Misc_730000200', 4, 3, 0, 1, 1, 1, 1, 1, 5, 0, 1, 0, 1, 500, 0, 0, 0, 'buydiamond500');

@@ -1,0 +1,256 @@
+// Stand-in for the Unity engine's Resources: loads from the folder Engine.ResourcesPath (src/Resources
+// as copied to the output). Names are matched without their extension and ignoring case, as Unity does.
+//  - A text or bytes file "<path>.<ext>" loads as a TextAsset.
+//  - A prefab view "<path>.prefab.txt" loads as a prefab GameObject (format below).
+//  - Anything else (missing art: prefab, material, texture, sound, font) is a blank placeholder of the
+//    type asked for, made once per path. A placeholder GameObject makes the children and components it
+//    is asked for (see GameObject). Without a type, the game's folder names pick the type: Materials/*
+//    is a Material, Texture/* a Texture2D, Sound/* an AudioClip, Font/* a Font, everything else a GameObject.
+//    A missing TextAsset is null.
+//
+// Prefab view format: a small text file naming just the components and children a prefab must carry
+// because nothing asks for them by GetComponent (their Awake/Update must run). One entry a line:
+//     # comment                    (blank lines and lines starting with # are ignored)
+//     <path>: <Type>, <Type>, ...
+//     <path>
+// <path> is "." for the prefab's root, or a child path below it such as "Camera/Gage" (objects made
+// as needed, in file order). A path followed by " (inactive)" makes that object inactive.
+// <Type> is a component type name, simple ("SceneLoadingManager") or full ("NS.Type"), looked up in
+// the loaded assemblies (Assembly-CSharp, NGUI, Plugins, UnityEngine). The prefab is still a
+// placeholder: whatever the file does not name is made blank on request.
+// Example (src/Resources/Prefabs/UI/LoadingUI.prefab.txt):
+//     . : SceneLoadingManager
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		const string PrefabViewSuffix = ".prefab.txt";
+
+		static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+		static Dictionary<string, List<string>> s_Index;   // "dir/name" (lower case) -> files
+		static Dictionary<string, List<string>> s_ByName;  // "name" (lower case) -> files
+		static string s_IndexRoot;
+
+		public static Object Load(string path) => Load(path, null);
+
+		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (string.IsNullOrEmpty(path))
+				return null;
+			string key = Normalize(path);
+			EnsureIndex();
+			s_Index.TryGetValue(key, out List<string> files);
+			return LoadAsset("res:" + key, BaseName(path.Replace('\\', '/').Trim('/')), files, systemTypeInstance, () => GuessTypeFromPath(key));
+		}
+
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { m_IsDone = true };
+
+		// ---- shared with AssetBundle ----
+
+		/// <summary>Files under Resources whose name (without folders and extension) is that name.</summary>
+		internal static List<string> FilesNamed(string name)
+		{
+			EnsureIndex();
+			string key = Normalize(name);
+			if (s_Index.TryGetValue(key, out List<string> exact))
+				return exact;
+			s_ByName.TryGetValue(BaseName(key), out List<string> files);
+			return files;
+		}
+
+		internal static Object LoadAsset(string cacheKey, string assetName, List<string> files, Type type, Func<Type> untypedGuess)
+		{
+			if (type == typeof(Object))
+				type = null;
+
+			if (type != null && typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = LoadAsset(cacheKey, assetName, files, typeof(GameObject), untypedGuess) as GameObject;
+				return go != null ? go.GetComponent(type) : null;
+			}
+
+			string view = null, textFile = null;
+			if (files != null)
+			{
+				foreach (string f in files)
+				{
+					if (f.EndsWith(PrefabViewSuffix, StringComparison.OrdinalIgnoreCase))
+						view ??= f;
+					else
+						textFile ??= f;
+				}
+			}
+
+			Type kind;
+			if (type == null)
+				kind = view != null ? typeof(GameObject) : textFile != null ? typeof(TextAsset) : untypedGuess();
+			else
+				kind = type;
+
+			string fullKey = cacheKey + "|" + kind.FullName;
+			if (s_Cache.TryGetValue(fullKey, out Object cached) && cached)
+				return cached;
+
+			Object asset;
+			if (kind == typeof(GameObject))
+				asset = view != null ? BuildPrefabView(view, assetName) : MakePlaceholderPrefab(assetName);
+			else if (typeof(TextAsset).IsAssignableFrom(kind) || kind.IsAssignableFrom(typeof(TextAsset)))
+				asset = textFile != null ? new TextAsset(File.ReadAllBytes(textFile)) { name = assetName } : null;
+			else
+				asset = MakeBlank(kind, assetName);
+
+			if (asset != null)
+				s_Cache[fullKey] = asset;
+			return asset;
+		}
+
+		internal static GameObject MakePlaceholderPrefab(string name)
+		{
+			GameObject go = new GameObject(name, true);
+			go.m_IsPlaceholder = true;
+			return go;
+		}
+
+		static Object MakeBlank(Type type, string name)
+		{
+			if (type.IsAbstract || type.IsInterface || !typeof(Object).IsAssignableFrom(type))
+				return null;
+			Object obj;
+			try
+			{
+				obj = (Object)Activator.CreateInstance(type, true);
+			}
+			catch (MissingMethodException)
+			{
+				obj = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			}
+			obj.name = name;
+			return obj;
+		}
+
+		static Type GuessTypeFromPath(string key)
+		{
+			int slash = key.IndexOf('/');
+			string folder = slash >= 0 ? key.Substring(0, slash) : string.Empty;
+			switch (folder)
+			{
+				case "materials": return typeof(Material);
+				case "texture": return typeof(Texture2D);
+				case "sound": return typeof(AudioClip);
+				case "font": return typeof(Font);
+				default: return typeof(GameObject);
+			}
+		}
+
+		// ---- prefab views ----
+
+		static GameObject BuildPrefabView(string file, string name)
+		{
+			GameObject root = MakePlaceholderPrefab(name);
+			int lineNo = 0;
+			foreach (string raw in File.ReadAllLines(file))
+			{
+				lineNo++;
+				string line = raw.Trim();
+				if (line.Length == 0 || line.StartsWith("#"))
+					continue;
+				string pathPart = line, typesPart = null;
+				int colon = line.IndexOf(':');
+				if (colon >= 0)
+				{
+					pathPart = line.Substring(0, colon).Trim();
+					typesPart = line.Substring(colon + 1);
+				}
+				bool inactive = false;
+				if (pathPart.EndsWith("(inactive)", StringComparison.OrdinalIgnoreCase))
+				{
+					inactive = true;
+					pathPart = pathPart.Substring(0, pathPart.Length - "(inactive)".Length).Trim();
+				}
+				GameObject target = pathPart == "." || pathPart.Length == 0 ? root : root.transform.Find(pathPart).gameObject;
+				if (typesPart != null)
+				{
+					foreach (string t in typesPart.Split(','))
+					{
+						string typeName = t.Trim();
+						if (typeName.Length == 0)
+							continue;
+						Type type = Engine.FindComponentType(typeName);
+						if (type == null)
+							Debug.LogError("Prefab view " + file + ":" + lineNo + ": no component type " + typeName);
+						else
+							target.AddComponent(type);
+					}
+				}
+				if (inactive)
+					target.SetActive(false);
+			}
+			return root;
+		}
+
+		// ---- file index ----
+
+		static void EnsureIndex()
+		{
+			string root = Engine.ResourcesPath;
+			if (s_Index != null && s_IndexRoot == root)
+				return;
+			s_Index = new Dictionary<string, List<string>>();
+			s_ByName = new Dictionary<string, List<string>>();
+			s_IndexRoot = root;
+			s_Cache.Clear();
+			if (!Directory.Exists(root))
+				return;
+			List<string> all = new List<string>(Directory.GetFiles(root, "*", SearchOption.AllDirectories));
+			all.Sort(StringComparer.Ordinal);
+			foreach (string file in all)
+			{
+				string rel = Path.GetRelativePath(root, file).Replace('\\', '/');
+				if (rel.EndsWith(".meta", StringComparison.OrdinalIgnoreCase))
+					continue;
+				string key;
+				if (rel.EndsWith(PrefabViewSuffix, StringComparison.OrdinalIgnoreCase))
+					key = rel.Substring(0, rel.Length - PrefabViewSuffix.Length);
+				else
+				{
+					int dot = rel.LastIndexOf('.');
+					int slash = rel.LastIndexOf('/');
+					key = dot > slash + 1 ? rel.Substring(0, dot) : rel;
+				}
+				key = key.ToLowerInvariant();
+				Add(s_Index, key, file);
+				Add(s_ByName, BaseName(key), file);
+			}
+		}
+
+		static void Add(Dictionary<string, List<string>> map, string key, string file)
+		{
+			if (!map.TryGetValue(key, out List<string> list))
+				map[key] = list = new List<string>();
+			list.Add(file);
+		}
+
+		static string Normalize(string path) => path.Replace('\\', '/').Trim('/').ToLowerInvariant();
+
+		static string BaseName(string key)
+		{
+			int slash = key.LastIndexOf('/');
+			return slash >= 0 ? key.Substring(slash + 1) : key;
+		}
+
+		/// <summary>Forgets loaded assets and the file index (Engine.Reset).</summary>
+		internal static void Reset()
+		{
+			s_Cache.Clear();
+			s_Index = null;
+			s_ByName = null;
+		}
+	}
+}
