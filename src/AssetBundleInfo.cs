@@ -44,7 +44,10 @@ public class AssetBundleInfo {
                 yield break;
             }
 
-            AssetBundle = AssetBundle.FromBytes(bytes, Url.Substring(Url.LastIndexOf('/') + 1));
+            string name = Url.Substring(Url.LastIndexOf('/') + 1);
+            AssetBundle = AssetBundle.FromBytes(bytes, name);
+            // The version of each bundle kept, which the patch check reads back as "Scene_<name>" or "Resource_<name>".
+            PlayerPrefs.SetInt((IsSceneLoad ? "Scene_" : "Resource_") + name, Version);
         }
     }
 

@@ -709,9 +709,12 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
                     // The byte cap comes from the constants: 30 MB is 31,457,280 bytes for scene
                     // bundles, and 15 MB is 15,728,640 bytes for resource bundles.
                     yield return StartCoroutine(data.LoadBundle(Version, fileUrl, iScene_MaxBundleFileSizeByte));
+                    m_dicSceneBundle.Add(BundleName, data);
                 }
                 else
                 {
+                    // A cached bundle is opened from its saved version.
+                    yield return StartCoroutine(data.LoadBundle(Version, Helper.GetAppendString("{0}{1}/{2}", m_strMainPath, Version.ToString(), BundleName), iScene_MaxBundleFileSizeByte));
                     // With IsLoad false, the info is created for a cached bundle and registered
                     // under its name.
                     m_dicSceneBundle.Add(BundleName, data);
@@ -729,9 +732,12 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
                     while (Caching.ready == false)
                         yield return null;
                     yield return StartCoroutine(data.LoadBundle(Version, fileUrl, iResource_MaxBundleFileSizeByte));
+                    m_dicResourceBundle.Add(BundleName, data);
                 }
                 else
                 {
+                    // A cached bundle is opened from its saved version.
+                    yield return StartCoroutine(data.LoadBundle(Version, Helper.GetAppendString("{0}{1}/{2}", m_strMainPath, Version.ToString(), BundleName), iResource_MaxBundleFileSizeByte));
                     m_dicResourceBundle.Add(BundleName, data);
                 }
             }

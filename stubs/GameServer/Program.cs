@@ -24,6 +24,7 @@ namespace GameServer
 			WebApplication app = builder.Build();
 			app.Urls.Add("http://127.0.0.1:" + port);
 			Patch.Map(app);
+			Packets.Map(app);
 			app.StartAsync().Wait();
 			return "127.0.0.1:" + port;
 		}
