@@ -81,7 +81,7 @@ namespace GameServer
 		public int Status;          // 0 ongoing, 2 complete (chain finished)
 	}
 
-	class Account
+	partial class Account
 	{
 		/// <summary>Every request runs under this lock.</summary>
 		public static readonly object Gate = new object();

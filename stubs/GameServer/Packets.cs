@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -78,6 +79,8 @@ namespace GameServer
 
 	public static class Packets
 	{
+		static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
 		public static void Map(WebApplication app)
 		{
 			Login.Map(app);
@@ -101,7 +104,7 @@ namespace GameServer
 					}
 					catch (Exception e)
 					{
-						Console.WriteLine("[GameServer] " + name + " failed: " + e);
+						Console.WriteLine("[GameServer] " + name + " failed: " + e.GetType().Name + ": " + e.Message);
 						reply = Error(ErrorId.NotExistIndex);
 					}
 				}
@@ -109,7 +112,7 @@ namespace GameServer
 				ordered["i_Result"] = reply.ContainsKey("i_Result") ? reply["i_Result"] : ErrorId.Succeed;
 				foreach (KeyValuePair<string, object> pair in reply)
 					ordered[pair.Key] = pair.Value;
-				return Results.Text(JsonSerializer.Serialize(ordered), "application/json");
+				return Results.Text(JsonSerializer.Serialize(ordered, JsonOptions), "application/json");
 			});
 		}
 

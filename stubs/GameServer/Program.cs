@@ -3,12 +3,15 @@
 using System;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace GameServer
 {
 	public static class Server
 	{
+		static WebApplication s_App;
+
 		/// <summary>Starts the server on 127.0.0.1 at the port (0 picks a free one) and returns "127.0.0.1:port".</summary>
 		public static string Start(int port)
 		{
@@ -26,6 +29,7 @@ namespace GameServer
 			Patch.Map(app);
 			Packets.Map(app);
 			app.StartAsync().Wait();
+			s_App = app;
 			return "127.0.0.1:" + port;
 		}
 
@@ -33,7 +37,7 @@ namespace GameServer
 		{
 			string port = Environment.GetEnvironmentVariable("GAME_PORT") ?? "5080";
 			Console.WriteLine("GameServer on " + Start(int.Parse(port)));
-			System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+			s_App.WaitForShutdown();
 		}
 	}
 }
