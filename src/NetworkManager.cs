@@ -176,6 +176,8 @@ public class NetworkManager : Singleton<NetworkManager>
 				}
 			}
 
+			ReceivePush(dicRecv);
+
 			if (Info.IsDelay)
 			{
 				--m_iDelayCount;
@@ -189,6 +191,48 @@ public class NetworkManager : Singleton<NetworkManager>
 		}
 
 		m_IsSending = false;
+	}
+
+	/// <summary>
+	/// HTTP has no push: the server queues push packets for the account and adds them to its next reply
+	/// under list_Push, each entry {s_Name: push packet name, i_Result, ...the packet's keys}. Each is
+	/// received, after the reply's own packet, by a new packet of that name.
+	/// </summary>
+	void ReceivePush(Dictionary<string, object> dicRecv)
+	{
+		object Value = null;
+		if (dicRecv == null || dicRecv.TryGetValue("list_Push", out Value) == false)
+			return;
+
+		object[] listPush = Value as object[];
+		for (int i = 0; listPush != null && i < listPush.Length; ++i)
+		{
+			Dictionary<string, object> Push = listPush[i] as Dictionary<string, object>;
+			object Name = null;
+			if (Push == null || Push.TryGetValue("s_Name", out Name) == false)
+				continue;
+
+			BasePacket Packet = null;
+			switch (Name as string)
+			{
+			case "autosell":			Packet = new Packet_AutoSell();				break;
+			case "reciveachivement":	Packet = new Packet_ReciveAchivement();		break;
+			case "noticebroadcasting":	Packet = new BroadCastPacket();				break;
+			}
+			if (Packet == null)
+				continue;
+
+			Debug.LogFormat("[Push] {0}", Packet.PacketName);
+			Packet.dicRecvData = Push;
+			try
+			{
+				Packet.Receive();
+			}
+			catch (Exception e)
+			{
+				Debug.LogErrorFormat("### Packet Receive Fail : {0} {1} ###", Packet.PacketName, e);
+			}
+		}
 	}
 	#endregion
 

@@ -22,6 +22,25 @@ namespace GameServer
 		public const int NickName_Text_NotEnough = 5013;
 		public const int NickName_Wrong_Text = 5015;
 		public const int NeedClientVersionUp = 7020;
+		public const int NotEnoughGold = 2001;
+		public const int NotEnoughCash = 2002;
+		public const int LowLevel = 2011;
+		public const int ReqSkillPoint = 2012;
+		public const int AlreadyUnlock = 3001;
+		public const int NeedPrerequisites = 3011;
+		public const int AlreadyEquiped = 3014;
+		public const int RemainTimeCombo = 3015;
+		public const int NotEnoughPowder = 2003;
+		public const int NotAbleRewardCash = 2010;
+		public const int NotEnoughEssence = 2004;
+		public const int AlreadyReinforce = 4005;
+		public const int AlreadyUpgrade = 4006;
+		public const int InvalidateAchivementIndex = 6010;
+		public const int AlreadyRewardAchivment = 6011;
+		public const int NotAbleRewardAchivment = 6012;
+		public const int Coupon_NotFindCode = 8001;
+		public const int Coupon_Already_Use = 8002;
+		public const int Coupon_OldVer = 8003;
 	}
 
 	/// <summary>A packet's request: the JSON object the client sent.</summary>
@@ -85,6 +104,13 @@ namespace GameServer
 		{
 			Login.Map(app);
 			Battle.Map(app);
+			BattleExtra.Map(app);
+			BattleTurns.Map(app);
+			Combo.Map(app);
+			Achieve.Map(app);
+			Pvp.Map(app);
+			Items.Map(app);
+			Shop.Map(app);
 		}
 
 		/// <summary>Maps POST /name to the handler, which returns the reply's keys (i_Result added when absent).</summary>
@@ -100,7 +126,9 @@ namespace GameServer
 				{
 					try
 					{
-						reply = handler(new Request(body));
+						Request request = new Request(body);
+						reply = handler(request);
+						Push.Append(request, reply);
 					}
 					catch (Exception e)
 					{

@@ -26,8 +26,10 @@ namespace GameServer
 			builder.Logging.ClearProviders();
 			WebApplication app = builder.Build();
 			app.Urls.Add("http://127.0.0.1:" + port);
+			app.UseWebSockets();
 			Patch.Map(app);
 			Packets.Map(app);
+			Chat.Map(app);
 			app.StartAsync().Wait();
 			s_App = app;
 			return "127.0.0.1:" + port;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity player executable: starts scene 0, then reads commands from standard input,
+// Stand-in for the Unity player executable: starts scene 0 (or, given arguments "<Tool> <values...>", the
+// scene of that editor preview tool with those inspector values: see Host.ToolScenes), then reads commands from standard input,
 // one a line (tap Type.Method [arg], input Name text, key Escape, gui Label, wait N, screen), printing
 // the log as it goes; at the end of input it quits (OnApplicationQuit).
 using System;
@@ -14,7 +15,10 @@ namespace Player
 				Environment.SetEnvironmentVariable("GAME_SERVER", GameServer.Server.Start(0));
 			using (Host host = new Host(echo: true))
 			{
-				host.Start();
+				if (args.Length > 0)
+					host.StartTool(args[0], args[1..]);
+				else
+					host.Start();
 				string line;
 				while (!host.HasQuit && (line = Console.In.ReadLine()) != null)
 					host.Command(line);

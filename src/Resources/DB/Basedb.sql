@@ -6,9 +6,10 @@ INSERT INTO SceneInfo VALUES ('ComboTree', 'BGM_Character');
 INSERT INTO SceneInfo VALUES ('Shop', 'BGM_Character');
 CREATE TABLE Rebirthinfo (i_RebirthIndex INTEGER, i_RebirthStage INTEGER, i_RebirthSaveStage INTEGER);
 INSERT INTO Rebirthinfo VALUES (1, 20, 10);
+-- RebirthRewardinfo: row 1 = normal timeleap move, row 2 = paid bonus move; i_MoneyKind as Panel_Timeleap reads it: 0 gold, 1 powder, 3 diamonds (Packet_Rebirth takes row 2's price from Cash)
 CREATE TABLE RebirthRewardinfo (i_Index INTEGER, i_MoneyKind INTEGER, i_MoneyValue INTEGER, f_RewardMultiply REAL, f_AdRewardBonus REAL);
-INSERT INTO RebirthRewardinfo VALUES (1, 5, 1000, 2.0, 0.5);
-INSERT INTO RebirthRewardinfo VALUES (2, 6, 100, 2.0, 0.5);
+INSERT INTO RebirthRewardinfo VALUES (1, 0, 1000, 2.0, 0.5);
+INSERT INTO RebirthRewardinfo VALUES (2, 3, 100, 2.0, 0.5);
 CREATE TABLE AdRewardinfo (i_BuffId INTEGER);
 INSERT INTO AdRewardinfo VALUES (900000101);
 INSERT INTO AdRewardinfo VALUES (900000201);

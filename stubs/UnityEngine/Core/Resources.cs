@@ -20,6 +20,9 @@
 // placeholder: whatever the file does not name is made blank on request.
 // Example (src/Resources/Prefabs/UI/LoadingUI.prefab.txt):
 //     . : SceneLoadingManager
+// A character's animation clips (art, so missing) are named on a line of their own; the object gets an
+// Animator whose controller holds a placeholder clip of each name:
+//     <path> clips: Idle, Run, Attack01, ...
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -167,6 +170,17 @@ namespace UnityEngine
 				{
 					pathPart = line.Substring(0, colon).Trim();
 					typesPart = line.Substring(colon + 1);
+				}
+				if (pathPart.EndsWith(" clips", StringComparison.Ordinal) && typesPart != null)
+				{
+					pathPart = pathPart.Substring(0, pathPart.Length - " clips".Length).Trim();
+					GameObject owner = pathPart == "." ? root : root.transform.Find(pathPart).gameObject;
+					List<AnimationClip> clips = new List<AnimationClip>();
+					foreach (string clip in typesPart.Split(','))
+						if (clip.Trim().Length > 0)
+							clips.Add(new AnimationClip { name = clip.Trim() });
+					(owner.GetComponent<Animator>() ?? owner.AddComponent<Animator>()).runtimeAnimatorController.animationClips = clips.ToArray();
+					continue;
 				}
 				bool inactive = false;
 				if (pathPart.EndsWith("(inactive)", StringComparison.OrdinalIgnoreCase))

@@ -1,0 +1,95 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class LoginTests
+	{
+		[Fact]
+		public void FirstStartReachesTheLoginScreenAndTheTermsThenASecondStartSkipsLanguageAndDownload()
+		{
+			string dataDir;
+			using (Session session = new Session())
+			{
+				dataDir = session.DataDir;
+				string screen = session.PlayToLogin() + session.Play("screen");
+				Assert.Empty(UnityEngine.Engine.Exceptions);
+				Assert.Contains("[Panel_Login]", screen);
+				Assert.Contains("[License_UI]", screen);
+				Assert.Contains("Terms of Service", screen);
+				Assert.Contains("Privacy Policy", screen);
+
+				// A new user chooses how to log in: the Facebook and Google Play buttons show, Start and Reset do not.
+				Transform login = UI.Panel_Login.transform;
+				Assert.True(login.gameObject.activeInHierarchy);
+				Assert.True(login.Find("Panel_SelectLogin/Button_Facebook").gameObject.activeInHierarchy);
+				Assert.True(login.Find("Panel_SelectLogin/Button_Gps").gameObject.activeInHierarchy);
+				Assert.False(login.Find("Button_Start").gameObject.activeInHierarchy);
+				Assert.False(login.Find("Button_Reset").gameObject.activeInHierarchy);
+
+				// OK is refused until both boxes are ticked.
+				UIButton ok = UI.LicenseUI.transform.Find("Panel_License/OKBtn").GetComponent<UIButton>();
+				Assert.False(ok.isEnabled);
+				screen = session.Play("tap License_UI.OnClickOKBtn", "screen");
+				Assert.Contains("[License_UI]", screen);
+
+				Tick(session, "AccessTerms");
+				Assert.False(ok.isEnabled);
+				screen = session.Play("tap License_UI.OnClickOKBtn", "screen");
+				Assert.Contains("[License_UI]", screen);
+
+				Tick(session, "AgreementInfo");
+				Assert.True(ok.isEnabled);
+				screen = session.Play("tap License_UI.OnClickOKBtn", "screen");
+				Assert.DoesNotContain("[License_UI]", screen);
+				Assert.Contains("[Panel_Login]", screen);
+			}
+
+			// Same data folder: the kept bundle version takes the no-patch path straight to the tables and Login.
+			using (Session session = new Session(dataDir))
+			{
+				string screen = session.Play("wait 1", "screen");
+				Assert.DoesNotContain("[Panel_SelectLanguage]", screen);
+				Assert.DoesNotContain("Download now?", screen);
+				screen = session.Play("wait 5", "screen");
+				Assert.DoesNotContain("Download now?", screen);
+				Assert.Contains("[Panel_Login]", screen);
+				Assert.Empty(UnityEngine.Engine.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AServerWithANewerAppVersionShowsTheStoreMessageAndStops()
+		{
+			string previous = Environment.GetEnvironmentVariable("GAME_APKVER");
+			Environment.SetEnvironmentVariable("GAME_APKVER", "5");
+			try
+			{
+				using (Session session = new Session())
+				{
+					string screen = session.Play("wait 1", "tap Panel_SelectLanguage.OnClick_Eng", "tap Panel_SelectLanguage.OnClick_Ok", "wait 2", "screen");
+					Assert.Contains("A new version of the app is available. Please update it from the store.", screen);
+
+					screen = session.Play("wait 5", "screen");
+					Assert.Contains("A new version of the app is available.", screen);
+					Assert.DoesNotContain("Download now?", screen);
+					Assert.DoesNotContain("[Panel_Login]", screen);
+
+					// The box's OK opens the store.
+					Assert.Contains("Application.OpenURL: market://", session.Play("tap AssetBundleManager.OnClick_GoStore"));
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_APKVER", previous);
+			}
+		}
+
+		/// <summary>Ticks the box of that agreement block: the toggle turns on, then the handler its onChange calls in the prefab.</summary>
+		static void Tick(Session session, string block)
+		{
+			session.Play("tap UIToggle.Set@" + block + " true", "tap License_AgreementInfo.OnChangeValue@" + block);
+		}
+	}
+}
