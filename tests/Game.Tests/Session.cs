@@ -42,6 +42,13 @@ namespace Game.Tests
 				"tap AssetBundleManager.OnClick_MainDownload", "wait 5");
 		}
 
+		/// <summary>A new guest with a nickname of its own, through the login chain into the main battle.</summary>
+		public string PlayToBattle()
+		{
+			return PlayToLogin() + Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input T" + Guid.NewGuid().ToString("N").Substring(0, 8),
+				"tap Panel_NickName.OnOk", "wait 1", "tap Panel_CharPreview.OnClick_BattleButton", "wait 5");
+		}
+
 		public void Dispose()
 		{
 			m_Host.Quit();

@@ -20,8 +20,8 @@ INSERT INTO Actioninfo VALUES (3102007, 'Icon_Action_02', 4102002, 1, 160, 1.0, 
 INSERT INTO Actioninfo VALUES (3102008, 'Icon_Action_03', 4102003, 2, 170, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
 INSERT INTO Actioninfo VALUES (3102009, 'Icon_Action_04', 4102004, 3, 180, 1.0, 24, 4102005, 1, 180, 1.0, 24, 0, 0, 0, 1.0, 0);
 INSERT INTO Actioninfo VALUES (3102010, 'Icon_Action_05', 4102005, 1, 190, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
-INSERT INTO Actioninfo VALUES (3120001, 'Icon_Action_01', 4120001, 1, 100, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
-INSERT INTO Actioninfo VALUES (3120002, 'Icon_Action_02', 4120002, 2, 110, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
-INSERT INTO Actioninfo VALUES (3120003, 'Icon_Action_03', 4120003, 3, 120, 1.0, 24, 4120004, 1, 120, 1.0, 24, 0, 0, 0, 1.0, 0);
-INSERT INTO Actioninfo VALUES (3120004, 'Icon_Action_04', 4120004, 1, 130, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
-INSERT INTO Actioninfo VALUES (3120005, 'Icon_Action_05', 4120005, 2, 140, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120001, 'Icon_Action_01', 4120001, 1, 40, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120002, 'Icon_Action_02', 4120002, 2, 45, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120003, 'Icon_Action_03', 4120003, 3, 50, 1.0, 24, 4120004, 1, 50, 1.0, 24, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120004, 'Icon_Action_04', 4120004, 1, 55, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);
+INSERT INTO Actioninfo VALUES (3120005, 'Icon_Action_05', 4120005, 2, 60, 1.0, 24, 0, 0, 0, 1.0, 0, 0, 0, 0, 1.0, 0);

@@ -387,7 +387,7 @@ INSERT INTO UiStringinfo VALUES ('SpecialTab_AirialCombo', '공중 콤보', 'Air
 INSERT INTO UiStringinfo VALUES ('SpecialTab_ChaseCombo', '추격 콤보', 'Chase Combo', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('SpecialTab_Emotion', '감정 표현', 'Emotion', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('SpecialTab_GroundCombo', '지상 콤보', 'Ground Combo', NULL, NULL);
-INSERT INTO UiStringinfo VALUES ('Stage_Level', '{0}층', 'Floor {0}', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('Stage_Level', '층', 'F', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Stat_AtkLower', '하단 공격력', 'Lower ATK', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Stat_AtkUpper', '상단 공격력', 'Upper ATK', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Stat_Critical', '치명타', 'Critical', NULL, NULL);

@@ -1,6 +1,6 @@
 // Host side of the engine stand-in (no Unity counterpart): the frame loop on simulated time, message
 // sending (found by reflection, private too), coroutines, Invoke, deferred Destroy and scene loads.
-// The host (Player, tests) calls Step/Run/PressKey/Quit/Reset and creates each scene's root objects
+// The host (Player, tests) calls Step/Run/PressKey/Touch/Quit/Reset and creates each scene's root objects
 // on SceneLoaded.
 //
 // One frame (Step), in Unity's order: time advances by FrameStep (1/30 s, times timeScale for the
@@ -120,6 +120,10 @@ namespace UnityEngine
 
 		/// <summary>Presses a key for the next frame (Input.GetKeyDown is true during it).</summary>
 		public static void PressKey(KeyCode key) => Input.Queue(key);
+
+		/// <summary>Touches the object during the next frame: Input.GetMouseButtonDown(0) is true and a pointer
+		/// ray (Physics.Raycast with a Ray) hits it.</summary>
+		public static void Touch(Transform target) => Input.QueueTouch(target);
 
 		/// <summary>Sends OnApplicationQuit to every active behaviour, as a quitting player does.</summary>
 		public static void Quit()

@@ -14,7 +14,9 @@
 //     <path>: <Type>, <Type>, ...
 //     <path>
 // <path> is "." for the prefab's root, or a child path below it such as "Camera/Gage" (objects made
-// as needed, in file order). A path followed by " (inactive)" makes that object inactive.
+// as needed, in file order). A path followed by " (inactive)" makes that object inactive; one followed
+// by " (plain)" makes it an ordinary object, not a placeholder: it answers GetComponent only with what
+// it carries (for prefabs the code completes itself, as effects that get their BaseEffect added).
 // <Type> is a component type name, simple ("SceneLoadingManager") or full ("NS.Type"), looked up in
 // the loaded assemblies (Assembly-CSharp, NGUI, Plugins, UnityEngine). The prefab is still a
 // placeholder: whatever the file does not name is made blank on request.
@@ -182,6 +184,12 @@ namespace UnityEngine
 					(owner.GetComponent<Animator>() ?? owner.AddComponent<Animator>()).runtimeAnimatorController.animationClips = clips.ToArray();
 					continue;
 				}
+				bool plain = false;
+				if (pathPart.EndsWith("(plain)", StringComparison.OrdinalIgnoreCase))
+				{
+					plain = true;
+					pathPart = pathPart.Substring(0, pathPart.Length - "(plain)".Length).Trim();
+				}
 				bool inactive = false;
 				if (pathPart.EndsWith("(inactive)", StringComparison.OrdinalIgnoreCase))
 				{
@@ -203,6 +211,8 @@ namespace UnityEngine
 							target.AddComponent(type);
 					}
 				}
+				if (plain)
+					target.m_IsPlaceholder = false;
 				if (inactive)
 					target.SetActive(false);
 			}

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's Physics: no physics runs. The layer pairs told to ignore each
 // other are kept. A ray cast hits only the ground: a level floor at world height 0 seen from
 // above (the scenes' floor colliders are not part of the scripts, and the code lifts a point
-// until a downward ray finds ground). No other collider is hit.
+// until a downward ray finds ground). No other collider is hit, except that a pointer ray during a
+// host touch (Engine.Touch) hits the touched object.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,7 +20,18 @@ namespace UnityEngine
 				s_Ignored.Remove(key);
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo);
+		/// <summary>A pointer ray: during a touch (Engine.Touch) it hits the touched object; else the ground.</summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			Transform touched = Input.Touched;
+			if (touched != null)
+			{
+				hitInfo = new RaycastHit { transform = touched, point = touched.position, normal = -ray.direction.normalized,
+					distance = (touched.position - ray.origin).magnitude };
+				return true;
+			}
+			return Raycast(ray.origin, ray.direction, out hitInfo);
+		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
 		{
