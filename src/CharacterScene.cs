@@ -24,8 +24,8 @@ public class CharacterScene : Singleton<CharacterScene>
 	BattleObject[] m_CurrentPlayer = new BattleObject[MaxCharPos];
 	ObjectDefine.e_ObjectSetType[] m_currentSetType = new ObjectDefine.e_ObjectSetType[MaxCharPos];
 	/// <summary>
-	/// Stays Default unless raised elsewhere; while it is Default, ChangeCharacter clamps every
-	/// step back to Default and the preview arrows are both off.
+	/// Raised by AddContainer to the player's last loaded set; while it is Default, ChangeCharacter
+	/// clamps every step back to Default and the preview arrows are both off.
 	/// </summary>
 	ObjectDefine.e_ObjectSetType[] m_MaxSetType = new ObjectDefine.e_ObjectSetType[MaxCharPos];
 	
@@ -238,6 +238,9 @@ public class CharacterScene : Singleton<CharacterScene>
 			dbInfos.Add(SetType, DBInfo);
 			m_dicDBInfo.Add(PlayerType, dbInfos);
 		}
+
+		if(SetType > m_MaxSetType[(int)PlayerType])
+			m_MaxSetType[(int)PlayerType] = SetType;
 	}
 	
 	/// <summary>

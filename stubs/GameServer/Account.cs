@@ -1,7 +1,7 @@
 // Part of the server stand-in (stubs/GameServer): the account store. Every account lives in memory for
 // the server's run: currencies, heroes (level, exp, combos, equipment, inventory, passives), combo slot
 // rates, stage progress, hardcore run, buffs and cooldowns, pvp and achievement progress.
-// A new account gets the heroes of the character table, each wearing its default weapon (CharacterInfo.i_DefaultWeapon).
+// A new account gets the heroes of the character table (one per type, its first costume set), each wearing its default weapon (CharacterInfo.i_DefaultWeapon).
 using System;
 using System.Collections.Generic;
 
@@ -164,7 +164,7 @@ namespace GameServer
 			return character != null && character.Owner == this ? character : null;
 		}
 
-		/// <summary>A new account (under the given UUID, or a new one): the table's heroes with their default weapons.</summary>
+		/// <summary>A new account (under the given UUID, or a new one): the table's heroes (first set of each type) with their default weapons.</summary>
 		public static Account Create(string uuid)
 		{
 			Account account = new Account();
@@ -176,7 +176,8 @@ namespace GameServer
 				account.PvpComboSlots[i] = new ComboSlot { Rate = Tables.DefaultComboRate(i) };
 			}
 			foreach (Dictionary<string, object> hero in Tables.Heroes())
-				account.AddHero(hero);
+				if (!account.Characters.Exists(c => c.HeroType == (Tables.Int(hero, "i_Index") / 10000) % 100))   // one hero per type: its first costume set
+					account.AddHero(hero);
 			foreach (Dictionary<string, object> chain in Tables.AchievementChains())
 				account.Achievements.Add(new AchievementStep { Index = Tables.Int(chain, "i_Index") });
 			ByUuid[account.Uuid] = account;

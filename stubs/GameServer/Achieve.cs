@@ -3,8 +3,8 @@
 // Achievements: each chain of Achievementinfo has one active step; its count is Account.AchievementCount (monsters
 // defeated, floor reached, duels won). A step is claimable when the count reaches i_MaxCount; the claim pays
 // i_RewardType/i_RewardValue (AchieveDefine.e_RewardType) and moves the chain to i_NextIndex, or marks it complete
-// (status 2) after the last step. A watch checks every second and pushes reciveachivement when an active step's
-// count changes.
+// (status 2) after the last step. Every reply to an account checks its active steps (Push.Append calls Progress)
+// and pushes reciveachivement, on that same reply, for each whose count changed since the client was last told.
 // Passives: the level-up costs powder and takes time by the client's own formula (PassiveSkill.Update, from
 // PassiveBuffinfo); one level-up at a time per passive, the level rises when its time is over.
 // Coupons (codes case-insensitive; each account may use a code once):
@@ -15,7 +15,6 @@
 //   anything else -> unknown (8001); a second use -> 8002.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using Microsoft.AspNetCore.Builder;
 
 namespace GameServer
@@ -64,15 +63,11 @@ namespace GameServer
 			new Coupon { Code = "OLDEVENT", Rewards = new[] { 0, 50000 }, Expires = new DateTime(2017, 1, 1, 0, 0, 0, DateTimeKind.Utc) },
 		};
 
-		static Timer s_Watch;
-
 		public static void Map(WebApplication app)
 		{
 			Packets.Route(app, "rewardachivements", RewardAchievement);
 			Packets.Route(app, "passiveup", PassiveUp);
 			Packets.Route(app, "couponuse", CouponUse);
-			if (s_Watch == null)
-				s_Watch = new Timer(delegate { Watch(); }, null, 1000, 1000);
 		}
 
 		/// <summary>Claims the finished active step i_Index: its reward, and the chain's next step (or the same step, complete).</summary>
@@ -120,45 +115,32 @@ namespace GameServer
 			return reply;
 		}
 
-		/// <summary>Every second: pushes reciveachivement for each ongoing step whose count changed since it was last told.
-		/// A step seen for the first time is only noted (the client got it from inquiryachivements or the claim).</summary>
-		static void Watch()
+		/// <summary>Called with every reply to the account (under Account.Gate): queues reciveachivement for each ongoing
+		/// step whose count changed since the client was last told. A step not told yet is only noted (the client gets it
+		/// from inquiryachivements or the claim).</summary>
+		public static void Progress(Account account)
 		{
-			List<KeyValuePair<Account, Dictionary<string, object>>> pushes = new List<KeyValuePair<Account, Dictionary<string, object>>>();
-			lock (Account.Gate)
+			foreach (AchievementStep step in account.Achievements)
 			{
-				try
+				if (step.Status == Complete)
+					continue;
+				Dictionary<string, object> row = Tables.Achievement(step.Index);
+				if (row == null)
+					continue;
+				int max = Tables.Int(row, "i_MaxCount");
+				int current = Math.Min(account.AchievementCount(step.Index), max);
+				int told;
+				bool seen = account.AchievePushed.TryGetValue(step.Index, out told);
+				account.AchievePushed[step.Index] = current;
+				if (!seen || told == current)
+					continue;
+				Push.Send(account, "reciveachivement", new Dictionary<string, object>
 				{
-					foreach (Account account in Account.EnumerateAll())
-						foreach (AchievementStep step in account.Achievements)
-						{
-							if (step.Status == Complete)
-								continue;
-							Dictionary<string, object> row = Tables.Achievement(step.Index);
-							if (row == null)
-								continue;
-							int max = Tables.Int(row, "i_MaxCount");
-							int current = Math.Min(account.AchievementCount(step.Index), max);
-							int told;
-							bool seen = account.AchievePushed.TryGetValue(step.Index, out told);
-							account.AchievePushed[step.Index] = current;
-							if (!seen || told == current)
-								continue;
-							pushes.Add(new KeyValuePair<Account, Dictionary<string, object>>(account, new Dictionary<string, object>
-							{
-								{ "i_Index", step.Index },
-								{ "i_Current", current },
-								{ "i_Max", max },
-							}));
-						}
-				}
-				catch (Exception e)
-				{
-					Console.WriteLine("[GameServer] achievement watch failed: " + e.GetType().Name + ": " + e.Message);
-				}
+					{ "i_Index", step.Index },
+					{ "i_Current", current },
+					{ "i_Max", max },
+				});
 			}
-			foreach (KeyValuePair<Account, Dictionary<string, object>> push in pushes)
-				Push.Send(push.Key, "reciveachivement", push.Value);
 		}
 
 		/// <summary>Starts one level of a passive: the client's cost in powder and time (PassiveSkill.Update) for its level.</summary>

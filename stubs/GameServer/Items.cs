@@ -109,6 +109,7 @@ namespace GameServer
 			if (character.Equip[slot] != null)
 				character.Inventory.Add(character.Equip[slot]);
 			character.Equip[slot] = item;
+			WearOutfit(character, item);
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["i_Equipslot"] = slot;
 			reply["s_ItemIndex"] = item.Uid;
@@ -310,7 +311,8 @@ namespace GameServer
 			return character.Inventory.Find(i => i.Uid == uid);
 		}
 
-		/// <summary>Weapons only for their hero (Itemdb i_CharacterIndex), the rest for anyone or the named hero type.</summary>
+		/// <summary>Weapons only for their hero's type (Itemdb i_CharacterIndex: the hero, whatever costume it wears),
+		/// the rest for anyone or the named hero type (i_UseType; an outfit's i_CharacterIndex is its costume set).</summary>
 		static bool Wearable(Character character, Item item)
 		{
 			Dictionary<string, object> row = Tables.Item(item.Index);
@@ -318,7 +320,16 @@ namespace GameServer
 				return false;
 			int hero = Tables.Int(row, "i_CharacterIndex");
 			int useType = Tables.Int(row, "i_UseType");
-			return (hero == 0 || hero == character.TableIdx) && (useType == 0 || useType == character.HeroType);
+			return (hero == 0 || item.Kind != 1 || (hero / 10000) % 100 == character.HeroType) && (useType == 0 || useType == character.HeroType);
+		}
+
+		/// <summary>An outfit turns its wearer into the costume set it names (the client's EquipItemCharChange).</summary>
+		static void WearOutfit(Character character, Item item)
+		{
+			Dictionary<string, object> row = Tables.Item(item.Index);
+			int costume = row == null ? 0 : Tables.Int(row, "i_CharacterIndex");
+			if (item.Kind == 2 && item.Type == 3 && costume != 0)
+				character.TableIdx = costume;
 		}
 
 		/// <summary>Applies a finished upgrade; true when it did.</summary>

@@ -73,7 +73,8 @@ namespace GameServer
 			return reply;
 		}
 
-		/// <summary>Links the SNS token to the account; a token already linked elsewhere is refused.</summary>
+		/// <summary>Links the SNS token to the account. A token linked to another account moves here: the client sends
+		/// this after findauth found none, or when the user chose to link the current account (MyAccount.Account_Connect).</summary>
 		static Dictionary<string, object> OverrideAuth(Request req)
 		{
 			Account account = Account.Find(req.Str("s_UUID"));
@@ -82,7 +83,7 @@ namespace GameServer
 				return Packets.Error(ErrorId.NotExistIndex);
 			Account other = Account.FindBySns(token);
 			if (other != null && other != account)
-				return Packets.Error(ErrorId.AlreadyAuth);
+				other.SnsToken = null;
 			account.SnsToken = token;
 			account.SnsType = req.Int("i_Type");
 			return Packets.Ok();
@@ -138,10 +139,12 @@ namespace GameServer
 				if (row == null)
 					continue;
 				int max = Tables.Int(row, "i_MaxCount");
+				int current = Math.Min(account.AchievementCount(step.Index), max);
+				account.AchievePushed[step.Index] = current;     // what the client now knows (Achieve.Progress)
 				list.Add(new Dictionary<string, object>
 				{
 					{ "i_Index", step.Index },
-					{ "i_Current", Math.Min(account.AchievementCount(step.Index), max) },
+					{ "i_Current", current },
 					{ "i_Max", max },
 					{ "i_Status", step.Status },
 				});

@@ -4,7 +4,8 @@
 // The client's NetworkManager hands each entry, after the reply's own Receive(), to a new packet of that name.
 // The account of a reply is the request's s_UUID, else the owner of its character key, else the reply's s_UUID
 // (a new account). Before the queue is read, the account's new drops go through auto-sell (Items.SellNewDrops),
-// so a drop's gold arrives with the reply that made the drop.
+// so a drop's gold arrives with the reply that made the drop, and the achievement counts are checked
+// (Achieve.Progress), so a kill's reciveachivement arrives with the reply that counted it.
 // Rule for noticebroadcasting: the first reply to an account on a new UTC day (after one on an earlier day)
 // carries it, so a client running across midnight asks for the daily reward again.
 using System;
@@ -53,6 +54,7 @@ namespace GameServer
 				if (account == null)
 					return;
 				Items.SellNewDrops(account);
+				Achieve.Progress(account);
 				string today = Account.Today();
 				if (account.NoticeDay != null && account.NoticeDay != today)
 					Send(account, "noticebroadcasting", new Dictionary<string, object>());

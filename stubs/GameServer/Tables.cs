@@ -105,7 +105,7 @@ namespace GameServer
 
 		// ---- the rows the server uses ----
 
-		/// <summary>The playable heroes (Characterinfo 11xxxxxxx), in slot order.</summary>
+		/// <summary>The playable heroes' rows (Characterinfo 11xxxxxxx: each type's costume sets, the first the hero itself), in index order.</summary>
 		public static List<Dictionary<string, object>> Heroes()
 		{
 			return Rows("Characterdb", "SELECT * FROM Characterinfo WHERE i_Index BETWEEN 110000000 AND 119999999 ORDER BY i_Index");

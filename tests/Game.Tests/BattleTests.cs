@@ -242,7 +242,7 @@ namespace Game.Tests
 					Assert.Equal(ObjectDefine.e_MonsterLevel.SceneBoss, Singleton<BattleScene>.Instance.SpawnMonLevel);
 					string boss = Singleton<TableManager>.Instance.GetStringInfo(Singleton<ObjectManager>.Instance.CurrentEnemy.DBInfo.iObjectName);
 					Assert.True(banner.gameObject.activeSelf, "no boss banner:\n" + log);
-					Assert.Equal(boss, banner.Find("Label").GetComponent<UILabel>().text);
+					Assert.Equal(boss + " appears on the Forest Road!", banner.Find("Label").GetComponent<UILabel>().text);
 					Assert.Matches("\"i_Level\":[2-9]", log);
 
 					for (int i = 0; i < 400 && Stage < 12; i++)

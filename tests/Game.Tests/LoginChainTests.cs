@@ -31,12 +31,15 @@ namespace Game.Tests
 				Assert.DoesNotContain("[Panel_NickName]", screen);
 				Assert.Contains("Label_ButtonBattle: COMBAT", screen);
 
-				// An arrow shows that hero's costume set (the tables hold one set each, Default).
-				screen = session.Play("tap Panel_CharPreview.OnClick_Char0Right", "tap Panel_CharPreview.OnClick_Char1Left", "screen");
-				Assert.Contains("Label_Desc: Default", screen);
-				Assert.NotNull(Singleton<CharacterScene>.Instance.GetPlayer(ObjectDefine.e_PlayerType.Lexi));
+				// The arrows step through a hero's costume sets (two each): the set's name and model show, Left goes back.
+				screen = session.Play("tap Panel_CharPreview.OnClick_Char0Right", "screen");
+				Assert.Contains("Label_Desc: Set A", screen);
+				Assert.StartsWith("Lexi_SetA", Singleton<CharacterScene>.Instance.GetPlayer(ObjectDefine.e_PlayerType.Lexi).name);
+				string back = session.Play("tap Panel_CharPreview.OnClick_Char0Left", "tap Panel_CharPreview.OnClick_Char1Left", "screen");
+				Assert.DoesNotContain("Label_Desc: Set A", back);
+				Assert.Equal("Lexi", Singleton<CharacterScene>.Instance.GetPlayer(ObjectDefine.e_PlayerType.Lexi).name.Replace("(Clone)", ""));
 				Assert.NotNull(Singleton<CharacterScene>.Instance.GetPlayer(ObjectDefine.e_PlayerType.Sherin));
-				Assert.DoesNotContain("Error:", log + screen);
+				Assert.DoesNotContain("Error:", log + screen + back);
 
 				AssertChainToBattle(PlayUntilBattle(session, "tap Panel_CharPreview.OnClick_BattleButton"));
 			}

@@ -36,7 +36,8 @@ namespace Game.Tests
 
 			TableManager tables = Singleton<TableManager>.Instance;
 			List<DBDefine.CharacterInfo> heroes = tables.GetPlayerList();
-			Assert.Equal(new[] { "Lexi", "Sherin" }, heroes.ConvertAll(hero => hero.CharCodename));
+			// Two heroes, each with its costume sets in index order (the first set is the hero itself).
+			Assert.Equal(new[] { "Lexi", "Sherin" }, tables.dicLobyList.ConvertAll(set => tables.GetCharacterSet(set.Index, 0)));
 			try
 			{
 				GameOption.SetLanguage(GameOption.e_Language.Eng);

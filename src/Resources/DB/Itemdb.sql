@@ -1,4 +1,4 @@
--- Table database "Itemdb" (BaseDB.ReadSqliteDB("Itemdb")): equipment (Itemdb; index/10^7 = set prefix 60 Sky, 61 Balanced, 62 Earth) and misc items (MiscInfo)
+-- Table database "Itemdb" (BaseDB.ReadSqliteDB("Itemdb")): equipment (Itemdb; index/10^7 = set prefix 60 Sky, 61 Balanced, 62 Earth) and misc items (MiscInfo); an outfit (kind 2, type 3) names in i_CharacterIndex the costume set (Characterinfo row) its wearer turns into, so it is one hero type's (i_UseType)
 CREATE TABLE Itemdb (i_Index INTEGER, i_Kind INTEGER, i_Type INTEGER, i_UseType INTEGER, i_Name INTEGER, i_Text INTEGER, s_Icon TEXT, s_PrefabNameLeft TEXT, s_PrefabNameRight TEXT, i_CharacterIndex INTEGER, i_SetOption INTEGER, i_Grade INTEGER, i_StrBase INTEGER, i_DexBase INTEGER, i_DurBase INTEGER, i_LucBase INTEGER, i_BuyCurrency INTEGER, i_SellCurrency INTEGER, i_ItemVarId INTEGER, i_BuffOptionMin INTEGER, i_BuffOptionMax INTEGER, i_2ndOptionMin INTEGER, i_2ndOptionMax INTEGER);
 INSERT INTO Itemdb VALUES (600100000, 1, 1, 0, 30001, 31001, 'Icon_Item_600100000', 'Wpn_Lexi_01_L', 'Wpn_Lexi_01_R', 110010100, 0, 1, 20, 15, 5, 5, 1, 1, 1, 1, 1, 1, 3);
 INSERT INTO Itemdb VALUES (600200000, 1, 1, 0, 30002, 31002, 'Icon_Item_600200000', 'Wpn_Lexi_02_L', 'Wpn_Lexi_02_R', 110010100, 0, 2, 25, 18, 6, 6, 1, 1, 1, 1, 1, 1, 3);
@@ -6,7 +6,8 @@ INSERT INTO Itemdb VALUES (610100000, 1, 1, 0, 30003, 31003, 'Icon_Item_61010000
 INSERT INTO Itemdb VALUES (610200000, 1, 1, 0, 30004, 31004, 'Icon_Item_610200000', '', 'Wpn_Sherin_02', 110020100, 0, 2, 25, 18, 6, 6, 1, 1, 1, 1, 1, 1, 3);
 INSERT INTO Itemdb VALUES (620010000, 2, 1, 0, 30005, 31005, 'Icon_Item_620010000', '', '', 0, 0, 1, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
 INSERT INTO Itemdb VALUES (620020000, 2, 2, 0, 30006, 31006, 'Icon_Item_620020000', '', '', 0, 0, 2, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
-INSERT INTO Itemdb VALUES (620030000, 2, 3, 0, 30007, 31007, 'Icon_Item_620030000', '', '', 0, 0, 3, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (620030000, 2, 3, 1, 30007, 31007, 'Icon_Item_620030000', '', '', 110010101, 0, 3, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
+INSERT INTO Itemdb VALUES (620030100, 2, 3, 2, 30007, 31007, 'Icon_Item_620030100', '', '', 110020101, 0, 3, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
 INSERT INTO Itemdb VALUES (620040000, 2, 4, 0, 30008, 31008, 'Icon_Item_620040000', '', '', 0, 0, 1, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
 INSERT INTO Itemdb VALUES (620050000, 2, 5, 0, 30009, 31009, 'Icon_Item_620050000', '', '', 0, 0, 2, 5, 5, 15, 10, 1, 1, 1, 1, 1, 1, 3);
 INSERT INTO Itemdb VALUES (620100000, 3, 1, 0, 30010, 31010, 'Icon_Item_620100000', '', '', 0, 0, 2, 8, 8, 8, 8, 1, 1, 1, 1, 1, 1, 3);

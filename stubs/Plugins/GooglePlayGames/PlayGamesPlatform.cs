@@ -2,7 +2,7 @@
 // not rebuilt. Activate() makes the platform UnityEngine.Social.Active, so Social.localUser is a PlayGamesLocalUser
 // whose Authenticate succeeds at once (callback before it returns) with the id taken from the environment variable
 // GAME_GOOGLE_USER, or "google-local-user" when it is not set. Achievement and score reports are accepted (callback
-// true) and go nowhere; the Play Games screens are not shown.
+// true) and logged ("Google Play Games stand-in: ..."); the Play Games screens are not shown.
 using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -61,18 +61,21 @@ namespace GooglePlayGames
 
 		public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
 		{
+			Debug.Log("Google Play Games stand-in: achievement " + achievementID + " +" + steps);
 			if (callback != null)
 				callback(true);
 		}
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
+			Debug.Log("Google Play Games stand-in: achievement " + achievementID + " at " + progress + "%");
 			if (callback != null)
 				callback(true);
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
+			Debug.Log("Google Play Games stand-in: score " + score + " on " + board);
 			if (callback != null)
 				callback(true);
 		}
