@@ -1021,6 +1021,12 @@ public class BattleScene : Singleton<BattleScene>
         // 이전 캐릭이 표시되었다가 새 캐릭을 만들어도 효과가 안나온다.
         // 그래서 새캐릭 생성코드가 실행 완료된 후에 뒤로 이동하는 코드를 실행시킴.
         yield return StartCoroutine(Coroutine_PlayerChangeOldPlayer());
+
+        // The new fighter becomes the current one and both sides go back to the battle wait, as at a round's start.
+        Singleton<ObjectManager>.Instance.SetCurrentCharacter(Singleton<SceneLoadingManager>.Instance.CurrentSceneType);
+        Singleton<ObjectManager>.Instance.CurrentPlayer.SetAIState(e_AIState.BattleWait);
+        if (null != Singleton<ObjectManager>.Instance.CurrentEnemy)
+            Singleton<ObjectManager>.Instance.CurrentEnemy.SetAIState(e_AIState.BattleWait);
     }
 
     IEnumerator Coroutine_PlayerChangeCreatePlayer()

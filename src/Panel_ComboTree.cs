@@ -299,7 +299,7 @@ public class Panel_ComboTree : MonoBehaviour
     {
         for (int i = ixStart; i < Panel_ComboTree.MaxComboSlot; i++)
         {
-            if (m_ComboSlots[i] != null)
+            if (m_ComboSlots[i] != null && m_ComboSlots[i].SlotInfo != null)
                 UpdateComboTreeSlot(i);
         }
     }

@@ -108,7 +108,7 @@ namespace GameServer
 		public ComboSlot[] PvpComboSlots = new ComboSlot[5];
 		public List<AchievementStep> Achievements = new List<AchievementStep>();
 		public int HardCurrent;     // stage of the running hardcore run, 0 = none
-		public int HardMax = 1;
+		public int HardMax;         // highest hardcore stage cleared
 		public int HardKill;
 		public List<Buff> Buffs = new List<Buff>();
 		public long AdCoolMs, DiaCoolMs, ShieldMs;

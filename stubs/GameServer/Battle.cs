@@ -205,6 +205,8 @@ namespace GameServer
 				return null;
 			item.IsNew = true;
 			character.Inventory.Add(item);
+			// Every chat client announces the drop (ChatManager's "getitembroadcast": Message_Equipment).
+			Chat.Broadcast("getitembroadcast", new Dictionary<string, object> { { "strNickname", account.NickName }, { "iIndex", item.Index }, { "iGrade", item.Grade } });
 			return item;
 		}
 

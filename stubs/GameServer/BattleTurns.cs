@@ -8,7 +8,7 @@
 //   formula (mobglodinfo 520000100) from the current stage to the target; b_strength pays RebirthRewardinfo row 2's
 //   i_MoneyValue in cash (what Packet_Rebirth takes locally) for f_RewardMultiply; b_ads adds the row's f_AdRewardBonus.
 //   The combo slot rates go back to their defaults; the first timeleap opens the second hero's slot.
-// - setcharacter: to an open slot; 60 s between switches (MyCharacter/Panel_CharInfo's cooldown).
+// - setcharacter: to an open slot (the 60 s cooldown between switches is the client's own, on the game's clock).
 // - starthard: hero of slot 0 at level 5 or more (Menu_UI.SetEnableHardCore) and one ticket; the run starts one
 //   stage below the best (Packet_HardCore_StartMode). hardstage: gold a roll in [i_mobgoldmin, i_mobgoldmax] x stage,
 //   powder f_RewardPowderVar0 x stage (at least 1), both added to the account.
@@ -18,14 +18,8 @@ using Microsoft.AspNetCore.Builder;
 
 namespace GameServer
 {
-	partial class Account
-	{
-		public long CharChangeMs;       // when the last hero switch was accepted
-	}
-
 	static class BattleTurns
 	{
-		const long ChangeCoolMs = 60000;    // MyCharacter.SetIsChangeCoolTime: Panel_CharInfo.StartCoolTime(60)
 		const int HardCoreLevel = 5;        // Menu_UI.SetEnableHardCore
 		const int TimeleapRow = 520000100;  // Panel_Timeleap.SetRewarInfo: GetMobGoldInfo(520000100)
 
@@ -150,14 +144,10 @@ namespace GameServer
 			int slot = req.Int("i_Slot", -1);
 			if (slot < 0 || slot > account.Unlock || slot >= account.Characters.Count)
 				return Packets.Error(ErrorId.NotExistIndex);
-			if (slot != account.CurrentSlot)
-			{
-				long now = Account.NowMs();
-				if (account.CharChangeMs != 0 && now - account.CharChangeMs < ChangeCoolMs)
-					return Packets.Error(ErrorId.RemainTimeCombo);
-				account.CurrentSlot = slot;
-				account.CharChangeMs = now;
-			}
+			// No cooldown here: the 60 s between switches is the client's (MyCharacter on the game's clock, which
+			// the Player's `wait` plays); on the server's real clock it refused a switch the client allowed after
+			// `wait 61`, leaving the client on the other slot than the server.
+			account.CurrentSlot = slot;
 			return Packets.Ok();
 		}
 

@@ -5,7 +5,9 @@
 // - A client's "sending" {strNick, strMessage} goes out as "broadcasting" {strNick, strMessage} to every other
 //   connected client: the sender's Panel_ChatInfo already shows its own line. The text is passed as sent; the
 //   ban-word mask (BanWorddb) is applied by the receiving client (ChatManager's "broadcasting" handler).
-// - Other server parts may announce with Chat.Broadcast (gmbroadcast, ncvbroadcast, getitembroadcast).
+// - Other server parts announce with Chat.Broadcast: the battle's item drop as getitembroadcast {strNickname, iIndex,
+//   iGrade} (Battle.Drop); gmbroadcast {strNick, strMessage} and ncvbroadcast {iHour, iMin, iTime, strAct} have no
+//   caller here (operator tools).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

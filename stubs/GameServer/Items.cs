@@ -7,7 +7,8 @@
 // (at least 1 second); finish-now diamonds Helper.GetCompleteCost of the seconds left.
 // Rules: reinforce raises the level by one, up to ItemVarinfo i_ItemLvPlus x grade + i_ItemLvBase (Equip.GetMaxLevel);
 // upgrade raises the grade by one (level back to 1) while below the RateInfo grade limit of the item's i_Rare; one
-// upgrade at a time per item. A finished upgrade is applied when the item is next touched; itemlist names the ones
+// upgrade at a time per item. Wearing: a weapon fits its hero's type, other pieces anyone or their i_UseType; an
+// outfit turns its wearer into the costume set its i_CharacterIndex names (the hero's table index changes). A finished upgrade is applied when the item is next touched; itemlist names the ones
 // it applied in list_Complete. A locked, worn or upgrading item can't be sold (the whole sale is refused).
 // Auto-sell: setautosell stores the grade (0 = off) and sells the hero's unlocked bag items whose grade limit
 // (RateInfo i_GradeLimit) is at or below it, as the client's Panel_AutoSell removes them; while it is on, a new
@@ -73,6 +74,7 @@ namespace GameServer
 			Character character = Account.FindCharacter(req.Str("s_charIndx"));
 			if (character == null)
 				return Packets.Error(ErrorId.NotExistIndex);
+			SellNewDrops(character.Owner);     // before the list marks the drops seen
 			List<object> complete = new List<object>();
 			foreach (Item item in character.Equip)
 				if (item != null && Settle(item))

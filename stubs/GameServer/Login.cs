@@ -219,9 +219,12 @@ namespace GameServer
 			if (account == null)
 				return Packets.Error(ErrorId.NotExistIndex);
 			Dictionary<string, object> reply = Packets.Ok();
-			reply["i_CurrentHard"] = account.HardCurrent;
-			if (account.HardCurrent > account.HardMax)
-				account.HardMax = account.HardCurrent;
+			// The score is the stages cleared (the client's "Score" is BattleHardInfo.CurLevel - 1, its best the
+			// highest cleared): the stage the run ended on does not count.
+			int cleared = Math.Max(0, account.HardCurrent - 1);
+			reply["i_CurrentHard"] = cleared;
+			if (cleared > account.HardMax)
+				account.HardMax = cleared;
 			account.HardCurrent = 0;
 			reply["i_MaxHard"] = account.HardMax;
 			reply["i_TotalKill"] = account.HardKill;

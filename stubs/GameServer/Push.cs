@@ -7,7 +7,8 @@
 // so a drop's gold arrives with the reply that made the drop, and the achievement counts are checked
 // (Achieve.Progress), so a kill's reciveachivement arrives with the reply that counted it.
 // Rule for noticebroadcasting: the first reply to an account on a new UTC day (after one on an earlier day)
-// carries it, so a client running across midnight asks for the daily reward again.
+// carries it. The client (BroadCastPacket) then asks inquirydaily, but GameManager.GetIsDailyReward asks only once
+// a run (after the battle's first buffstatus as well), so a run across midnight does not ask again.
 using System;
 using System.Collections.Generic;
 

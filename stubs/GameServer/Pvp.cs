@@ -12,9 +12,11 @@
 //   one star, else a loss. Points: +10 per star on a win, -10 on a loss (never below 0); the opponent -10 when
 //   beaten, +10 when it held. A win pays the pillage (taken from the opponent) and the base reward; a beaten
 //   opponent (not a sparring one) gets a one-hour shield. Both sides get a battle log (15 kept).
-// - Season: a week from Monday 00:00 UTC; s_SeasonEnd is its end as "yyyy-MM-dd-HH". The season reward of the
-//   league held, 10 x the search price in gold and 50 x (league + 1) powder, is claimable once per season after a
-//   duel in it: a second claim gets 6011 (AlreadyRewardAchivment), a claim before any duel 2010 (NotAbleRewardCash).
+// - Season: a week from Monday 00:00 UTC; s_SeasonEnd is its end as "yyyy-MM-dd-HH". The season reward is a piece
+//   of equipment for the hero the client names (s_CharIdx), of a grade up to the league held + 1, put in its bag as
+//   new; the reply names its item kind (Packet_PvpSeasonReward plays the inventory effect of that kind). It is
+//   claimable once per season after a duel in it: a second claim gets 6011 (AlreadyRewardAchivment), a claim before
+//   any duel 2010 (NotAbleRewardCash).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -281,17 +283,19 @@ namespace GameServer
 				return Packets.Error(ErrorId.AlreadyRewardAchivment);
 			if (!CanClaimSeason(account))
 				return Packets.Error(ErrorId.NotAbleRewardCash);
+			Character hero = account.GetCharacter(req.Str("s_CharIdx")) ?? PvpHero(account);
+			List<Dictionary<string, object>> rows = Tables.DropItems(hero.TableIdx);
+			List<Dictionary<string, object>> fit = rows.FindAll(r => Tables.Int(r, "i_Grade") <= account.League + 1);
+			if (fit.Count > 0)
+				rows = fit;
+			Item item = rows.Count == 0 ? null : account.NewItem(Tables.Int(rows[account.Rng.Next(rows.Count)], "i_Index"), true);
+			if (item == null)
+				return Packets.Error(ErrorId.NotExistIndex);
 			account.SeasonClaimed = SeasonId();
-			int gold = 10 * SearchPrice(account.League);
-			int powder = 50 * (account.League + 1);
-			account.CreditReward(0, gold);
-			account.CreditReward(1, powder);
+			item.IsNew = true;
+			hero.Inventory.Add(item);
 			Dictionary<string, object> reply = Packets.Ok();
-			reply["list_Reward"] = new List<object>
-			{
-				new Dictionary<string, object> { { "i_Type", 0 }, { "i_EA", gold } },
-				new Dictionary<string, object> { { "i_Type", 1 }, { "i_EA", powder } },
-			};
+			reply["list_Reward"] = new List<object> { new Dictionary<string, object> { { "i_Type", item.Kind }, { "i_EA", 1 } } };
 			return reply;
 		}
 

@@ -7,7 +7,9 @@
 // Buffinfo i_Time seconds per piece (added to a running one); i_ComboId -> the hero's special combo
 // (Account.AddSpecialCombo; owned already -> 3001); i_BuyMoneyValue -> that amount of i_BuyMoneyKind
 // (ItemDefine.e_MoneyType 0 gold, 1 diamonds, 2 powder, 3 essence) per piece; MiscInfo kind 4 type 2 (Hardcore
-// Ticket) -> one ticket per piece. Hero-only rows (i_UseType) are refused for the other hero.
+// Ticket) -> one ticket per piece. Hero-only rows (i_UseType) are refused for the other hero. The reply always
+// carries NewItem (b_Empty 1 when no equipment was bought). Real-money rows are Shopinfo kind 2 (Misc) with MiscInfo
+// i_BuyCurrency 5: the client sends those to InAppBillingManager (Shop_Item.GetBillingId), never to buyitem.
 // Ads (rules): five a UTC day (Account.RemainAds); each has a 20-minute cooldown (1200 s, the shop's cooldown
 // gauge); viewads gives one random AdRewardinfo buff and one hardcore ticket, viewdiaads 10 diamonds. An ad during
 // its cooldown or past the day's count is refused (2010).
@@ -116,12 +118,10 @@ namespace GameServer
 			reply["i_Essence"] = account.Essence;
 			reply["i_Cash"] = account.Cash;
 			reply["i_Ticket"] = account.Ticket;
-			if (bought != null)
-			{
-				Dictionary<string, object> obj = Login.EquipObj(bought);
-				obj["b_Empty"] = 0;     // Packet_BuyItem reads b_Empty as an int: 0 = an item
-				reply["NewItem"] = obj;
-			}
+			// Packet_BuyItem always reads NewItem (an error when absent) and b_Empty as an int: 0 = an item, 1 = none.
+			Dictionary<string, object> obj = bought != null ? Login.EquipObj(bought) : new Dictionary<string, object>();
+			obj["b_Empty"] = bought != null ? 0 : 1;
+			reply["NewItem"] = obj;
 			return reply;
 		}
 

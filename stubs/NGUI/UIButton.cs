@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIButton: keeps isEnabled, its state sprite names and the onClick delegates. Nothing is drawn.
+// Stand-in for NGUI's UIButton: keeps isEnabled, its state sprite names and the onClick delegates, which a click
+// (OnClick, what the Player's `tap UIButton.OnClick@Name` sends) runs. Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,5 +17,12 @@ public class UIButton : MonoBehaviour
 	{
 		get { return mIsEnabled; }
 		set { mIsEnabled = value; }
+	}
+
+	/// <summary>The click a touch sends the button: runs its onClick delegates while it is enabled.</summary>
+	public void OnClick()
+	{
+		if (mIsEnabled)
+			EventDelegate.Execute(onClick);
 	}
 }

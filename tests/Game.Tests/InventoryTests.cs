@@ -1,10 +1,12 @@
 using System;
-using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
+	/// <summary>Issue 11: the inventory (list, item info, equip, lock), reinforce and upgrade, sell and auto-sell, the back key.</summary>
 	public class InventoryTests
 	{
 		/// <summary>Test-only hook: changes the server stand-in's account of this data folder's user.</summary>
@@ -14,27 +16,220 @@ namespace Game.Tests
 				change(GameServer.Account.Find(PlayerPrefs.GetString("UserID", string.Empty)));
 		}
 
-		/// <summary>Puts a new piece of equipment (Itemdb index) in the current hero's bag, as a drop does.</summary>
-		static void GiveItem(GameServer.Account account, int index)
+		/// <summary>Test-only: a new piece of equipment (Itemdb index) in the current hero's bag, marked new as a drop is.</summary>
+		static GameServer.Item Give(GameServer.Account account, int index)
 		{
 			GameServer.Item item = account.NewItem(index, false);
 			item.IsNew = true;
 			account.Characters[account.CurrentSlot].Inventory.Add(item);
+			return item;
+		}
+
+		static GameServer.Character Hero(GameServer.Account account)
+		{
+			return account.Characters[account.CurrentSlot];
+		}
+
+		/// <summary>The returning user's start into the battle, on the same data folder.</summary>
+		static Session Restart(Session session, out string log)
+		{
+			string dataDir = session.DataDir;
+			session.Dispose();
+			Session next = new Session(dataDir);
+			log = next.Play("wait 6", "tap Panel_Login.OnLoginButtonClick", "wait 8");
+			return next;
+		}
+
+		/// <summary>Whether the item info window's Sell button (for the chosen item) can be pressed.</summary>
+		static bool SellEnabled()
+		{
+			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Character_ItemInfo_UI)))
+			{
+				Character_ItemInfo_UI info = (Character_ItemInfo_UI)o;
+				if (info.gameObject.name == "ItemInfo")
+					return info.transform.Find("SellBtn").GetComponent<UIButton>().isEnabled;
+			}
+			return false;
+		}
+
+		static long Last(string log, string pattern)
+		{
+			MatchCollection found = Regex.Matches(log, pattern);
+			Assert.NotEmpty(found);
+			return long.Parse(found[found.Count - 1].Groups[1].Value.Replace(",", ""));
 		}
 
 		[Fact]
-		public void Scratch1()
+		public void Inventory_ListsTheBag_EquipRaisesTheHerosStats_OutfitChangesTheModel_LockIsKept()
 		{
 			using (Session session = new Session())
 			{
-				string log = session.PlayToBattle();
-				SetAccount(a => { GiveItem(a, 600200000); GiveItem(a, 620030000); GiveItem(a, 620010000); });
-				log += session.Play("tap Menu_UI.OnClick_CharacterInfo", "wait 1", "screen", "tap Menu_UI.OnClick_Inventory", "wait 1", "screen",
-					"tap UIToggle.Set@Armor0 true", "screen", "tap Character_InvenItem.OnClickEquip", "wait 1", "screen",
-					"tap UIToggle.Set@Armor2 true", "tap Character_InvenItem.OnClickItem", "wait 1", "screen",
-					"tap UIToggle.Set@ItemInfo true", "tap Character_ItemInfo_UI.OnChangeLockBtn@ItemInfo", "tap Item_InfoWindow.OnClickClose", "wait 1",
-					"tap Character_InvenItem.OnClickEquip", "wait 5", "screen", "tap Menu_UI.OnClick_CharacterInfo", "wait 1", "screen");
-				File.WriteAllText("/tmp/j11/s1.log", log);
+				session.PlayToBattle();
+				GameServer.Item outfit = null;
+				SetAccount(a => { Give(a, 620010000); outfit = Give(a, 620030000); });
+
+				string log = session.Play("tap Menu_UI.OnClick_CharacterInfo", "wait 1", "screen", "key Escape");
+				long defBefore = Last(log, @"Lexi Dias[^\[]*?DEF_U: ([\d,]+)");
+
+				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "tap UIToggle.Set@Armor0 true", "screen");
+				Assert.Contains("\"i_Index\":620010000", log);
+				Assert.Contains("ItemName: Earth Helm", log);
+				Assert.Contains("ItemCount: [3/100]", log);
+
+				log = session.Play("tap Character_InvenItem.OnClickEquip", "wait 1", "screen");
+				Assert.Contains("[Recv] changeequipment {\"i_Result\":0,\"i_Equipslot\":1", log);
+				Assert.Contains("Label: In Use", log);
+
+				// Item info of the outfit, then its lock, sent when the window closes.
+				log = session.Play("tap UIToggle.Set@Armor2 true", "tap Character_InvenItem.OnClickItem", "wait 1", "screen");
+				Assert.Contains("[Character_ItemInfo_UI] UIPopup_Root(Clone)/ItemInfoUI(Clone)/ItemInfoWindow/ItemInfo", log);
+				Assert.Contains("ItemName: Earth Outfit", log);
+				Assert.Contains("PowLabel0: Upper DEF", log);
+				log = session.Play("tap UIToggle.Set@ItemInfo true", "tap Character_ItemInfo_UI.OnChangeLockBtn@ItemInfo", "tap Item_InfoWindow.OnClickClose", "wait 1");
+				Assert.Contains("\"i_Lock\":1}]}", log);
+				Assert.True(outfit.Lock);
+
+				// Wearing the outfit turns Lexi into her costume set: the battle reloads with the new model.
+				log = session.Play("tap Character_InvenItem.OnClickEquip", "wait 5");
+				Assert.Contains("[Recv] changeequipment {\"i_Result\":0,\"i_Equipslot\":3", log);
+				Assert.Contains("Scene loaded: Battle", log);
+				Assert.Equal(110010101, Singleton<MyCharacter>.Instance.CurrentCharInfo.TableIdx);
+				SetAccount(a => Assert.Equal(110010101, Hero(a).TableIdx));
+
+				log = session.Play("key Escape", "tap Menu_UI.OnClick_CharacterInfo", "wait 1", "screen");
+				Assert.True(Last(log, @"Lexi Dias[^\[]*?DEF_U: ([\d,]+)") > defBefore);
+			}
+		}
+
+		[Fact]
+		public void Reinforce_ShowsCostAndTime_TimerFinishes_FinishNowPaysDiamonds_ShortagesShowTheirMessage()
+		{
+			Session session = new Session();
+			try
+			{
+				session.PlayToBattle();
+				SetAccount(a => { a.Powder = 100; a.Cash = 1; });
+				string log;
+				session = Restart(session, out log);
+
+				// No gold yet: the window shows cost and time; the server refuses the reinforce and the shortage shows.
+				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "tap Character_InvenItem.OnClickUpgrade", "wait 1", "screen",
+					"tap ReinforceWindow.OnClickReinforceBtn", "wait 1", "screen");
+				Assert.Contains("[ReinforceWindow] UIPopup_Root(Clone)/ReinforceUI(Clone)/ReinforcePanel/ReinforceWindow", log);
+				long cost = Last(log, @"CostVal: ([\d,]+)");
+				Assert.True(cost > 0);
+				Assert.Matches(@"ReqTime: \d+s", log);
+				Assert.Contains("[Recv] reinforce {\"i_Result\":2001}", log);
+				Assert.Contains("Label_Msg: Not enough gold.", log);
+
+				// With gold the reinforce runs, and its timer finishes into the result window with the new stats.
+				SetAccount(a => a.Gold = 2000);
+				session = Restart(session, out log);
+				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "tap Character_InvenItem.OnClickUpgrade", "wait 1",
+					"tap ReinforceWindow.OnClickReinforceBtn", "wait 1", "screen");
+				Assert.True(Last(log, @"\[Recv\] reinforce .*""i_Gold"":(\d+)") < 2000);
+				Assert.True(Last(log, @"Label_Gold: ([\d,]+)") < 2000);
+				Assert.Contains("Label: Reinforcing", log);
+				log = session.Play("wait 3", "screen");
+				Assert.Contains("[ReinforceResult] UIPopup_Root(Clone)/ReinforceUI(Clone)/ReinforceResultPanel", log);
+				Assert.Contains("AfterUpLvVal: 1", log);
+				Assert.Contains("ReinforceLabel: +1", log);
+				Thread.Sleep(3000);     // the server's clock is the real one
+
+				// The next one is finished now for a diamond; the one after that finds none left.
+				log = session.Play("key Escape", "tap Character_InvenItem.OnClickUpgrade", "wait 1", "tap ReinforceWindow.OnClickReinforceBtn", "wait 1",
+					"tap Character_InvenItem.OnClickUpgrade", "wait 1", "tap ReinforceWindow.OnClickCompleteNowBtn", "wait 1", "screen");
+				Assert.Contains("[Recv] reinforce {\"i_Result\":0", log);
+				Assert.Contains("RemainTime: ", log);
+				Assert.Contains("Label_ReqCashVal: 1", log);
+				log = session.Play("tap ReinforceComplete.OnClickExecute", "wait 1", "screen");
+				Assert.Contains("\"i_Cash\":0,", log);
+				Assert.Contains("Label_Cash: 0", log);
+				Assert.Contains("ReinforceLabel: +2", log);
+				SetAccount(a => Assert.Equal(3, Hero(a).Equip[0].Level));
+
+				log = session.Play("key Escape", "tap Character_InvenItem.OnClickUpgrade", "wait 1", "tap ReinforceWindow.OnClickReinforceBtn", "wait 1",
+					"tap Character_InvenItem.OnClickUpgrade", "wait 1", "tap ReinforceWindow.OnClickCompleteNowBtn", "wait 1", "tap ReinforceComplete.OnClickExecute", "wait 1", "screen");
+				Assert.Contains("[Recv] itemcompleteknow {\"i_Result\":2002}", log);
+				Assert.Contains("Label_Message: Not enough diamonds. Buy more?", log);
+
+				// The completion check at the next battle start finds the finished upgrade (its end time moved up: the server's clock is real).
+				SetAccount(a => Hero(a).Equip[0].CompleteMs = GameServer.Account.NowMs());
+				session = Restart(session, out log);
+				Assert.Contains("[Recv] itemcheck {\"i_Result\":0,\"b_Complete\":true}", log);
+				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "screen");
+				Assert.Contains("ReinforceLabel: +3", log);
+			}
+			finally
+			{
+				session.Dispose();
+			}
+		}
+
+		[Fact]
+		public void Sell_LockedItemCannot_UnlockedSellsForGold_AutoSellFromFloor101SellsNewDrops()
+		{
+			using (Session session = new Session())
+			{
+				session.PlayToBattle();
+				GameServer.Item helm = null;
+				SetAccount(a => { helm = Give(a, 620010000); helm.Lock = true; a.MaxStage = 501; });
+
+				// The next stage clear reports floor 101: auto-sell unlocks.
+				string log = session.Play("wait 15", "screen", "tap Panel_CommonBox.OnClickClose");
+				Assert.Contains("Label_Msg: Auto-sell unlocked!", log);
+
+				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "tap UIToggle.Set@Armor0 true", "tap Character_InvenItem.OnClickItem", "wait 1", "screen");
+				Assert.Contains("Label: Auto Sell", log);
+				Assert.Contains("ItemName: Earth Helm", log);
+				Assert.False(SellEnabled());
+				session.Play("tap UIToggle.Set@ItemInfo false", "tap Character_ItemInfo_UI.OnChangeLockBtn@ItemInfo");
+				Assert.True(SellEnabled());
+				log = session.Play("tap Item_InfoWindow.OnClickClose", "wait 1", "screen");
+				Assert.Contains("\"i_Lock\":0}]}", log);
+				long goldBefore = Last(log, @"Label_Gold: ([\d,]+)");
+
+				log = session.Play("tap Character_InvenItem.OnClickItem", "wait 1", "tap Character_ItemInfo_UI.OnClickSell@ItemInfo", "wait 1", "screen");
+				Assert.Contains("Label_Message: Sell this item?", log);
+				long price = Last(log, @"Label_ReqCashVal: ([\d,]+)");
+				log = session.Play("tap ReinforceComplete.OnClickExecute", "wait 3", "screen");
+				long gold = Last(log, @"\[Recv\] sellitem .*""i_Gold"":(\d+)");
+				Assert.True(Last(log, @"Label_Gold: ([\d,]+)") >= gold);
+				Assert.True(gold >= goldBefore + price);
+				SetAccount(a => Assert.DoesNotContain(helm, Hero(a).Inventory));
+
+				// Auto-sell up to grade 2 (Uncommon): the bag's grade-1 pieces go at once, then each new drop of that grade,
+				// its gold riding on the next reply (here the inventory's refresh).
+				SetAccount(a => Give(a, 620040000));
+				log = session.Play("tap EquipInven_UI.OnClickAutoSellBtn", "wait 1", "screen", "tap Panel_AutoSell.SelectGrade 2", "tap UIToggle.Set@ApplyOn true",
+					"tap Panel_AutoSell.Close", "wait 1");
+				Assert.Contains("Label: Up to Uncommon", log);
+				Assert.Contains("[Send] setautosell {\"s_UUID\"", log);
+				Assert.Contains("\"i_SellGrade\":2}", log);
+				Assert.Contains("[Push] autosell", log);
+				GameServer.Item drop = null;
+				SetAccount(a => drop = Give(a, 620040000));
+				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 3", "screen");
+				Assert.Contains("[Push] autosell", log);
+				SetAccount(a => Assert.DoesNotContain(drop, Hero(a).Inventory));
+				Assert.True(Last(log, @"Label_Gold: ([\d,]+)") > gold);
+			}
+		}
+
+		[Fact]
+		public void BackKey_ClosesTheTopPopup_ThenAsksToQuit()
+		{
+			using (Session session = new Session())
+			{
+				session.PlayToBattle();
+				string log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "tap Character_InvenItem.OnClickItem", "wait 1", "key Escape", "wait 1", "screen");
+				Assert.DoesNotContain("[Item_InfoWindow]", log.Substring(log.LastIndexOf("> screen")));
+				Assert.Contains("[EquipInven_UI]", log.Substring(log.LastIndexOf("> screen")));
+				log = session.Play("key Escape", "wait 1", "screen");
+				Assert.DoesNotContain("[EquipInven_UI]", log);
+				log = session.Play("key Escape", "wait 1", "screen");
+				Assert.Contains("Label_Msg: Quit the game?", log);
+				Assert.False(session.HasQuit);
 			}
 		}
 	}

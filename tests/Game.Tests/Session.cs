@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using Player;
 
@@ -21,7 +22,16 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_SERVER", s_Server);
 			DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+			ClearSignIn();
 			m_Host.Start();
+		}
+
+		/// <summary>A new start of the app is signed in nowhere: the sign-in state that outlives a session in this test process is cleared.</summary>
+		static void ClearSignIn()
+		{
+			typeof(CGooglePlayService).GetField("isAuthenticate", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
+			typeof(Facebook.Unity.AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
 		}
 
 		public bool HasQuit => m_Host.HasQuit;

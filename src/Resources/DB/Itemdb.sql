@@ -24,3 +24,5 @@ INSERT INTO MiscInfo VALUES (720000100, 40008, 41008, 'Icon_Misc_720000100', 4, 
 INSERT INTO MiscInfo VALUES (720000200, 40009, 41009, 'Icon_Misc_720000200', 4, 3, 0, 1, 1, 1, 1, 1, 4, 0, 1, 0, 0, 5000, 0, 0, 0, '');
 INSERT INTO MiscInfo VALUES (730000100, 40010, 41010, 'Icon_Misc_730000100', 4, 3, 0, 1, 1, 1, 1, 1, 5, 0, 1, 0, 1, 80, 0, 0, 0, 'buydiamond80');
 INSERT INTO MiscInfo VALUES (730000200, 40011, 41011, 'Icon_Misc_730000200', 4, 3, 0, 1, 1, 1, 1, 1, 5, 0, 1, 0, 1, 500, 0, 0, 0, 'buydiamond500');
+INSERT INTO MiscInfo VALUES (730000300, 40012, 41012, 'Icon_Misc_730000300', 4, 3, 0, 1, 1, 1, 1, 1, 5, 0, 1, 0, 1, 0, 0, 0, 0, 'basicdaily');
+INSERT INTO MiscInfo VALUES (730000400, 40013, 41013, 'Icon_Misc_730000400', 4, 3, 0, 1, 1, 1, 1, 1, 5, 0, 1, 0, 1, 0, 0, 0, 0, 'advancedaily');

@@ -31,6 +31,10 @@ INSERT INTO ServerErrorStringinfo VALUES (8002, '이미 사용한 쿠폰입니�
 INSERT INTO ServerErrorStringinfo VALUES (8003, '만료된 쿠폰입니다.', 'This coupon has expired.', NULL, NULL);
 CREATE TABLE Stringinfo01 (s_Index TEXT, s_TextKor TEXT, s_TextEng TEXT, s_TextChina TEXT, s_TextJap TEXT);
 CREATE TABLE Stringinfo02 (i_Index INTEGER, s_TextKor TEXT, s_TextEng TEXT, s_TextChina TEXT, s_TextJap TEXT);
+INSERT INTO Stringinfo02 VALUES (14, '₩1,100', '₩1,100', NULL, NULL);
+INSERT INTO Stringinfo02 VALUES (15, '₩5,500', '₩5,500', NULL, NULL);
+INSERT INTO Stringinfo02 VALUES (16, '₩3,300', '₩3,300', NULL, NULL);
+INSERT INTO Stringinfo02 VALUES (17, '₩11,000', '₩11,000', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (10001, '렉시 디아스', 'Lexi Dias', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (10002, '셰린 레온하르트', 'Sherin Leonhardt', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (10101, '고블린', 'Goblin', NULL, NULL);
@@ -117,6 +121,8 @@ INSERT INTO Stringinfo02 VALUES (40008, '골드 1000', 'Gold x1000', NULL, NULL)
 INSERT INTO Stringinfo02 VALUES (40009, '골드 5000', 'Gold x5000', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (40010, '다이아 80', 'Diamond x80', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (40011, '다이아 500', 'Diamond x500', NULL, NULL);
+INSERT INTO Stringinfo02 VALUES (40012, '기본 일일 패키지', 'Basic Daily Package', NULL, NULL);
+INSERT INTO Stringinfo02 VALUES (40013, '고급 일일 패키지', 'Advanced Daily Package', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (41001, '잠시 동안 공격력이 오릅니다.', 'Raises attack for a while.', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (41002, '잠시 동안 공격 속도가 오릅니다.', 'Raises attack speed for a while.', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (41003, '하드코어 모드에 입장합니다.', 'Enter hardcore mode.', NULL, NULL);
@@ -128,6 +134,8 @@ INSERT INTO Stringinfo02 VALUES (41008, '골드 주머니입니다.', 'A bag of 
 INSERT INTO Stringinfo02 VALUES (41009, '골드 주머니입니다.', 'A bag of gold.', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (41010, '다이아 묶음입니다.', 'A pile of diamonds.', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (41011, '다이아 묶음입니다.', 'A pile of diamonds.', NULL, NULL);
+INSERT INTO Stringinfo02 VALUES (41012, '30일 동안 매일 다이아를 받습니다.', 'Diamonds every day for 30 days.', NULL, NULL);
+INSERT INTO Stringinfo02 VALUES (41013, '30일 동안 매일 다이아를 받습니다.', 'Diamonds every day for 30 days.', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (50001, '공격 속도 +20%', 'Attack speed +20%', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (50002, '공격력 +20%', 'Attack +20%', NULL, NULL);
 INSERT INTO Stringinfo02 VALUES (50003, '콤보 확률 +10', 'Combo rate +10', NULL, NULL);
@@ -276,10 +284,10 @@ INSERT INTO UiStringinfo VALUES ('HardCore_CurScore:{0}', '점수: {0}', 'Score:
 INSERT INTO UiStringinfo VALUES ('HardCore_Exit', '하드코어 모드를 나가시겠습니까?', 'Leave hardcore mode?', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('HardCore_Have', '보유', 'Owned', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('HardCore_HighScore:{0}', '최고 점수: {0}', 'Best: {0}', NULL, NULL);
-INSERT INTO UiStringinfo VALUES ('HardCore_No', '취소', 'Cancel', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('HardCore_No', '하드코어 티켓이 없습니다.', 'You have no hardcore ticket.', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('HardCore_Title', '하드코어', 'Hardcore', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('HardCore_Use', '사용', 'Use', NULL, NULL);
-INSERT INTO UiStringinfo VALUES ('HardCore_Yes', '시작', 'Start', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('HardCore_Yes', '티켓 1장으로 하드코어 모드에 도전합니다.', 'Use one ticket to enter hardcore mode.', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Hour', '시간', 'h', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('InvaildUseType', '여기서는 사용할 수 없는 아이템입니다.', 'This item cannot be used here.', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Item_BalanceDesc', '균형 세트', 'Balanced set', NULL, NULL);
@@ -380,6 +388,9 @@ INSERT INTO UiStringinfo VALUES ('Shield_Title', '보호막', 'Shield', NULL, NU
 INSERT INTO UiStringinfo VALUES ('Shop_BuyResult', '구매가 완료되었습니다.', 'Purchase complete.', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Shop_Advice', '추천', 'Recommended', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Shop_Combo', '콤보', 'Combos', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('Shop_Equipment', '장비', 'Equipment', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('Shop_Misc', '기타', 'Items', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('Shop_Money', '재화', 'Currency', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Shop_RandomOption', '랜덤 옵션 {0}개', 'Random options: {0}', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Shop_Sell', '판매', 'Sell', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Shop_UseType', '{0} 전용', 'For {0}', NULL, NULL);

@@ -5,7 +5,8 @@
 //
 // One frame (Step), in Unity's order: time advances by FrameStep (1/30 s, times timeScale for the
 // scaled clock); Start for behaviours that have not started; Update; Invoke calls that are due;
-// coroutines that can resume; LateUpdate; OnGUI (once); scene loads and unloads asked for this frame.
+// coroutines that can resume; Animators (clips advance, their events fire); LateUpdate; OnGUI (once);
+// scene loads and unloads asked for this frame.
 // Objects passed to Destroy go away at the end of each of these phases.
 using System;
 using System.Collections;
@@ -99,6 +100,8 @@ namespace UnityEngine
 			ProcessDestroys();
 			RunInvokes();
 			RunCoroutines();
+			ProcessDestroys();
+			Animator.UpdateAll();
 			ProcessDestroys();
 			RunMessage("LateUpdate");
 			ProcessDestroys();
@@ -510,6 +513,24 @@ namespace UnityEngine
 				s_Methods[(type, name)] = found;
 				return found;
 			}
+		}
+
+		/// <summary>An animation event: calls the parameterless method of that name on every behaviour of the
+		/// object (disabled ones too); false when none has it.</summary>
+		internal static bool SendToObject(GameObject go, string message)
+		{
+			bool found = false;
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				if (!(c is MonoBehaviour mb) || mb.m_Destroyed)
+					continue;
+				MethodInfo m = FindMethod(mb.GetType(), message);
+				if (m == null)
+					continue;
+				found = true;
+				Call(mb, m);
+			}
+			return found;
 		}
 
 		static void Send(MonoBehaviour mb, string message)

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's legacy Animation component, AnimationClip and AnimationEvent:
-// nothing is played. A clip with no file behind it lasts a fixed 1 second; events added to a clip
-// are kept.
+// the Animation component plays nothing; an Animator plays clips and fires their events (see Animator).
+// A clip with no file behind it lasts a fixed 1 second and does not loop.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,6 +16,9 @@ namespace UnityEngine
 
 		/// <summary>Length in seconds: a placeholder clip lasts 1 second.</summary>
 		public float length { get; internal set; } = 1f;
+
+		/// <summary>Whether an Animator playing it wraps at the end (placeholder clips don't).</summary>
+		internal bool isLooping { get; set; }
 
 		/// <summary>A copy of the clip's events, as Unity hands out.</summary>
 		public AnimationEvent[] events => m_Events.ToArray();

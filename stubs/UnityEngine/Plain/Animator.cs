@@ -1,16 +1,37 @@
-// Stand-in for the Unity engine's Animator: nothing is played; the state asked for, the speed,
-// root motion and parameter values are kept. A blank Animator has a blank controller with no
+// Stand-in for the Unity engine's Animator: a state is the controller's clip of that name. Play and
+// CrossFade start it from time 0 (a cross-fade switches at once); as in Unity (no time offset given),
+// asking for the state already current keeps it where it is, and a name with no clip changes nothing.
+// Each frame, after coroutines (Engine.Step), an enabled Animator on an active object advances its clip
+// by the scaled deltaTime times speed; every AnimationEvent whose time is passed calls the parameterless
+// method of that name on each MonoBehaviour of the Animator's GameObject (an error is logged when none
+// has it). A non-looping clip stays at its end; a looping one wraps and fires its events again.
+// Root motion and parameter values are only kept. A blank Animator has a blank controller with no
 // clips and no parameters.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
+		/// <summary>Animators that were given a state, ticked by the frame loop.</summary>
+		static readonly List<Animator> s_Playing = new List<Animator>();
+
 		readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 		readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 		readonly Dictionary<string, int> m_Ints = new Dictionary<string, int>();
 		readonly HashSet<string> m_Triggers = new HashSet<string>();
+
+		// Play state, in an object Instantiate does not copy: a copy starts with no state, as in Unity.
+		sealed class Playback
+		{
+			public string State;
+			public AnimationClip Clip;
+			public float Time;
+			public bool Started;   // the first tick also fires events at time 0
+			public int Serial;     // changes with each new state, so a replaced clip stops advancing
+		}
+		readonly Playback m_Playback = new Playback();
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
 		public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
@@ -18,22 +39,118 @@ namespace UnityEngine
 		public bool applyRootMotion { get; set; }
 
 		/// <summary>The state last started by Play or CrossFade.</summary>
-		internal string currentState { get; private set; }
+		internal string currentState => m_Playback.State;
 
 		public void Play(string stateName)
 		{
-			currentState = stateName;
+			Begin(stateName);
 		}
 
 		public void CrossFade(string stateName, float normalizedTransitionDuration)
 		{
-			currentState = stateName;
+			Begin(stateName);
 		}
 
 		public void SetBool(string name, bool value) => m_Bools[name] = value;
 		public void SetFloat(string name, float value) => m_Floats[name] = value;
 		public void SetInteger(string name, int value) => m_Ints[name] = value;
 		public void SetTrigger(string name) => m_Triggers.Add(name);
+
+		void Begin(string stateName)
+		{
+			AnimationClip clip = null;
+			AnimationClip[] clips = runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : null;
+			if (clips != null)
+				foreach (AnimationClip c in clips)
+					if (c != null && c.name == stateName)
+					{
+						clip = c;
+						break;
+					}
+			if (clip == null || (stateName == m_Playback.State && clip == m_Playback.Clip))
+				return;
+			m_Playback.State = stateName;
+			m_Playback.Clip = clip;
+			m_Playback.Time = 0f;
+			m_Playback.Started = false;
+			m_Playback.Serial++;
+			if (!s_Playing.Contains(this))
+				s_Playing.Add(this);
+		}
+
+		/// <summary>Frame loop: advances every playing Animator by the scaled frame time and fires its events.</summary>
+		internal static void UpdateAll()
+		{
+			foreach (Animator a in s_Playing.ToArray())
+			{
+				if (a.m_Destroyed)
+				{
+					s_Playing.Remove(a);
+					continue;
+				}
+				if (a.enabled && a.m_GameObject != null && a.m_GameObject.IsLive)
+					a.Advance(Time.deltaTime * a.speed);
+			}
+		}
+
+		void Advance(float delta)
+		{
+			Playback p = m_Playback;
+			AnimationClip clip = p.Clip;
+			if (delta < 0f)
+				delta = 0f;
+			if (p.Started && delta == 0f)
+				return;
+			int serial = p.Serial;
+			float length = clip.length;
+			float from = p.Time;
+			float to = from + delta;
+			bool fromInclusive = !p.Started;
+			p.Started = true;
+			if (!clip.isLooping || length <= 0f)
+			{
+				if (to > length)
+					to = length;
+				p.Time = to;
+				Fire(clip, from, to, fromInclusive, serial);
+				return;
+			}
+			while (true)
+			{
+				float end = to < length ? to : length;
+				p.Time = end;
+				if (!Fire(clip, from, end, fromInclusive, serial))
+					return;
+				if (to < length)
+					return;
+				// Wraps: the next loop starts at 0 and fires its events at 0 again.
+				to -= length;
+				from = 0f;
+				fromInclusive = true;
+				p.Time = to;
+			}
+		}
+
+		/// <summary>Fires the clip's events with from &lt; time (or from &lt;= time) and time &lt;= to, in time order
+		/// (all of them, as Unity gathers a frame's events first, unless a receiver destroyed or deactivated the
+		/// object); false when the object is gone or a receiver started another state.</summary>
+		bool Fire(AnimationClip clip, float from, float to, bool fromInclusive, int serial)
+		{
+			List<AnimationEvent> due = new List<AnimationEvent>();
+			foreach (AnimationEvent e in clip.events)
+				if ((fromInclusive ? e.time >= from : e.time > from) && e.time <= to)
+					due.Add(e);
+			if (due.Count == 0)
+				return true;
+			foreach (AnimationEvent e in due.OrderBy(e => e.time))
+			{
+				if (!Engine.SendToObject(m_GameObject, e.functionName))
+					Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + clip.name + "' of '" + m_GameObject.name + "' has no receiver.");
+				if (m_Destroyed || !enabled || !m_GameObject.IsLive)
+					return false;
+			}
+			return m_Playback.Serial == serial;
+		}
 	}
 
 	public class RuntimeAnimatorController : Object
