@@ -38,14 +38,13 @@ public class AssetBundleInfo {
                 yield break;
             }
 
-            byte[] bytes = www.bytes;
-            if (bytes.Length > MaxFileSizeByte) {
-                Debug.LogErrorFormat("Bundle file is too large : {0} ({1} bytes)", Url, bytes.Length);
+            if (www.bytes.Length > MaxFileSizeByte) {
+                Debug.LogErrorFormat("Bundle file is too large : {0} ({1} bytes)", Url, www.bytes.Length);
                 yield break;
             }
 
+            AssetBundle = www.assetBundle;
             string name = Url.Substring(Url.LastIndexOf('/') + 1);
-            AssetBundle = AssetBundle.FromBytes(bytes, name);
             // The version of each bundle kept, which the patch check reads back as "Scene_<name>" or "Resource_<name>".
             PlayerPrefs.SetInt((IsSceneLoad ? "Scene_" : "Resource_") + name, Version);
         }

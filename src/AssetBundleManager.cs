@@ -59,7 +59,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
     {
         this.IsDevelop = IsDevelop;
 
-        // Language COUNT marks that no language is chosen yet. The selection panel is shown
+        // Language Max marks that no language is chosen yet. The selection panel is shown
         // instead, and MsgParse is not called here.
         if (MyPlayerPrefs.LoadLanguageType() == (int)GameOption.e_Language.Max)
         {

@@ -131,10 +131,12 @@ public class CharacterScene : Singleton<CharacterScene>
 						instMain.name = mainWeapon.name;
 						
 						GameObject subWeapon = (GameObject)Singleton<ObjectPoolManager>.Instance.GetPrefab(ObjectDefine.e_ObjectPoolType.Weapon, iter.SecondaryWeapon);
-						if (subWeapon != null) { // a hero with one weapon has no left prefab (as BattleObject and ShopScene check)
-						GameObject instSub = MonoBehaviour.Instantiate(subWeapon, socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_L).position, socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_L).rotation) as GameObject;
-						instSub.transform.parent = socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_L);
-						instSub.name = subWeapon.name;
+						// A hero with one weapon has no left prefab.
+						if (subWeapon != null)
+						{
+							GameObject instSub = MonoBehaviour.Instantiate(subWeapon, socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_L).position, socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_L).rotation) as GameObject;
+							instSub.transform.parent = socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_L);
+							instSub.name = subWeapon.name;
 						}
 						
 						// The loop index becomes the set type, so set order in the table must

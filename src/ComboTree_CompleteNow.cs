@@ -116,7 +116,7 @@ public class ComboTree_CompleteNow : MonoBehaviour, IEscProcessor
 		
 		if(NetworkManager.IsConnectServer)
 		{
-			Singleton<NetworkManager>.Instance.Send_UnlockComboNow(refSlotInfo.DBInfo.iIndex);
+			NetworkManager.Instance.Send_UnlockComboNow(refSlotInfo.DBInfo.iIndex);
 		}
 		
 		// Closes whether or not the request was sent.

@@ -87,7 +87,7 @@ public class ComboTree_OpenNow : MonoBehaviour, IEscProcessor
 		
 		if(NetworkManager.IsConnectServer)
 		{
-			Singleton<NetworkManager>.Instance.Send_UnlockComboNow(refSlotInfo.DBInfo.iIndex);
+			NetworkManager.Instance.Send_UnlockComboNow(refSlotInfo.DBInfo.iIndex);
 		}
 	}
 	

@@ -253,7 +253,7 @@ public class EquipInven_UI : MonoBehaviour, IEscProcessor
 
         CharInventory charInven = Singleton<MyInventory>.Instance.GetInventory(charinfo.CharacterUID);
 
-        // Goes through every part from Weapon up to, but not including, End.
+        // Goes through every part from Weapon up to, but not including, Max.
         for (ItemDefine.e_EquipPartType part = ItemDefine.e_EquipPartType.Weapon; part < ItemDefine.e_EquipPartType.Max; part++)
         {
             // 현재 착용 아이템 완성시 업글알림.

@@ -64,11 +64,7 @@ public class PvpRank_Ranking : MonoBehaviour
 
 	void ClearRows()
 	{
-		List<Transform> Children = new List<Transform>();
-		for(int i = 0; i < m_Grid.transform.childCount; ++i)
-			Children.Add(m_Grid.transform.GetChild(i));
-
-		foreach(Transform t in Children)
+		foreach(Transform t in m_Grid.GetChildList())
 			GameObject.DestroyImmediate(t.gameObject);
 	}
 }

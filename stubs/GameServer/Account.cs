@@ -23,7 +23,7 @@ namespace GameServer
 		public long CompleteMs;
 		public bool IsNew;          // shown once as new (-1) in the item list
 
-		/// <summary>Equip slot: 0 weapon, 1-5 armour by type, 6 ring, 7 amulet (ItemHelper.CheckIndex).</summary>
+		/// <summary>Equip slot: 0 weapon, 1-5 armour by type, 6 amulet, 7 ring (ItemHelper.CheckIndex).</summary>
 		public int Slot
 		{
 			get
@@ -40,6 +40,16 @@ namespace GameServer
 	{
 		public int Level;
 		public long EndMs;          // 0 = ready; else the level-up ends then
+
+		/// <summary>Applies a level-up whose time is over.</summary>
+		public void Settle(long now)
+		{
+			if (EndMs != 0 && EndMs <= now)
+			{
+				Level++;
+				EndMs = 0;
+			}
+		}
 	}
 
 	class Character
@@ -51,7 +61,6 @@ namespace GameServer
 		public int Exp;             // exp inside the current level
 		public int TotalExp;
 		public int RemainPoint;
-		public long Hp = -1;        // last reported by sethp, -1 = full
 		public int[] Combo = new int[5];
 		public int[] ExCombo = new int[11];
 		public Item[] Equip = new Item[8];
@@ -130,6 +139,12 @@ namespace GameServer
 			if (string.IsNullOrEmpty(uuid) || !ByUuid.TryGetValue(uuid, out account))
 				return null;
 			return account;
+		}
+
+		/// <summary>Every account the server holds.</summary>
+		public static List<Account> EnumerateAll()
+		{
+			return new List<Account>(ByUuid.Values);
 		}
 
 		public static Account FindBySns(string token)
@@ -237,6 +252,21 @@ namespace GameServer
 				if (option > 0 && Tables.HasItemOption(option))
 					item.Option = option;
 			}
+			return item;
+		}
+
+		/// <summary>A piece from a random one of the Itemdb rows into the hero's bag, shown as new, with a second option
+		/// from grade 2; null if there is none.</summary>
+		public Item GiveRandomItem(Character hero, List<Dictionary<string, object>> rows)
+		{
+			if (rows.Count == 0)
+				return null;
+			Dictionary<string, object> row = rows[Rng.Next(rows.Count)];
+			Item item = NewItem(Tables.Int(row, "i_Index"), Tables.Int(row, "i_Grade") >= 2);
+			if (item == null)
+				return null;
+			item.IsNew = true;
+			hero.Inventory.Add(item);
 			return item;
 		}
 

@@ -24,12 +24,6 @@ namespace GameServer
 		public Dictionary<int, int> AchievePushed = new Dictionary<int, int>();   // active step -> count last told
 		public HashSet<string> UsedCoupons = new HashSet<string>();
 
-		/// <summary>Every account the server holds.</summary>
-		public static List<Account> EnumerateAll()
-		{
-			return new List<Account>(ByUuid.Values);
-		}
-
 		/// <summary>Credits one reward of AchieveDefine.e_RewardType (0 gold, 1 powder, 2 essence, 3 diamonds, 4 hardcore ticket).</summary>
 		public void CreditReward(int type, int amount)
 		{
@@ -65,17 +59,14 @@ namespace GameServer
 
 		public static void Map(WebApplication app)
 		{
-			Packets.Route(app, "rewardachivements", RewardAchievement);
-			Packets.Route(app, "passiveup", PassiveUp);
-			Packets.Route(app, "couponuse", CouponUse);
+			Packets.RouteAccount(app, "rewardachivements", RewardAchievement);
+			Packets.RouteAccount(app, "passiveup", PassiveUp);
+			Packets.RouteAccount(app, "couponuse", CouponUse);
 		}
 
 		/// <summary>Claims the finished active step i_Index: its reward, and the chain's next step (or the same step, complete).</summary>
-		static Dictionary<string, object> RewardAchievement(Request req)
+		static Dictionary<string, object> RewardAchievement(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int index = req.Int("i_Index");
 			Dictionary<string, object> row = Tables.Achievement(index);
 			AchievementStep step = account.Achievements.Find(s => s.Index == index);
@@ -104,7 +95,7 @@ namespace GameServer
 			account.AchievePushed[step.Index] = current;
 
 			Dictionary<string, object> reply = Packets.Ok();
-			reply["list_reward"] = new List<object> { new Dictionary<string, object> { { "i_Type", type }, { "i_EA", amount } } };
+			reply["list_reward"] = new List<object> { Packets.Reward(type, amount) };
 			reply["sub_Next"] = new Dictionary<string, object>
 			{
 				{ "i_Index", step.Index },
@@ -144,11 +135,8 @@ namespace GameServer
 		}
 
 		/// <summary>Starts one level of a passive: the client's cost in powder and time (PassiveSkill.Update) for its level.</summary>
-		static Dictionary<string, object> PassiveUp(Request req)
+		static Dictionary<string, object> PassiveUp(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Character character = account.GetCharacter(req.Str("s_charIdx"));
 			int kind = req.Int("i_Kind");
 			Passive passive;
@@ -157,11 +145,7 @@ namespace GameServer
 				return Packets.Error(ErrorId.NotExistIndex);
 
 			long now = Account.NowMs();
-			if (passive.EndMs != 0 && passive.EndMs <= now)
-			{
-				passive.Level++;
-				passive.EndMs = 0;
-			}
+			passive.Settle(now);
 			if (passive.EndMs != 0)
 				return Packets.Error(ErrorId.RemainTimeCombo);
 			if (passive.Level >= Tables.Int(row, "i_MaxLevel"))
@@ -185,11 +169,8 @@ namespace GameServer
 		}
 
 		/// <summary>A coupon code from the list at the top: its rewards once per account; unknown 8001, used 8002, expired 8003.</summary>
-		static Dictionary<string, object> CouponUse(Request req)
+		static Dictionary<string, object> CouponUse(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			string code = req.Str("s_Coupon").Trim().ToUpperInvariant();
 			Coupon coupon = Array.Find(Coupons, c => c.Code == code);
 			if (coupon == null)
@@ -204,7 +185,7 @@ namespace GameServer
 			for (int i = 0; i + 1 < coupon.Rewards.Length; i += 2)
 			{
 				account.CreditReward(coupon.Rewards[i], coupon.Rewards[i + 1]);
-				rewards.Add(new Dictionary<string, object> { { "i_Type", coupon.Rewards[i] }, { "i_EA", coupon.Rewards[i + 1] } });
+				rewards.Add(Packets.Reward(coupon.Rewards[i], coupon.Rewards[i + 1]));
 			}
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["list_CouponUse"] = rewards;

@@ -1,6 +1,6 @@
 // Part of the server stand-in (stubs/GameServer): the auto battle's packets. buffstatus (server clock, ad
-// cooldowns, shield, active buffs), getcharexp (stage clear: exp and level, gold, powder, ticket and item
-// drops, next stage), getmobgold, sethp, buffclear.
+// cooldowns, shield, active buffs) and getcharexp (stage clear: exp and level, gold, powder, ticket and item
+// drops, next stage).
 // Stage clear rule, from the tables: the cleared stage's monster tier is found as the client finds it
 // (BattleMap.SetSpawnMonster: scene boss / boss / middle boss when the stage is a multiple of the spawn
 // levels of its map's MonsterSpawninfo row); exp = f_Mobexpvar x stage x (tier + 1); gold = a roll in
@@ -21,37 +21,34 @@ namespace GameServer
 
 		public static void Map(WebApplication app)
 		{
-			Packets.Route(app, "buffstatus", BuffStatus);
-			Packets.Route(app, "getcharexp", GetCharExp);
-			Packets.Route(app, "getmobgold", GetMobGold);
-			Packets.Route(app, "sethp", SetHp);
-			Packets.Route(app, "buffclear", BuffClear);
+			Packets.RouteAccount(app, "buffstatus", BuffStatus);
+			Packets.RouteAccount(app, "getcharexp", GetCharExp);
 		}
 
-		static Dictionary<string, object> BuffStatus(Request req)
+		static Dictionary<string, object> BuffStatus(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
-			List<object> buffs = new List<object>();
-			foreach (Buff buff in account.ActiveBuffs())
-				buffs.Add(new Dictionary<string, object> { { "i_Index", buff.Index }, { "l_Time", buff.EndMs } });
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["l_Time"] = Account.NowMs();
 			reply["l_CoolTime"] = account.AdCoolMs;
 			reply["l_DiaCoolTime"] = account.DiaCoolMs;
 			reply["l_ShieldTime"] = account.ShieldMs;
-			reply["list_ActiveBuff"] = buffs;
+			reply["list_ActiveBuff"] = BuffList(account);
 			return reply;
+		}
+
+		/// <summary>list_ActiveBuff: the account's running buffs with their end times.</summary>
+		internal static List<object> BuffList(Account account)
+		{
+			List<object> buffs = new List<object>();
+			foreach (Buff buff in account.ActiveBuffs())
+				buffs.Add(new Dictionary<string, object> { { "i_Index", buff.Index }, { "l_Time", buff.EndMs } });
+			return buffs;
 		}
 
 		/// <summary>Stage clear of the current hero. i_GainExp carries the client's stage; the server's own stage
 		/// is used when it is missing or beyond the furthest stage reached.</summary>
-		static Dictionary<string, object> GetCharExp(Request req)
+		static Dictionary<string, object> GetCharExp(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Character character = account.GetCharacter(req.Str("s_charIndx"));
 			if (character == null)
 				return Packets.Error(ErrorId.NotExistIndex);
@@ -70,7 +67,7 @@ namespace GameServer
 			AddReward(rewards, Gold, (int)gold);
 			if (tier > 0)
 			{
-				int powder = Math.Max(1, (int)(Tables.Float(Tables.MobGold(), "f_RewardPowderVar0") * stage * tier));
+				int powder = StagePowder(stage * tier);
 				account.Powder += powder;
 				AddReward(rewards, Powder, powder);
 			}
@@ -101,36 +98,6 @@ namespace GameServer
 			return reply;
 		}
 
-		/// <summary>Gold for one monster of the current stage, added to the account; the reply is the total.</summary>
-		static Dictionary<string, object> GetMobGold(Request req)
-		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
-			account.Gold += StageGold(account, account.Stage);
-			Dictionary<string, object> reply = Packets.Ok();
-			reply["i_gold"] = account.Gold;
-			return reply;
-		}
-
-		static Dictionary<string, object> SetHp(Request req)
-		{
-			Character character = Account.FindCharacter(req.Str("s_CharIdx"));
-			if (character == null)
-				return Packets.Error(ErrorId.NotExistIndex);
-			character.Hp = req.Long("i_HP", -1);
-			return Packets.Ok();
-		}
-
-		static Dictionary<string, object> BuffClear(Request req)
-		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
-			account.Buffs.Clear();
-			return Packets.Ok();
-		}
-
 		// ---- rules ----
 
 		/// <summary>0 normal, 1 middle boss, 2 boss, 3 scene boss (ObjectDefine.e_MonsterLevel), as the client spawns it.</summary>
@@ -156,7 +123,8 @@ namespace GameServer
 			return every > 0 && stage % every == 0;
 		}
 
-		static long StageGold(Account account, int stage)
+		/// <summary>A roll in [i_mobgoldmin, i_mobgoldmax] of the monster gold row, times the stage.</summary>
+		internal static long StageGold(Account account, int stage)
 		{
 			Dictionary<string, object> row = Tables.MobGold();
 			if (row == null)
@@ -164,6 +132,12 @@ namespace GameServer
 			int min = Tables.Int(row, "i_mobgoldmin");
 			int max = Math.Max(min, Tables.Int(row, "i_mobgoldmax"));
 			return (long)account.Rng.Next(min, max + 1) * stage;
+		}
+
+		/// <summary>f_RewardPowderVar0 of the monster gold row times the given factor, at least 1.</summary>
+		internal static int StagePowder(int factor)
+		{
+			return Math.Max(1, (int)(Tables.Float(Tables.MobGold(), "f_RewardPowderVar0") * factor));
 		}
 
 		static int TierGold(int stage, int tier)
@@ -196,15 +170,9 @@ namespace GameServer
 		/// <summary>A random piece the hero can use goes to its inventory (shown as new); null if there is none.</summary>
 		static Item Drop(Account account, Character character)
 		{
-			List<Dictionary<string, object>> rows = Tables.DropItems(character.TableIdx);
-			if (rows.Count == 0)
-				return null;
-			Dictionary<string, object> row = rows[account.Rng.Next(rows.Count)];
-			Item item = account.NewItem(Tables.Int(row, "i_Index"), Tables.Int(row, "i_Grade") >= 2);
+			Item item = account.GiveRandomItem(character, Tables.DropItems(character.TableIdx));
 			if (item == null)
 				return null;
-			item.IsNew = true;
-			character.Inventory.Add(item);
 			// Every chat client announces the drop (ChatManager's "getitembroadcast": Message_Equipment).
 			Chat.Broadcast("getitembroadcast", new Dictionary<string, object> { { "strNickname", account.NickName }, { "iIndex", item.Index }, { "iGrade", item.Grade } });
 			return item;
@@ -213,7 +181,7 @@ namespace GameServer
 		static void AddReward(List<object> rewards, int type, int amount)
 		{
 			if (amount > 0)
-				rewards.Add(new Dictionary<string, object> { { "i_Type", type }, { "i_EA", amount } });
+				rewards.Add(Packets.Reward(type, amount));
 		}
 	}
 }

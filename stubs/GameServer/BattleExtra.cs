@@ -23,26 +23,20 @@ namespace GameServer
 	{
 		public static void Map(WebApplication app)
 		{
-			Packets.Route(app, "inquirydaily", InquiryDaily);
-			Packets.Route(app, "itemcheck", ItemCheck);
+			Packets.RouteAccount(app, "inquirydaily", InquiryDaily);
+			Packets.RouteCharacter(app, "itemcheck", "s_charIndx", ItemCheck);
 		}
 
-		static Dictionary<string, object> InquiryDaily(Request req)
+		static Dictionary<string, object> InquiryDaily(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["b_Daily"] = account.DailyTakenDay != Account.Today();
 			return reply;
 		}
 
 		/// <summary>b_Complete: one of the hero's pieces (worn or in the bag) has an upgrade whose time is up.</summary>
-		static Dictionary<string, object> ItemCheck(Request req)
+		static Dictionary<string, object> ItemCheck(Character character, Request req)
 		{
-			Character character = Account.FindCharacter(req.Str("s_charIndx"));
-			if (character == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			long now = Account.NowMs();
 			bool complete = false;
 			foreach (Item item in character.Equip)

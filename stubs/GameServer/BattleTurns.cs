@@ -11,7 +11,7 @@
 // - setcharacter: to an open slot (the 60 s cooldown between switches is the client's own, on the game's clock).
 // - starthard: hero of slot 0 at level 5 or more (Menu_UI.SetEnableHardCore) and one ticket; the run starts one
 //   stage below the best (Packet_HardCore_StartMode). hardstage: gold a roll in [i_mobgoldmin, i_mobgoldmax] x stage,
-//   powder f_RewardPowderVar0 x stage (at least 1), both added to the account.
+//   powder f_RewardPowderVar0 x stage (at least 1), both added to the account (Battle.StageGold / StagePowder).
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Builder;
@@ -25,19 +25,16 @@ namespace GameServer
 
 		public static void Map(WebApplication app)
 		{
-			Packets.Route(app, "stagecontinue", StageContinue);
-			Packets.Route(app, "stagefail", StageFail);
-			Packets.Route(app, "rebirth", Rebirth);
-			Packets.Route(app, "setcharacter", SetCharacter);
-			Packets.Route(app, "starthard", StartHard);
-			Packets.Route(app, "hardstage", HardStage);
+			Packets.RouteAccount(app, "stagecontinue", StageContinue);
+			Packets.RouteAccount(app, "stagefail", StageFail);
+			Packets.RouteAccount(app, "rebirth", Rebirth);
+			Packets.RouteAccount(app, "setcharacter", SetCharacter);
+			Packets.RouteAccount(app, "starthard", StartHard);
+			Packets.RouteAccount(app, "hardstage", HardStage);
 		}
 
-		static Dictionary<string, object> StageContinue(Request req)
+		static Dictionary<string, object> StageContinue(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int zone = (account.Stage - 1) % 5 + 1;
 			Dictionary<string, object> row = Tables.Row("Basedb", "SELECT * FROM Continueinfo WHERE i_Index = $0", zone);
 			int cost = row == null ? 0 : Tables.Int(row, "i_RequireCash");
@@ -49,22 +46,16 @@ namespace GameServer
 			return reply;
 		}
 
-		static Dictionary<string, object> StageFail(Request req)
+		static Dictionary<string, object> StageFail(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			account.Stage = Math.Max(1, account.Stage - 1);
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["i_Stage"] = account.Stage;
 			return reply;
 		}
 
-		static Dictionary<string, object> Rebirth(Request req)
+		static Dictionary<string, object> Rebirth(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Dictionary<string, object> rule = Tables.Row("Basedb", "SELECT * FROM Rebirthinfo WHERE i_RebirthIndex = 1");
 			int target = req.Int("i_stage");
 			if (rule != null && account.Stage <= Tables.Int(rule, "i_RebirthStage"))
@@ -136,26 +127,18 @@ namespace GameServer
 				/ (float)Math.Pow(curLevel, Tables.Float(m, "f_RewardPowderVar0")) / Tables.Float(m, "f_RewardPowderVar1"));
 		}
 
-		static Dictionary<string, object> SetCharacter(Request req)
+		static Dictionary<string, object> SetCharacter(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int slot = req.Int("i_Slot", -1);
 			if (slot < 0 || slot > account.Unlock || slot >= account.Characters.Count)
 				return Packets.Error(ErrorId.NotExistIndex);
-			// No cooldown here: the 60 s between switches is the client's (MyCharacter on the game's clock, which
-			// the Player's `wait` plays); on the server's real clock it refused a switch the client allowed after
-			// `wait 61`, leaving the client on the other slot than the server.
+			// The 60 s between switches is the client's own, on the game's clock; the server does not count it.
 			account.CurrentSlot = slot;
 			return Packets.Ok();
 		}
 
-		static Dictionary<string, object> StartHard(Request req)
+		static Dictionary<string, object> StartHard(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			if (account.Characters.Count == 0 || account.Characters[0].Level < HardCoreLevel)
 				return Packets.Error(ErrorId.LowLevel);
 			if (account.Ticket <= 0)
@@ -172,23 +155,14 @@ namespace GameServer
 
 		/// <summary>A cleared hardcore stage: the run moves on one stage; i_Level is the stage the client cleared
 		/// (the server's own run stage is used when they differ).</summary>
-		static Dictionary<string, object> HardStage(Request req)
+		static Dictionary<string, object> HardStage(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null || account.HardCurrent == 0)
+			if (account.HardCurrent == 0)
 				return Packets.Error(ErrorId.NotExistIndex);
 			int stage = account.HardCurrent;
 
-			long gold = 0;
-			int powder = 0;
-			Dictionary<string, object> row = Tables.MobGold();
-			if (row != null)
-			{
-				int min = Tables.Int(row, "i_mobgoldmin");
-				int max = Math.Max(min, Tables.Int(row, "i_mobgoldmax"));
-				gold = (long)account.Rng.Next(min, max + 1) * stage;
-				powder = Math.Max(1, (int)(Tables.Float(row, "f_RewardPowderVar0") * stage));
-			}
+			long gold = Battle.StageGold(account, stage);
+			int powder = Battle.StagePowder(stage);
 			account.Gold += gold;
 			account.Powder += powder;
 			account.HardKill += 1;

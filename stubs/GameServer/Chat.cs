@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.WebSockets;
 using System.Text;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
@@ -26,7 +25,6 @@ namespace GameServer
 	static class Chat
 	{
 		const string JoinText = "Joined the chat channel.";
-		static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 		static readonly ConcurrentDictionary<int, Connection> Clients = new ConcurrentDictionary<int, Connection>();
 		static int s_NextId;
 
@@ -158,7 +156,7 @@ namespace GameServer
 
 		static string Frame(string eventName, Dictionary<string, object> payload)
 		{
-			return JsonSerializer.Serialize(new Dictionary<string, object> { { "name", eventName }, { "args", new object[] { payload } } }, JsonOptions);
+			return JsonSerializer.Serialize(new Dictionary<string, object> { { "name", eventName }, { "args", new object[] { payload } } }, Packets.JsonOptions);
 		}
 
 		static async Task SendAsync(Connection client, string frame)

@@ -44,20 +44,17 @@ namespace GameServer
 
 		public static void Map(WebApplication app)
 		{
-			Packets.Route(app, "comboboxlv", req => SlotLevelUp(req, false));
-			Packets.Route(app, "pvpcomboboxlv", req => SlotLevelUp(req, true));
-			Packets.Route(app, "combotree", ComboTree);
-			Packets.Route(app, "unlock", Unlock);
-			Packets.Route(app, "unlocknow", UnlockNow);
-			Packets.Route(app, "comboequip", EquipCombo);
-			Packets.Route(app, "excomboequip", EquipExCombo);
+			Packets.RouteAccount(app, "comboboxlv", (account, req) => SlotLevelUp(account, req, false));
+			Packets.RouteAccount(app, "pvpcomboboxlv", (account, req) => SlotLevelUp(account, req, true));
+			Packets.RouteCharacter(app, "combotree", "s_charIndx", ComboTree);
+			Packets.RouteAccount(app, "unlock", Unlock);
+			Packets.RouteAccount(app, "unlocknow", UnlockNow);
+			Packets.RouteCharacter(app, "comboequip", "s_charIndx", EquipCombo);
+			Packets.RouteCharacter(app, "excomboequip", "s_charIndx", EquipExCombo);
 		}
 
-		static Dictionary<string, object> SlotLevelUp(Request req, bool pvp)
+		static Dictionary<string, object> SlotLevelUp(Account account, Request req, bool pvp)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int slot = req.Int("i_slot", -1);
 			ComboSlot[] slots = pvp ? account.PvpComboSlots : account.ComboSlots;
 			if (slot < 0 || slot >= slots.Length)
@@ -94,11 +91,8 @@ namespace GameServer
 
 		/// <summary>i_Option 0: the hero's researched and researching tree nodes (l_Time 1 = done, else the end in ms);
 		/// 1: its special combos.</summary>
-		static Dictionary<string, object> ComboTree(Request req)
+		static Dictionary<string, object> ComboTree(Character hero, Request req)
 		{
-			Character hero = Account.FindCharacter(req.Str("s_charIndx"));
-			if (hero == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			List<object> list = new List<object>();
 			if (req.Int("i_Option") == 1)
 			{
@@ -118,11 +112,8 @@ namespace GameServer
 			return reply;
 		}
 
-		static Dictionary<string, object> Unlock(Request req)
+		static Dictionary<string, object> Unlock(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Character hero = account.GetCharacter(req.Str("s_charIndx"));
 			int index = req.Int("i_treeidx");
 			Dictionary<string, object> node = hero == null ? null : TreeNode(hero, index);
@@ -161,11 +152,8 @@ namespace GameServer
 			return reply;
 		}
 
-		static Dictionary<string, object> UnlockNow(Request req)
+		static Dictionary<string, object> UnlockNow(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Character hero = account.GetCharacter(req.Str("s_charIndx"));
 			int index = req.Int("i_treeidx");
 			if (hero == null || TreeNode(hero, index) == null || !hero.ComboTree.ContainsKey(index))
@@ -173,7 +161,7 @@ namespace GameServer
 			int cost = 0;
 			if (!IsOpen(hero, index))
 			{
-				cost = CompleteCost((hero.ComboTree[index] - Account.NowMs()) / 1000f);
+				cost = Items.CompleteCost((hero.ComboTree[index] - Account.NowMs()) / 1000f);
 				if (account.Cash < cost)
 					return Packets.Error(ErrorId.NotEnoughCash);
 			}
@@ -190,11 +178,8 @@ namespace GameServer
 		}
 
 		/// <summary>A researched combo (Comboboxdb index) into one of the hero's five slots.</summary>
-		static Dictionary<string, object> EquipCombo(Request req)
+		static Dictionary<string, object> EquipCombo(Character hero, Request req)
 		{
-			Character hero = Account.FindCharacter(req.Str("s_charIndx"));
-			if (hero == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int comboIdx = req.Int("i_comboIdx");
 			int slot = req.Int("i_slot", -1);
 			if (slot < 0 || slot >= hero.Combo.Length)
@@ -219,11 +204,8 @@ namespace GameServer
 		}
 
 		/// <summary>An owned special combo into its extra slot, or i_comboIdx 0 to empty the slot.</summary>
-		static Dictionary<string, object> EquipExCombo(Request req)
+		static Dictionary<string, object> EquipExCombo(Character hero, Request req)
 		{
-			Character hero = Account.FindCharacter(req.Str("s_charIndx"));
-			if (hero == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int comboId = req.Int("i_comboIdx");
 			int slot = req.Int("i_slot", -1);
 			if (slot < 0 || slot >= hero.ExCombo.Length)
@@ -263,17 +245,6 @@ namespace GameServer
 			if (value != 1 && value <= Account.NowMs())
 				hero.ComboTree[index] = value = 1;
 			return value == 1;
-		}
-
-		/// <summary>Helper.GetCompleteCost: 1 under a minute, a diamond a minute under 15, then floor(m^0.75 + 7).</summary>
-		static int CompleteCost(float remainSeconds)
-		{
-			float minutes = (float)Math.Floor(remainSeconds / 60f);
-			if (minutes < 1f)
-				return 1;
-			if (minutes < 15f)
-				return (int)Math.Floor(minutes);
-			return (int)Math.Floor(Math.Pow(minutes, 0.75f) + 7);
 		}
 	}
 }

@@ -22,19 +22,15 @@ namespace GameServer
 {
 	partial class Account
 	{
-		/// <summary>A piece of equipment of this account (worn or in a bag) and the hero that has it, or null.</summary>
-		public Item FindOwnedItem(string uid, out Character owner)
+		/// <summary>A piece of equipment of this account (worn or in a bag), or null.</summary>
+		public Item FindOwnedItem(string uid)
 		{
 			foreach (Character character in Characters)
 			{
 				Item item = Items.Find(character, uid);
 				if (item != null)
-				{
-					owner = character;
 					return item;
-				}
 			}
-			owner = null;
 			return null;
 		}
 
@@ -57,23 +53,20 @@ namespace GameServer
 
 		public static void Map(WebApplication app)
 		{
-			Packets.Route(app, "itemlist", ItemList);
-			Packets.Route(app, "changeequipment", ChangeEquipment);
-			Packets.Route(app, "lockitems", LockItems);
+			Packets.RouteCharacter(app, "itemlist", "s_charIndx", ItemList);
+			Packets.RouteCharacter(app, "changeequipment", "s_charIndx", ChangeEquipment);
+			Packets.RouteCharacter(app, "lockitems", "s_charIndx", LockItems);
 			Packets.Route(app, "detailitem", DetailItem);
-			Packets.Route(app, "reinforce", StartReinforce);
-			Packets.Route(app, "upgrade", StartUpgrade);
-			Packets.Route(app, "itemcompleteknow", CompleteNow);
-			Packets.Route(app, "sellitem", SellItem);
-			Packets.Route(app, "setautosell", SetAutoSell);
+			Packets.RouteAccount(app, "reinforce", (account, req) => Start(account, req, Reinforce));
+			Packets.RouteAccount(app, "upgrade", (account, req) => Start(account, req, Upgrade));
+			Packets.RouteAccount(app, "itemcompleteknow", CompleteNow);
+			Packets.RouteAccount(app, "sellitem", SellItem);
+			Packets.RouteAccount(app, "setautosell", SetAutoSell);
 		}
 
 		/// <summary>The hero's bag. New drops are marked -1 once; finished upgrades are applied and listed in list_Complete.</summary>
-		static Dictionary<string, object> ItemList(Request req)
+		static Dictionary<string, object> ItemList(Character character, Request req)
 		{
-			Character character = Account.FindCharacter(req.Str("s_charIndx"));
-			if (character == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			SellNewDrops(character.Owner);     // before the list marks the drops seen
 			List<object> complete = new List<object>();
 			foreach (Item item in character.Equip)
@@ -98,11 +91,8 @@ namespace GameServer
 		}
 
 		/// <summary>Wears a bag item in its slot; the piece worn there goes to the bag.</summary>
-		static Dictionary<string, object> ChangeEquipment(Request req)
+		static Dictionary<string, object> ChangeEquipment(Character character, Request req)
 		{
-			Character character = Account.FindCharacter(req.Str("s_charIndx"));
-			if (character == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int slot = req.Int("i_slot", -1);
 			Item item = character.Inventory.Find(i => i.Uid == req.Str("s_itemIndx"));
 			if (item == null || item.Slot != slot || !Wearable(character, item))
@@ -119,11 +109,8 @@ namespace GameServer
 		}
 
 		/// <summary>list_Items [{s_UID, i_Lock}] of the hero's items.</summary>
-		static Dictionary<string, object> LockItems(Request req)
+		static Dictionary<string, object> LockItems(Character character, Request req)
 		{
-			Character character = Account.FindCharacter(req.Str("s_charIndx"));
-			if (character == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			List<KeyValuePair<Item, bool>> changes = new List<KeyValuePair<Item, bool>>();
 			foreach (JsonElement entry in List(req, "list_Items"))
 			{
@@ -155,24 +142,10 @@ namespace GameServer
 			return reply;
 		}
 
-		static Dictionary<string, object> StartReinforce(Request req)
-		{
-			return Start(req, Reinforce);
-		}
-
-		static Dictionary<string, object> StartUpgrade(Request req)
-		{
-			return Start(req, Upgrade);
-		}
-
 		/// <summary>Pays and starts a reinforce or upgrade; the reply has the balances and the end time.</summary>
-		static Dictionary<string, object> Start(Request req, int mode)
+		static Dictionary<string, object> Start(Account account, Request req, int mode)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
-			Character owner;
-			Item item = account.FindOwnedItem(req.Str("s_itemIndx"), out owner);
+			Item item = account.FindOwnedItem(req.Str("s_itemIndx"));
 			if (item == null)
 				return Packets.Error(ErrorId.NotExistIndex);
 			Settle(item);
@@ -202,13 +175,9 @@ namespace GameServer
 		}
 
 		/// <summary>Finishes the item's running upgrade for diamonds (Helper.GetCompleteCost of the seconds left).</summary>
-		static Dictionary<string, object> CompleteNow(Request req)
+		static Dictionary<string, object> CompleteNow(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
-			Character owner;
-			Item item = account.FindOwnedItem(req.Str("s_itemIndx"), out owner);
+			Item item = account.FindOwnedItem(req.Str("s_itemIndx"));
 			if (item == null || item.Status == 0)
 				return Packets.Error(ErrorId.NotExistIndex);
 			int cash = CompleteCost(Math.Max(0, item.CompleteMs - Account.NowMs()) / 1000f);
@@ -227,11 +196,8 @@ namespace GameServer
 		}
 
 		/// <summary>Sells the listed bag items of the hero (all or none); the reply is the gold total.</summary>
-		static Dictionary<string, object> SellItem(Request req)
+		static Dictionary<string, object> SellItem(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Character character = account.GetCharacter(req.Str("s_charIndx"));
 			if (character == null)
 				return Packets.Error(ErrorId.NotExistIndex);
@@ -260,11 +226,8 @@ namespace GameServer
 		}
 
 		/// <summary>Stores the auto-sell grade (0 = off) and sells the hero's bag items it covers.</summary>
-		static Dictionary<string, object> SetAutoSell(Request req)
+		static Dictionary<string, object> SetAutoSell(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Character character = account.GetCharacter(req.Str("s_CharIdx"));
 			int grade = req.Int("i_SellGrade");
 			if (character == null || grade < 0)
@@ -438,8 +401,9 @@ namespace GameServer
 			return Math.Max(2, (long)Math.Floor(price) * 10);
 		}
 
-		/// <summary>Helper.GetCompleteCost.</summary>
-		static int CompleteCost(float seconds)
+		/// <summary>Helper.GetCompleteCost (finish now, in diamonds): 1 under a minute, a diamond a minute under 15,
+		/// then floor(m^0.75 + 7).</summary>
+		internal static int CompleteCost(float seconds)
 		{
 			float minutes = (float)Math.Floor(seconds / 60f);
 			if (minutes < 1f)

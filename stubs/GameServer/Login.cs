@@ -17,20 +17,20 @@ namespace GameServer
 			Packets.Route(app, "Auth", Auth);
 			Packets.Route(app, "AuthSNS", AuthSns);
 			Packets.Route(app, "findauth", FindAuth);
-			Packets.Route(app, "overrideauth", OverrideAuth);
-			Packets.Route(app, "nickname", NickName);
-			Packets.Route(app, "inquirypvpcombo", InquiryPvpCombo);
-			Packets.Route(app, "inquiryachivements", InquiryAchievements);
-			Packets.Route(app, "getcharacterstatus", CharacterStatus);
-			Packets.Route(app, "inquirypassive", InquiryPassive);
-			Packets.Route(app, "endhard", EndHard);
+			Packets.RouteAccount(app, "overrideauth", OverrideAuth);
+			Packets.RouteAccount(app, "nickname", NickName);
+			Packets.RouteAccount(app, "inquirypvpcombo", InquiryPvpCombo);
+			Packets.RouteAccount(app, "inquiryachivements", InquiryAchievements);
+			Packets.RouteCharacter(app, "getcharacterstatus", "s_character", CharacterStatus);
+			Packets.RouteCharacter(app, "inquirypassive", "s_charIdx", InquiryPassive);
+			Packets.RouteAccount(app, "endhard", EndHard);
 		}
 
 		/// <summary>An app older than the newest one (GAME_APKVER, as the patch server gives it) must update; 0 = no bundle build.</summary>
 		static bool IsOldVersion(Request req)
 		{
 			int newest;
-			int.TryParse(Environment.GetEnvironmentVariable("GAME_APKVER") ?? "0", out newest);
+			int.TryParse(Patch.Setting("GAME_APKVER", "0"), out newest);
 			int ver = req.Int("s_Ver");
 			return ver != 0 && ver < newest;
 		}
@@ -75,11 +75,10 @@ namespace GameServer
 
 		/// <summary>Links the SNS token to the account. A token linked to another account moves here: the client sends
 		/// this after findauth found none, or when the user chose to link the current account (MyAccount.Account_Connect).</summary>
-		static Dictionary<string, object> OverrideAuth(Request req)
+		static Dictionary<string, object> OverrideAuth(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
 			string token = req.Str("s_Token");
-			if (account == null || token == string.Empty)
+			if (token == string.Empty)
 				return Packets.Error(ErrorId.NotExistIndex);
 			Account other = Account.FindBySns(token);
 			if (other != null && other != account)
@@ -89,11 +88,8 @@ namespace GameServer
 			return Packets.Ok();
 		}
 
-		static Dictionary<string, object> NickName(Request req)
+		static Dictionary<string, object> NickName(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			string nick = req.Str("s_NickName").Trim();
 			if (nick.Length < NickNameMin)
 				return Packets.Error(ErrorId.NickName_Text_NotEnough);
@@ -116,22 +112,16 @@ namespace GameServer
 			return reply;
 		}
 
-		static Dictionary<string, object> InquiryPvpCombo(Request req)
+		static Dictionary<string, object> InquiryPvpCombo(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["list_ComboBox"] = ComboBox(account.PvpComboSlots, true);
 			return reply;
 		}
 
 		/// <summary>The active step of each achievement chain, its count taken from the account's progress.</summary>
-		static Dictionary<string, object> InquiryAchievements(Request req)
+		static Dictionary<string, object> InquiryAchievements(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			List<object> list = new List<object>();
 			foreach (AchievementStep step in account.Achievements)
 			{
@@ -154,20 +144,11 @@ namespace GameServer
 			return reply;
 		}
 
-		static Dictionary<string, object> CharacterStatus(Request req)
+		static Dictionary<string, object> CharacterStatus(Character character, Request req)
 		{
-			Character character = Account.FindCharacter(req.Str("s_character"));
-			if (character == null)
-				return Packets.Error(ErrorId.NotExistIndex);
-			Dictionary<string, object> combos = new Dictionary<string, object>();
-			for (int i = 0; i < character.Combo.Length; ++i)
-				combos["i_index" + i] = character.Combo[i];
 			Dictionary<string, object> exCombos = new Dictionary<string, object>();
 			for (int i = 0; i < character.ExCombo.Length; ++i)
 				exCombos["i_Exindex" + i] = character.ExCombo[i];
-			List<object> equipments = new List<object>();
-			foreach (Item item in character.Equip)
-				equipments.Add(EquipObj(item));
 
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["s_CharIdx"] = character.Uid;
@@ -177,28 +158,21 @@ namespace GameServer
 			reply["i_TotalExp"] = character.TotalExp;
 			reply["i_RemainPoint"] = character.RemainPoint;
 			reply["i_Type"] = character.HeroType;
-			reply["list_ComboList"] = combos;
+			reply["list_ComboList"] = ComboList(character);
 			reply["list_ExComboList"] = exCombos;
-			reply["list_Equipments"] = equipments;
+			reply["list_Equipments"] = Equipments(character);
 			return reply;
 		}
 
 		/// <summary>Every passive kind of the table with the hero's level; a finished level-up is applied first.</summary>
-		static Dictionary<string, object> InquiryPassive(Request req)
+		static Dictionary<string, object> InquiryPassive(Character character, Request req)
 		{
-			Character character = Account.FindCharacter(req.Str("s_charIdx"));
-			if (character == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			long now = Account.NowMs();
 			List<object> list = new List<object>();
 			foreach (KeyValuePair<int, Passive> pair in character.Passives)
 			{
 				Passive passive = pair.Value;
-				if (passive.EndMs != 0 && passive.EndMs <= now)
-				{
-					passive.Level++;
-					passive.EndMs = 0;
-				}
+				passive.Settle(now);
 				list.Add(new Dictionary<string, object>
 				{
 					{ "iKind", pair.Key },
@@ -213,11 +187,8 @@ namespace GameServer
 		}
 
 		/// <summary>Ends the hardcore run (if one is going): the stage it reached, the best stage and total kills.</summary>
-		static Dictionary<string, object> EndHard(Request req)
+		static Dictionary<string, object> EndHard(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Dictionary<string, object> reply = Packets.Ok();
 			// The score is the stages cleared (the client's "Score" is BattleHardInfo.CurLevel - 1, its best the
 			// highest cleared): the stage the run ended on does not count.
@@ -273,6 +244,24 @@ namespace GameServer
 				box["i_upgrade" + i] = Tables.SlotUpgradeGold(slots[i].Rate, i, pvp);
 			}
 			return box;
+		}
+
+		/// <summary>list_ComboList: the combo in each of the hero's five slots (i_indexN).</summary>
+		internal static Dictionary<string, object> ComboList(Character character)
+		{
+			Dictionary<string, object> combos = new Dictionary<string, object>();
+			for (int i = 0; i < character.Combo.Length; ++i)
+				combos["i_index" + i] = character.Combo[i];
+			return combos;
+		}
+
+		/// <summary>list_Equipments: the EquipObj of each of the hero's eight equip slots.</summary>
+		internal static List<object> Equipments(Character character)
+		{
+			List<object> equipments = new List<object>();
+			foreach (Item item in character.Equip)
+				equipments.Add(EquipObj(item));
+			return equipments;
 		}
 
 		/// <summary>EquipObj; i_Index carries the lock flags in its last two digits (ItemHelper.ParseIndex).</summary>

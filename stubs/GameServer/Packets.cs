@@ -98,7 +98,7 @@ namespace GameServer
 
 	public static class Packets
 	{
-		static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+		internal static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		public static void Map(WebApplication app)
 		{
@@ -144,6 +144,28 @@ namespace GameServer
 			});
 		}
 
+		/// <summary>Route for a packet of one account: the handler gets the account the request's s_UUID names; an
+		/// unknown s_UUID is answered NotExistIndex.</summary>
+		internal static void RouteAccount(WebApplication app, string name, Func<Account, Request, Dictionary<string, object>> handler)
+		{
+			Route(app, name, req =>
+			{
+				Account account = Account.Find(req.Str("s_UUID"));
+				return account == null ? Error(ErrorId.NotExistIndex) : handler(account, req);
+			});
+		}
+
+		/// <summary>Route for a packet of one hero: the handler gets the character whose UID the request's key holds; an
+		/// unknown UID is answered NotExistIndex.</summary>
+		internal static void RouteCharacter(WebApplication app, string name, string key, Func<Character, Request, Dictionary<string, object>> handler)
+		{
+			Route(app, name, req =>
+			{
+				Character character = Account.FindCharacter(req.Str(key));
+				return character == null ? Error(ErrorId.NotExistIndex) : handler(character, req);
+			});
+		}
+
 		internal static Dictionary<string, object> Error(int code)
 		{
 			return new Dictionary<string, object> { { "i_Result", code } };
@@ -152,6 +174,12 @@ namespace GameServer
 		internal static Dictionary<string, object> Ok()
 		{
 			return new Dictionary<string, object> { { "i_Result", ErrorId.Succeed } };
+		}
+
+		/// <summary>One reward line of a reply: {i_Type, i_EA}.</summary>
+		internal static Dictionary<string, object> Reward(int type, int amount)
+		{
+			return new Dictionary<string, object> { { "i_Type", type }, { "i_EA", amount } };
 		}
 	}
 }

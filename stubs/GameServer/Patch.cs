@@ -16,7 +16,7 @@ namespace GameServer
 			"prefabs_ui", "sound", "texture", "font" };
 		static readonly string[] SceneBundles = { "Login", "Character", "Battle", "Battle_HardCore", "Pvp" };
 
-		static string Setting(string name, string value)
+		internal static string Setting(string name, string value)
 		{
 			return Environment.GetEnvironmentVariable(name) ?? value;
 		}

@@ -9,7 +9,6 @@
 // Rule for noticebroadcasting: the first reply to an account on a new UTC day (after one on an earlier day)
 // carries it. The client (BroadCastPacket) then asks inquirydaily, but GameManager.GetIsDailyReward asks only once
 // a run (after the battle's first buffstatus as well), so a run across midnight does not ask again.
-using System;
 using System.Collections.Generic;
 
 namespace GameServer
@@ -23,8 +22,7 @@ namespace GameServer
 	{
 		public const string Key = "list_Push";
 		static readonly string[] CharKeys = { "s_charIndx", "s_CharIdx", "s_charIdx", "s_character" };
-		// Pushes may be sent outside Account.Gate (a timer), so the queues have their own lock.
-		static readonly object QueueGate = new object();
+		// Pushes are queued and read under Account.Gate, as every request runs.
 		static readonly Dictionary<Account, List<Dictionary<string, object>>> Queues = new Dictionary<Account, List<Dictionary<string, object>>>();
 
 		/// <summary>Queues the push packet for the account: it is delivered with the account's next reply.</summary>
@@ -37,43 +35,30 @@ namespace GameServer
 			entry["i_Result"] = ErrorId.Succeed;
 			foreach (KeyValuePair<string, object> pair in keys)
 				entry[pair.Key] = pair.Value;
-			lock (QueueGate)
-			{
-				List<Dictionary<string, object>> queue;
-				if (!Queues.TryGetValue(account, out queue))
-					Queues[account] = queue = new List<Dictionary<string, object>>();
-				queue.Add(entry);
-			}
+			List<Dictionary<string, object>> queue;
+			if (!Queues.TryGetValue(account, out queue))
+				Queues[account] = queue = new List<Dictionary<string, object>>();
+			queue.Add(entry);
 		}
 
 		/// <summary>Called by Packets.Route (under Account.Gate) with each reply: adds the account's queued pushes.</summary>
 		internal static void Append(Request req, Dictionary<string, object> reply)
 		{
-			try
-			{
-				Account account = Owner(req, reply);
-				if (account == null)
-					return;
-				Items.SellNewDrops(account);
-				Achieve.Progress(account);
-				string today = Account.Today();
-				if (account.NoticeDay != null && account.NoticeDay != today)
-					Send(account, "noticebroadcasting", new Dictionary<string, object>());
-				account.NoticeDay = today;
+			Account account = Owner(req, reply);
+			if (account == null)
+				return;
+			Items.SellNewDrops(account);
+			Achieve.Progress(account);
+			string today = Account.Today();
+			if (account.NoticeDay != null && account.NoticeDay != today)
+				Send(account, "noticebroadcasting", new Dictionary<string, object>());
+			account.NoticeDay = today;
 
-				List<Dictionary<string, object>> queue;
-				lock (QueueGate)
-				{
-					if (!Queues.TryGetValue(account, out queue) || queue.Count == 0)
-						return;
-					Queues.Remove(account);
-				}
-				reply[Key] = queue;
-			}
-			catch (Exception e)
-			{
-				Console.WriteLine("[GameServer] push failed: " + e.GetType().Name + ": " + e.Message);
-			}
+			List<Dictionary<string, object>> queue;
+			if (!Queues.TryGetValue(account, out queue) || queue.Count == 0)
+				return;
+			Queues.Remove(account);
+			reply[Key] = queue;
 		}
 
 		static Account Owner(Request req, Dictionary<string, object> reply)

@@ -65,20 +65,17 @@ namespace GameServer
 
 		public static void Map(WebApplication app)
 		{
-			Packets.Route(app, "openpvp", Open);
-			Packets.Route(app, "pvpsearch", Search);
-			Packets.Route(app, "pvpstart", Start);
-			Packets.Route(app, "pvpend", End);
-			Packets.Route(app, "pvpranking1", Ranking);
-			Packets.Route(app, "battlelogs", BattleLogs);
-			Packets.Route(app, "rewardseason", SeasonReward);
+			Packets.RouteAccount(app, "openpvp", Open);
+			Packets.RouteAccount(app, "pvpsearch", Search);
+			Packets.RouteAccount(app, "pvpstart", Start);
+			Packets.RouteAccount(app, "pvpend", End);
+			Packets.RouteAccount(app, "pvpranking1", Ranking);
+			Packets.RouteAccount(app, "battlelogs", BattleLogs);
+			Packets.RouteAccount(app, "rewardseason", SeasonReward);
 		}
 
-		static Dictionary<string, object> Open(Request req)
+		static Dictionary<string, object> Open(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["i_Rank"] = account.League;
 			reply["i_MyRanking"] = RankOf(account);
@@ -89,11 +86,8 @@ namespace GameServer
 			return reply;
 		}
 
-		static Dictionary<string, object> Search(Request req)
+		static Dictionary<string, object> Search(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Character mine = account.GetCharacter(req.Str("s_charIndx"));
 			if (mine == null)
 				return Packets.Error(ErrorId.NotExistIndex);
@@ -116,12 +110,6 @@ namespace GameServer
 				BasePowder = 10 * (account.League + 1),
 			};
 
-			Dictionary<string, object> combos = new Dictionary<string, object>();
-			for (int i = 0; i < hero.Combo.Length; ++i)
-				combos["i_index" + i] = hero.Combo[i];
-			List<object> equipments = new List<object>();
-			foreach (Item item in hero.Equip)
-				equipments.Add(Login.EquipObj(item));
 			List<object> passives = new List<object>();
 			foreach (KeyValuePair<int, Passive> pair in hero.Passives)
 				passives.Add(new Dictionary<string, object> { { "iKind", pair.Key }, { "iLevel", pair.Value.Level } });
@@ -138,18 +126,17 @@ namespace GameServer
 			reply["i_BaseRewardPowder"] = account.PvpMatch.BasePowder;
 			reply["i_Index"] = hero.TableIdx;
 			reply["i_Level"] = hero.Level;
-			reply["list_Equipments"] = equipments;
-			reply["list_ComboList"] = combos;
+			reply["list_Equipments"] = Login.Equipments(hero);
+			reply["list_ComboList"] = Login.ComboList(hero);
 			reply["list_ComboBox"] = Login.ComboBox(target.PvpComboSlots, true);
 			reply["list_Passive"] = passives;
 			return reply;
 		}
 
 		/// <summary>Starts the duel against the searched opponent (an empty request, sent without a target, is refused).</summary>
-		static Dictionary<string, object> Start(Request req)
+		static Dictionary<string, object> Start(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null || account.PvpMatch == null || account.PvpMatch.TargetUuid != req.Str("s_TUID"))
+			if (account.PvpMatch == null || account.PvpMatch.TargetUuid != req.Str("s_TUID"))
 				return Packets.Error(ErrorId.NotExistIndex);
 			Character mine = account.GetCharacter(req.Str("s_charIndx"));
 			if (mine == null || Account.Find(account.PvpMatch.TargetUuid) == null)
@@ -160,10 +147,9 @@ namespace GameServer
 			return Packets.Ok();
 		}
 
-		static Dictionary<string, object> End(Request req)
+		static Dictionary<string, object> End(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null || account.PvpMatch == null || !account.PvpMatch.Started || account.PvpMatch.TargetUuid != req.Str("s_TUID"))
+			if (account.PvpMatch == null || !account.PvpMatch.Started || account.PvpMatch.TargetUuid != req.Str("s_TUID"))
 				return Packets.Error(ErrorId.NotExistIndex);
 			PvpMatch match = account.PvpMatch;
 			account.PvpMatch = null;
@@ -214,7 +200,6 @@ namespace GameServer
 			FixLog(target, account);
 
 			Dictionary<string, object> reply = Login.ComboBox(account.PvpComboSlots, true);
-			reply["i_Result"] = ErrorId.Succeed;
 			reply["i_getStar"] = stars;
 			reply["i_Point"] = point;
 			reply["i_MoneyGold"] = gold;
@@ -223,11 +208,8 @@ namespace GameServer
 		}
 
 		/// <summary>The accounts with a nickname in the league asked for, by points.</summary>
-		static Dictionary<string, object> Ranking(Request req)
+		static Dictionary<string, object> Ranking(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int league = Math.Max(0, Math.Min(6, req.Int("i_Rank")));
 			List<Account> ranked = Ranked(league);
 			List<object> list = new List<object>();
@@ -245,11 +227,8 @@ namespace GameServer
 		}
 
 		/// <summary>i_Option 0 (the client has no history): the whole log; 1: only the lines it has not been sent yet.</summary>
-		static Dictionary<string, object> BattleLogs(Request req)
+		static Dictionary<string, object> BattleLogs(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int from = req.Int("i_Option") == 0 ? 0 : Math.Min(account.PvpLogsSent, account.PvpLogs.Count);
 			List<object> list = new List<object>();
 			for (int i = from; i < account.PvpLogs.Count; ++i)
@@ -274,11 +253,8 @@ namespace GameServer
 			return reply;
 		}
 
-		static Dictionary<string, object> SeasonReward(Request req)
+		static Dictionary<string, object> SeasonReward(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			if (account.SeasonClaimed == SeasonId())
 				return Packets.Error(ErrorId.AlreadyRewardAchivment);
 			if (!CanClaimSeason(account))
@@ -286,16 +262,12 @@ namespace GameServer
 			Character hero = account.GetCharacter(req.Str("s_CharIdx")) ?? PvpHero(account);
 			List<Dictionary<string, object>> rows = Tables.DropItems(hero.TableIdx);
 			List<Dictionary<string, object>> fit = rows.FindAll(r => Tables.Int(r, "i_Grade") <= account.League + 1);
-			if (fit.Count > 0)
-				rows = fit;
-			Item item = rows.Count == 0 ? null : account.NewItem(Tables.Int(rows[account.Rng.Next(rows.Count)], "i_Index"), true);
+			Item item = account.GiveRandomItem(hero, fit.Count > 0 ? fit : rows);
 			if (item == null)
 				return Packets.Error(ErrorId.NotExistIndex);
 			account.SeasonClaimed = SeasonId();
-			item.IsNew = true;
-			hero.Inventory.Add(item);
 			Dictionary<string, object> reply = Packets.Ok();
-			reply["list_Reward"] = new List<object> { new Dictionary<string, object> { { "i_Type", item.Kind }, { "i_EA", 1 } } };
+			reply["list_Reward"] = new List<object> { Packets.Reward(item.Kind, 1) };
 			return reply;
 		}
 

@@ -53,21 +53,18 @@ namespace GameServer
 
 		public static void Map(WebApplication app)
 		{
-			Packets.Route(app, "buyitem", BuyItem);
-			Packets.Route(app, "viewads", ViewAds);
-			Packets.Route(app, "viewdiaads", ViewDiaAds);
-			Packets.Route(app, "takecash", TakeCash);
-			Packets.Route(app, "takebasicdaily", req => TakePackage(req, "basicdaily"));
-			Packets.Route(app, "takeadvencedaily", req => TakePackage(req, "advancedaily"));
-			Packets.Route(app, "iapandroid", Iap);
-			Packets.Route(app, "iaponestore", Iap);
+			Packets.RouteAccount(app, "buyitem", BuyItem);
+			Packets.RouteAccount(app, "viewads", ViewAds);
+			Packets.RouteAccount(app, "viewdiaads", ViewDiaAds);
+			Packets.RouteAccount(app, "takecash", TakeCash);
+			Packets.RouteAccount(app, "takebasicdaily", (account, req) => TakePackage(account, req, "basicdaily"));
+			Packets.RouteAccount(app, "takeadvencedaily", (account, req) => TakePackage(account, req, "advancedaily"));
+			Packets.RouteAccount(app, "iapandroid", Iap);
+			Packets.RouteAccount(app, "iaponestore", Iap);
 		}
 
-		static Dictionary<string, object> BuyItem(Request req)
+		static Dictionary<string, object> BuyItem(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			Character character = account.GetCharacter(req.Str("s_charIndx"));
 			Dictionary<string, object> shop = Tables.Row("Shopdb", "SELECT * FROM Shopinfo WHERE i_Index = $0", req.Int("i_buyidx"));
 			if (character == null || shop == null)
@@ -192,11 +189,8 @@ namespace GameServer
 			}
 		}
 
-		static Dictionary<string, object> ViewAds(Request req)
+		static Dictionary<string, object> ViewAds(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			RefillAds(account);
 			long now = Account.NowMs();
 			if (account.AdCoolMs > now || account.RemainAds <= 0)
@@ -214,23 +208,17 @@ namespace GameServer
 			}
 			account.Ticket += 1;
 
-			List<object> active = new List<object>();
-			foreach (Buff buff in account.ActiveBuffs())
-				active.Add(new Dictionary<string, object> { { "i_Index", buff.Index }, { "l_Time", buff.EndMs } });
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["i_RemainAdsCount"] = account.RemainAds;
 			reply["l_CoolTime"] = account.AdCoolMs;
 			reply["i_Ticket"] = 1;      // tickets gained (AddHardCoreTicket)
 			reply["list_GetBuffIndex"] = got;
-			reply["list_ActiveBuff"] = active;
+			reply["list_ActiveBuff"] = Battle.BuffList(account);
 			return reply;
 		}
 
-		static Dictionary<string, object> ViewDiaAds(Request req)
+		static Dictionary<string, object> ViewDiaAds(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			long now = Account.NowMs();
 			if (account.DiaCoolMs > now)
 				return Packets.Error(ErrorId.NotAbleRewardCash);
@@ -238,7 +226,7 @@ namespace GameServer
 			account.Cash += DiaAdReward;
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["l_DiaCoolTime"] = account.DiaCoolMs;
-			reply["list_Reward"] = new List<object> { Reward(Cash, DiaAdReward) };
+			reply["list_Reward"] = new List<object> { Packets.Reward(Cash, DiaAdReward) };
 			return reply;
 		}
 
@@ -247,30 +235,21 @@ namespace GameServer
 		/// <summary>The attendance rewards of cycle day 1..7.</summary>
 		static List<object> DailyRewards(int day)
 		{
-			List<object> list = new List<object> { Reward(Cash, 10 * day) };
+			List<object> list = new List<object> { Packets.Reward(Cash, 10 * day) };
 			if (day == 7)
-				list.Add(Reward(Powder, 1000));
+				list.Add(Packets.Reward(Powder, 1000));
 			return list;
 		}
 
-		static Dictionary<string, object> TakeCash(Request req)
+		static Dictionary<string, object> TakeCash(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			if (account.DailyTakenDay == Account.Today())
 				return Packets.Error(ErrorId.NotAbleRewardCash);
 			account.DailyTakenDay = Account.Today();
 			account.DailyCount += 1;
 			int day = (account.DailyCount - 1) % 7 + 1;
 			foreach (Dictionary<string, object> reward in DailyRewards(day))
-			{
-				int ea = (int)reward["i_EA"];
-				if ((int)reward["i_Type"] == Cash)
-					account.Cash += ea;
-				else
-					account.Powder += ea;
-			}
+				account.CreditReward((int)reward["i_Type"], (int)reward["i_EA"]);
 			List<object> week = new List<object>();
 			for (int d = 1; d <= 7; ++d)
 				week.Add(new Dictionary<string, object> { { "list_reward", DailyRewards(d) } });
@@ -283,11 +262,8 @@ namespace GameServer
 		}
 
 		/// <summary>Today's diamonds of a bought package (0 when taken today or none bought); i_Remain = days left.</summary>
-		static Dictionary<string, object> TakePackage(Request req, string package)
+		static Dictionary<string, object> TakePackage(Account account, Request req, string package)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
-			if (account == null)
-				return Packets.Error(ErrorId.NotExistIndex);
 			int[] amounts = Packages[package];
 			int left;
 			account.PackageDays.TryGetValue(package, out left);
@@ -304,7 +280,7 @@ namespace GameServer
 			}
 			List<object> days = new List<object>();
 			for (int d = 1; d <= PackageLength; ++d)
-				days.Add(Reward(Cash, d == PackageLength ? amounts[1] : amounts[0]));
+				days.Add(Packets.Reward(Cash, d == PackageLength ? amounts[1] : amounts[0]));
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["list_Daily"] = days;
 			reply["i_Today"] = today;
@@ -315,11 +291,10 @@ namespace GameServer
 		// ---- in-app purchase ----
 
 		/// <summary>A paid receipt: diamonds of the product (i_AddCash) or a package's 30 days; each order once.</summary>
-		static Dictionary<string, object> Iap(Request req)
+		static Dictionary<string, object> Iap(Account account, Request req)
 		{
-			Account account = Account.Find(req.Str("s_UUID"));
 			string receipt = req.Str("s_Recipt");
-			if (account == null || receipt == string.Empty)
+			if (receipt == string.Empty)
 				return Packets.Error(ErrorId.NotExistIndex);
 			string product = null, order = null;
 			try
@@ -361,11 +336,6 @@ namespace GameServer
 			Dictionary<string, object> reply = Packets.Ok();
 			reply["i_AddCash"] = addCash;
 			return reply;
-		}
-
-		static Dictionary<string, object> Reward(int type, int amount)
-		{
-			return new Dictionary<string, object> { { "i_Type", type }, { "i_EA", amount } };
 		}
 	}
 }

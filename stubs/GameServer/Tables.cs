@@ -48,8 +48,6 @@ namespace GameServer
 			if (Databases.TryGetValue(name, out db))
 				return db;
 			string file = Path.Combine(Folder, "DB", name + ".sql");
-			if (!File.Exists(file))
-				file = Path.Combine(Folder, name + ".sql");
 			db = new SqliteConnection("Data Source=:memory:");
 			db.Open();
 			using (SqliteCommand command = db.CreateCommand())

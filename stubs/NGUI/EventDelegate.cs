@@ -15,13 +15,12 @@ public class EventDelegate
 		public object value;
 	}
 
-	public bool oneShot = false;
-
 	MonoBehaviour mTarget;
 	string mMethodName;
 	Callback mCallback;
 	MethodInfo mMethod;
 	Parameter[] mParameters;
+	bool mOneShot;
 
 	public EventDelegate(Callback call)
 	{
@@ -84,7 +83,7 @@ public class EventDelegate
 		{
 			if (del == null)
 				continue;
-			if (del.oneShot)
+			if (del.mOneShot)
 				list.Remove(del);
 			del.Execute();
 		}
@@ -109,7 +108,7 @@ public class EventDelegate
 				return;
 		}
 
-		ev.oneShot = oneShot;
+		ev.mOneShot = oneShot;
 		list.Add(ev);
 	}
 

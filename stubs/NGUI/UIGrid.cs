@@ -34,7 +34,7 @@ public class UIGrid : MonoBehaviour
 		return list;
 	}
 
-	public void Reposition()
+	void Reposition()
 	{
 		List<Transform> list = GetChildList();
 		for (int i = 0; i < list.Count; ++i)

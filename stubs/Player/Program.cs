@@ -1,6 +1,6 @@
 // Stand-in for the Unity player executable: starts scene 0 (or, given arguments "<Tool> <values...>", the
 // scene of that editor preview tool with those inspector values: see Host.ToolScenes), then reads commands from standard input,
-// one a line (tap Type.Method [arg], input Name text, touch Name, key Escape, gui Label, wait N, screen), printing
+// one a line (tap Type.Method[@Name][#n] [arg], input Name text, touch Name, key Escape, gui Label, wait N, screen), printing
 // the log as it goes; at the end of input it quits (OnApplicationQuit).
 using System;
 

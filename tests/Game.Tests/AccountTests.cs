@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,29 +7,6 @@ namespace Game.Tests
 	/// <summary>The jobs of issue 13: missions (achievements), the hero window and its passives, coupons, options and the SNS link.</summary>
 	public class AccountTests
 	{
-		/// <summary>Test-only hook: the server stand-in's account of this data folder's user.</summary>
-		static T Server<T>(Func<GameServer.Account, T> read)
-		{
-			lock (GameServer.Account.Gate)
-				return read(GameServer.Account.Find(PlayerPrefs.GetString("UserID", string.Empty)));
-		}
-
-		/// <summary>What a new start of the app clears but the test process keeps: the sign-in SDKs' state (signed in, initialized).</summary>
-
-		static string WithSetting(string name, string value, Func<string> play)
-		{
-			string previous = Environment.GetEnvironmentVariable(name);
-			Environment.SetEnvironmentVariable(name, value);
-			try
-			{
-				return play();
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable(name, previous);
-			}
-		}
-
 		[Fact]
 		public void MissionsCountTheBattleAndAFinishedOnePaysItsReward()
 		{
@@ -43,10 +19,10 @@ namespace Game.Tests
 
 				// Signed in to Google Play (linked from the options), the battle's level and stage reach its leaderboards.
 				string user = "gpgs" + Guid.NewGuid().ToString("N");
-				log = WithSetting("GAME_GOOGLE_USER", user, () => session.Play("tap Menu_UI.OnClick_Option", "tap Panel_Option.OnClick_Google",
+				Session.WithSetting("GAME_GOOGLE_USER", user, () => log = session.Play("tap Menu_UI.OnClick_Option", "tap Panel_Option.OnClick_Google",
 					"tap Panel_Option.OnClick_GoogleOk", "tap Panel_CommonBox.OnClickClose", "tap Panel_Option.OnClick_Cancel", "wait 1"));
 				Assert.Contains("[Send] overrideauth {\"s_Token\":\"" + user + "\"", log);
-				Assert.Equal(user, Server(a => a.SnsToken));
+				Assert.Equal(user, Session.Server(a => a.SnsToken));
 
 				// Each kill's count arrives with the reply that counted it (the reciveachivement push).
 				log = string.Empty;
@@ -63,7 +39,7 @@ namespace Game.Tests
 				Assert.Contains("Label_Title: Climber 1", log);
 
 				// The finished mission's row claims its reward (10 powder); the chain moves on to its next step.
-				long powder = Server(a => (long)a.Powder);
+				long powder = Session.Server(a => (long)a.Powder);
 				log = session.Play("tap Achieve_Content.OnClick_Reward", "wait 0.1", "screen");
 				Assert.Contains("[Send] rewardachivements", log);
 				Assert.Contains("\"i_Index\":600101}", log);
@@ -71,7 +47,7 @@ namespace Game.Tests
 				Assert.Contains("Label_Title: Monster Hunter 2", log);
 				Assert.Contains("Label_Mission0: Defeat 100 monsters", log);
 				Assert.DoesNotContain("Label_Title: Monster Hunter 1", log);
-				Assert.True(Server(a => (long)a.Powder) >= powder + 10);
+				Assert.True(Session.Server(a => (long)a.Powder) >= powder + 10);
 			}
 		}
 
@@ -101,9 +77,8 @@ namespace Game.Tests
 				Assert.Contains("[Recv] passiveup {\"i_Result\":2003}", log);
 				Assert.Contains("Not enough powder.", log);
 
-				lock (GameServer.Account.Gate)
-					GameServer.Account.Find(PlayerPrefs.GetString("UserID", string.Empty)).Powder += 200;
-				int before = Server(a => a.Powder);
+				Session.OnServer(a => a.Powder += 200);
+				int before = Session.Server(a => a.Powder);
 				log = session.Play("tap Character_PassiveSkill.OnClickLevelUpBtn", "wait 5", "screen");
 				Assert.Contains("[Recv] passiveup {\"i_Result\":0", log);
 				Assert.Contains("\"i_Powder\":" + (before - 110) + ",\"iLevel\":1,", log);
@@ -154,7 +129,7 @@ namespace Game.Tests
 			{
 				dataDir = session.DataDir;
 				session.PlayToBattle();
-				nick = Server(a => a.NickName);
+				nick = Session.Server(a => a.NickName);
 				string screen = session.Play("tap Menu_UI.OnClick_Option", "tap UISlider.set_value@Label_Bgm 0.3", "tap Panel_Option.OnChange_Bgm",
 					"tap UISlider.set_value@Label_EffectSound 0.8", "tap Panel_Option.OnChange_EffectSound", "tap Panel_Option.OnClick_BlurOff",
 					"tap Panel_Option.OnClick_ScreenUpdate24", "tap Panel_Option.OnClick_LanKor", "screen");
@@ -165,11 +140,12 @@ namespace Game.Tests
 				Assert.Equal("Common_option_check", GameObject.Find("Button_Kor").GetComponent<UIButton>().normalSprite);
 
 				// Link: the token belongs to no account yet, so this one is linked to it.
-				string log = WithSetting("GAME_FB_USER", fb, () => session.Play("tap Panel_Option.OnClcik_Facebook", "screen", "tap Panel_Option.OnClick_FacebookOk", "wait 1"));
+				string log = null;
+				Session.WithSetting("GAME_FB_USER", fb, () => log = session.Play("tap Panel_Option.OnClcik_Facebook", "screen", "tap Panel_Option.OnClick_FacebookOk", "wait 1"));
 				Assert.Contains("Label_Msg: Link this account to the SNS account?", log);
 				Assert.Contains("[Recv] findauth {\"i_Result\":0,\"s_UUID\":\"\"}", log);
 				Assert.Contains("[Send] overrideauth {\"s_Token\":\"" + fb + "\"", log);
-				Assert.Equal(fb, Server(a => a.SnsToken));
+				Assert.Equal(fb, Session.Server(a => a.SnsToken));
 				Assert.False(GameObject.Find("Button_Facebook").GetComponent<UIButton>().isEnabled);
 				linkedUuid = PlayerPrefs.GetString("UserID", string.Empty);
 
@@ -199,7 +175,8 @@ namespace Game.Tests
 			using (Session session = new Session())
 			{
 				session.PlayToBattle();
-				string log = WithSetting("GAME_FB_USER", fb, () => session.Play("tap Menu_UI.OnClick_Option", "tap Panel_Option.OnClcik_Facebook",
+				string log = null;
+				Session.WithSetting("GAME_FB_USER", fb, () => log = session.Play("tap Menu_UI.OnClick_Option", "tap Panel_Option.OnClcik_Facebook",
 					"tap Panel_Option.OnClick_FacebookOk", "wait 1", "screen"));
 				Assert.Contains("[Recv] findauth {\"i_Result\":0,\"s_UUID\":\"" + linkedUuid + "\"}", log);
 				Assert.Contains("Label_Msg: This SNS account is already linked to another game account.", log);

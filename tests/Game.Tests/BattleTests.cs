@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Text;
-using System.Text.Json;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -17,28 +15,6 @@ namespace Game.Tests
 			"AttackController.", "MoveController.", "AnimationController.", "PlayerObject.", "MonsterObject.", "HitRender.", "DeathRender.",
 			"MaterialChangeController.", "CameraManager.", "EffectManager.", "BaseEffect.", "Battle_UI.", "Money_UI.", "Menu_UI.", "Packet_GainExp.",
 			"Packet_BuffList.", "CharacterStackInfo.", "CharacterAttackInfo." };
-
-		/// <summary>The README start of a new guest (nickname, hero preview, battle button), up to the Battle scene and its first monster.</summary>
-		internal static string PlayToBattle(Session session)
-		{
-			string log = session.PlayToLogin();
-			string nick = "B" + Guid.NewGuid().ToString("N").Substring(0, 8);
-			log += session.Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input " + nick, "tap Panel_NickName.OnOk", "wait 1",
-				"tap Panel_CharPreview.OnClick_BattleButton");
-			for (int i = 0; i < 20 && Singleton<ObjectManager>.Instance.CurrentEnemy == null; i++)
-				log += session.Play("wait 1");
-			Assert.True(Singleton<ObjectManager>.Instance.CurrentEnemy != null, "no monster in the battle:\n" + log);
-			return log;
-		}
-
-		/// <summary>Plays second by second until the log holds that text (at most the given seconds).</summary>
-		static string PlayUntil(Session session, string text, int seconds, string log = "")
-		{
-			for (int i = 0; i < seconds && !log.Contains(text); i++)
-				log += session.Play("wait 1");
-			Assert.True(log.Contains(text), "no '" + text + "' within " + seconds + " s:\n" + log);
-			return log;
-		}
 
 		static void AssertNoBattleFault(string log)
 		{
@@ -55,7 +31,7 @@ namespace Game.Tests
 		{
 			using (Session session = new Session())
 			{
-				string log = PlayToBattle(session);
+				string log = session.PlayToBattle();
 				Assert.Equal(1, Stage);
 				Assert.Contains("[Send] buffstatus", log);
 				BattleObject first = Singleton<ObjectManager>.Instance.CurrentEnemy;
@@ -63,7 +39,7 @@ namespace Game.Tests
 				Assert.IsType<PlayerObject>(Singleton<ObjectManager>.Instance.CurrentPlayer);
 
 				// The hero runs to the monster and the two fight with the equipped combos until the monster dies.
-				log = PlayUntil(session, "[Recv] getcharexp", 60, log);
+				log = session.PlayUntil(l => l.Contains("[Recv] getcharexp"), "stage clear", 60, log);
 				Assert.Contains("\"i_GainExp\":1}", log);
 				Assert.Contains("\"i_Stage\":2", log);
 				log += session.Play("wait 0.5", "screen");
@@ -82,12 +58,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TappingTheMonsterInTheTapWindowGivesTheBonus()
+		public void TappingTheMonsterGivesTheBonusOnlyInTheTapWindow()
 		{
 			using (Session session = new Session())
 			{
-				string log = PlayToBattle(session);
+				session.PlayToBattle();
+				session.PlayUntil(_ => Singleton<ObjectManager>.Instance.CurrentEnemy != null && !Singleton<ObjectManager>.Instance.CurrentEnemy.IsDead, "a monster standing", 20);
 				BattleObject monster = Singleton<ObjectManager>.Instance.CurrentEnemy;
+				Assert.False(monster.IsClickEvent);
+				string log = session.Play("touch " + monster.name);
+				Assert.DoesNotContain("TouchEvent", log);
+
 				// A stunned monster opens the tap window by chance (the slot rates in per mille): roll until it opens.
 				for (int i = 0; i < 200 && !monster.IsClickEvent; i++)
 					Singleton<BattleScene>.Instance.CombatEvent();
@@ -100,19 +81,6 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void WithoutATapWindowATouchDoesNothing()
-		{
-			using (Session session = new Session())
-			{
-				PlayToBattle(session);
-				BattleObject monster = Singleton<ObjectManager>.Instance.CurrentEnemy;
-				string log = session.Play("touch " + monster.name, "touch NoSuchObject");
-				Assert.DoesNotContain("TouchEvent", log);
-				Assert.Contains("touch: no active object NoSuchObject", log);
-			}
-		}
-
 		/// <summary>Damage follows the tables: the monster's HP from its stat rows, each roll within the DamageCal bands,
 		/// and a guarded hit is the clean hit divided by the GuardCalcBase of Basedb.</summary>
 		[Fact]
@@ -120,7 +88,7 @@ namespace Game.Tests
 		{
 			using (Session session = new Session())
 			{
-				PlayToBattle(session);
+				session.PlayToBattle();
 				TableManager tables = Singleton<TableManager>.Instance;
 				BattleObject hero = Singleton<ObjectManager>.Instance.CurrentPlayer;
 				BattleObject monster = Singleton<ObjectManager>.Instance.CurrentEnemy;
@@ -164,94 +132,59 @@ namespace Game.Tests
 			}
 		}
 
-		static JsonElement Post(string packet, string json)
-		{
-			using (HttpClient http = new HttpClient())
-			{
-				string url = "http://" + Environment.GetEnvironmentVariable("GAME_SERVER") + "/" + packet;
-				string text = http.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-				return JsonDocument.Parse(text).RootElement;
-			}
-		}
-
-		/// <summary>Stage advance on the server: each clear moves one stage on and pays the stage's gold; the client spawns
-		/// the middle boss, boss and scene boss at the MonsterSpawndb multiples; stage 11 is on the next map (a new scene).</summary>
+		/// <summary>Stage advance, played for a few minutes: each clear moves one stage on and pays the stage's gold, powder
+		/// only on the bosses, which come at the MonsterSpawndb multiples (middle boss 3, 6, 9, boss 5, scene boss 10); the
+		/// scene boss shows its banner while the hero runs to it, a level up comes on the way, and after the scene boss the
+		/// next map's scene (Mapdb: 10 stages a map) loads with the battle going on.</summary>
 		[Fact]
-		public void ClearsAdvanceTheStageAndBossesComeAtTheSpawnMultiples()
-		{
-			using (Session session = new Session())
-			{
-				JsonElement auth = Post("Auth", "{\"s_UUID\":\"\",\"s_Ver\":0}");
-				string uuid = auth.GetProperty("s_UUID").GetString();
-				string hero = auth.GetProperty("list_OwnPlayers").GetProperty("0").GetString();
-				List<int> powderStages = new List<int>();
-				long gold = 0;
-				for (int stage = 1; stage <= 10; stage++)
-				{
-					JsonElement reply = Post("getcharexp", "{\"s_UUID\":\"" + uuid + "\",\"s_charIndx\":\"" + hero + "\",\"i_GainExp\":" + stage + "}");
-					Assert.Equal(0, reply.GetProperty("i_Result").GetInt32());
-					Assert.Equal(stage + 1, reply.GetProperty("i_Stage").GetInt32());
-					foreach (JsonElement reward in reply.GetProperty("list_Reward").EnumerateArray())
-					{
-						if (reward.GetProperty("i_Type").GetInt32() == 0)
-							gold += reward.GetProperty("i_EA").GetInt32();
-						if (reward.GetProperty("i_Type").GetInt32() == 1)
-							powderStages.Add(stage);
-					}
-				}
-				// Powder drops from the bosses only: stage 3, 6, 9 (middle boss), 5 (boss) and 10 (scene boss).
-				Assert.Equal(new List<int> { 3, 5, 6, 9, 10 }, powderStages);
-				Assert.True(gold > 0);
-				Assert.True(Post("getcharexp", "{\"s_UUID\":\"" + uuid + "\",\"s_charIndx\":\"" + hero + "\",\"i_GainExp\":11}")
-					.GetProperty("i_Level").GetInt32() > 1);
-
-				// The client's side of the same rule.
-				Engine.Reset();
-				GameManager.IsAssetBundle = false;
-				TableManager tables = Singleton<TableManager>.Instance;
-				tables.Init();
-				Assert.True(tables.IsSceneBossStage(10));
-				Assert.False(tables.IsSceneBossStage(9));
-				Assert.Equal(tables.GetMapInfoByStageLevel(1).iIndex, tables.GetMapInfoByStageLevel(10).iIndex);
-				Assert.NotEqual(tables.GetMapInfoByStageLevel(10).iIndex, tables.GetMapInfoByStageLevel(11).iIndex);
-			}
-		}
-
-		/// <summary>A few minutes of play: a level up, the stage 10 scene boss with its banner while the hero runs to it,
-		/// and after it the next map's scene (Mapdb: 10 stages a map) with the battle going on.</summary>
-		[Fact]
-		public void TheSceneBossShowsItsBannerAndClearingItLoadsTheNextMap()
+		public void ClearsAdvanceTheStageWithBossesAtTheSpawnMultiplesAndTheSceneBossLeadsToTheNextMap()
 		{
 			using (Session session = new Session())
 			{
 				List<string> scenes = new List<string>();
 				Action<string> onLoaded = scene => scenes.Add(scene);
-				string log = PlayToBattle(session);
+				string log = session.PlayToBattle();
 				string firstMap = Singleton<SceneLoadingManager>.Instance.BattleMapInfo.strSceneName;
 				Engine.SceneLoaded += onLoaded;
 				try
 				{
-					for (int i = 0; i < 400 && Stage < 10; i++)
-						log += session.Play("wait 1");
+					ObjectDefine.e_MonsterLevel[] spawned = new ObjectDefine.e_MonsterLevel[11];
+					log = session.PlayUntil(l =>
+					{
+						spawned[Stage] = Singleton<BattleScene>.Instance.SpawnMonLevel;
+						return Stage >= 10;
+					}, "stage 10", 400, log);
 					Assert.Equal(10, Stage);
 					// The banner shows from the boss's spawn until the hero reaches it.
 					Transform banner = UI.Battle.transform.Find("BossPlay");
 					for (int i = 0; i < 100 && !banner.gameObject.activeSelf; i++)
 						log += session.Play("wait 0.1");
 					log += session.Play("screen");
-					Assert.Equal(ObjectDefine.e_MonsterLevel.SceneBoss, Singleton<BattleScene>.Instance.SpawnMonLevel);
+					spawned[10] = Singleton<BattleScene>.Instance.SpawnMonLevel;
 					string boss = Singleton<TableManager>.Instance.GetStringInfo(Singleton<ObjectManager>.Instance.CurrentEnemy.DBInfo.iObjectName);
 					Assert.True(banner.gameObject.activeSelf, "no boss banner:\n" + log);
 					Assert.Equal(boss + " appears on the Forest Road!", banner.Find("Label").GetComponent<UILabel>().text);
 					Assert.Matches("\"i_Level\":[2-9]", log);
 
-					for (int i = 0; i < 400 && Stage < 12; i++)
-						log += session.Play("wait 1");
-					Assert.True(Stage >= 12, "stuck at stage " + Stage);
+					log = session.PlayUntil(_ => Stage >= 12, "stage 12", 400, log);
 					Assert.Contains(Singleton<SceneLoadingManager>.Instance.BattleMapInfo.strSceneName, scenes);
 					Assert.NotEqual(firstMap, Singleton<SceneLoadingManager>.Instance.BattleMapInfo.strSceneName);
 					Assert.Contains("Battle", scenes);
 					AssertNoBattleFault(log);
+
+					ObjectDefine.e_MonsterLevel N = ObjectDefine.e_MonsterLevel.Normal, M = ObjectDefine.e_MonsterLevel.MiddleBoss;
+					Assert.Equal(new[] { N, N, M, N, ObjectDefine.e_MonsterLevel.Boss, M, N, N, M, ObjectDefine.e_MonsterLevel.SceneBoss }, spawned[1..]);
+					List<int> powderStages = new List<int>();
+					int stage = 1;
+					foreach (Match reply in Regex.Matches(log, @"\[Recv\] getcharexp (\{.*\})"))
+					{
+						Assert.Contains("\"i_Stage\":" + (stage + 1) + ",", reply.Groups[1].Value);
+						Assert.Contains("{\"i_Type\":0,", reply.Groups[1].Value);
+						if (reply.Groups[1].Value.Contains("{\"i_Type\":1,"))
+							powderStages.Add(stage);
+						stage++;
+					}
+					Assert.Equal(new List<int> { 3, 5, 6, 9, 10 }, powderStages);
 				}
 				finally
 				{

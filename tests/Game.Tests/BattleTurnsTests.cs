@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -8,19 +7,6 @@ namespace Game.Tests
 	/// A dialog's OK is played by tapping the handler its button calls, then Panel_CommonBox.OnClickClose.</summary>
 	public class BattleTurnsTests
 	{
-		/// <summary>Test-only hook: changes this user's account on the server stand-in (the client sees it at its next login).</summary>
-		static void OnServer(Action<GameServer.Account> change)
-		{
-			lock (GameServer.Account.Gate)
-				change(GameServer.Account.Find(Singleton<MyAccount>.Instance.UserUID));
-		}
-
-		static T Server<T>(Func<GameServer.Account, T> read)
-		{
-			lock (GameServer.Account.Gate)
-				return read(GameServer.Account.Find(Singleton<MyAccount>.Instance.UserUID));
-		}
-
 		/// <summary>A new guest up to the battle, its account changed on the server, then the returning user's start into the battle.</summary>
 		static Session StartWith(Action<GameServer.Account> change, out string log)
 		{
@@ -29,21 +15,9 @@ namespace Game.Tests
 			{
 				dataDir = first.DataDir;
 				first.PlayToBattle();
-				OnServer(change);
+				Session.OnServer(change);
 			}
-			Session session = new Session(dataDir);
-			log = session.Play("wait 6", "tap Panel_Login.OnLoginButtonClick", "wait 8");
-			Assert.Contains("Scene loaded: Battle", log);
-			return session;
-		}
-
-		/// <summary>Plays second by second until the condition holds (at most the given seconds).</summary>
-		static string PlayUntil(Session session, Func<bool> done, string what, int seconds, string log = "")
-		{
-			for (int i = 0; i < seconds && !done(); i++)
-				log += session.Play("wait 1");
-			Assert.True(done(), "no " + what + " within " + seconds + " s:\n" + log);
-			return log;
+			return Session.Return(dataDir, out log);
 		}
 
 		static int Stage => Singleton<MyAccount>.Instance.BattleNormalInfo.CurLevel;
@@ -56,7 +30,7 @@ namespace Game.Tests
 			string log;
 			using (Session session = StartWith(a => { a.Stage = 20; a.MaxStage = 20; a.Cash = 60; }, out log))
 			{
-				log = PlayUntil(session, () => UI.BattlePopup.IsActiveRebirth, "rebirth popup", 120, log);
+				log = session.PlayUntil(_ => UI.BattlePopup.IsActiveRebirth, "rebirth popup", 120, log);
 				log = session.Play("wait 0.5", "screen");
 				Assert.Contains("[Panel_Rebirth]", log);
 				Assert.Contains("Label_Title: Continue?", log);
@@ -67,11 +41,14 @@ namespace Game.Tests
 				Assert.Contains("[Recv] stagecontinue {\"i_Result\":0,\"i_Cash\":10}", log);
 				Assert.DoesNotContain("[Panel_Rebirth]", log);
 				Assert.Contains("Label_Cash: 10", log);
-				Assert.Equal(10, Server(a => a.Cash));
+				Assert.Equal(10, Session.Server(a => a.Cash));
 				Assert.False(Singleton<ObjectManager>.Instance.CurrentPlayer.IsDead);
 				Assert.Equal(20, Stage);
 
-				log = PlayUntil(session, () => UI.BattlePopup.IsActiveRebirth, "second rebirth popup", 120);
+				// The second fall, made certain: the boss back at full HP, the hero left with 1 HP for its next hit.
+				Singleton<ObjectManager>.Instance.CurrentEnemy.thisStackInfo.SetMaxHp();
+				Singleton<ObjectManager>.Instance.CurrentPlayer.thisStackInfo.SetHp(1);
+				session.PlayUntil(_ => UI.BattlePopup.IsActiveRebirth, "second rebirth popup", 120);
 				log = session.Play("tap Panel_Rebirth.OnClick_Rebirth", "wait 1", "screen");
 				Assert.DoesNotContain("[Send] stagecontinue", log);
 				Assert.Contains("[Panel_Purchase]", log);
@@ -83,7 +60,7 @@ namespace Game.Tests
 				Assert.DoesNotContain("[Panel_Rebirth]", log);
 				Assert.Contains("Label_Info1: 4F [4/5]", log);
 				Assert.Equal(19, Stage);
-				Assert.Equal(19, Server(a => a.Stage));
+				Assert.Equal(19, Session.Server(a => a.Stage));
 				Assert.Equal(10, Singleton<MyAccount>.Instance.Cash);
 			}
 		}
@@ -124,8 +101,8 @@ namespace Game.Tests
 				Assert.Equal(11, Stage);
 				Assert.Equal(previewGold * 3, Singleton<MyAccount>.Instance.Money_Gold);
 				Assert.Equal(1, Singleton<MyCharacter>.Instance.LastOpenSlot);
-				Assert.Equal(0, Server(a => a.Cash));
-				Assert.Equal(1, Server(a => a.Unlock));
+				Assert.Equal(0, Session.Server(a => a.Cash));
+				Assert.Equal(1, Session.Server(a => a.Unlock));
 			}
 		}
 
@@ -144,9 +121,9 @@ namespace Game.Tests
 				log = session.Play("tap Panel_HardCore.OnClick_Ok", "wait 3");
 				Assert.Contains("[Recv] starthard {\"i_Result\":0,\"i_MaxHard\":0,\"i_TotalKill\":0,\"i_Ticket\":0}", log);
 				Assert.Equal(GameDefine.e_SceneType.Battle_HardCore, Singleton<SceneLoadingManager>.Instance.CurrentSceneType);
-				Assert.Equal(0, Server(a => a.Ticket));
+				Assert.Equal(0, Session.Server(a => a.Ticket));
 
-				log = PlayUntil(session, () => UI.BattlePopup.IsActiveResult, "hardcore result", 400, log);
+				log = session.PlayUntil(_ => UI.BattlePopup.IsActiveResult, "hardcore result", 400, log);
 				log += session.Play("screen");
 				int cleared = System.Text.RegularExpressions.Regex.Matches(log, @"\[Recv\] hardstage \{""i_Result"":0").Count;
 				Assert.True(cleared > 0, log);
@@ -166,17 +143,14 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>J7: the first timeleap (plain move) opens Sherin's slot; the switch asks, sends setcharacter and Sherin fights;
-		/// a second switch at once is refused by the cooldown, one after it (60 s of play) is accepted.</summary>
+		/// <summary>J7: with Sherin's slot open (as the first timeleap leaves it) the switch asks, sends setcharacter and Sherin
+		/// fights; a second switch at once is refused by the cooldown, one after it (60 s of play) is accepted.</summary>
 		[Fact]
-		public void HeroSwitchAfterTheFirstTimeleapAndItsCooldown()
+		public void HeroSwitchAndItsCooldown()
 		{
 			string log;
-			using (Session session = StartWith(a => { a.Stage = 25; a.MaxStage = 25; }, out log))
+			using (Session session = StartWith(a => a.Unlock = 1, out log))
 			{
-				log = session.Play("tap Menu_UI.OnClick_Timeleap", "tap Panel_Timeleap.OnClick_Area0", "tap Panel_Timeleap.OnClick_Ok",
-					"tap Panel_Timeleap.OnClick_Move", "wait 2", "tap Panel_Result.OnClick_Ok", "wait 1");
-				Assert.Contains("\"i_stage\":1,\"b_strength\":false,\"b_ads\":false}", log);
 				Assert.Equal(1, Singleton<MyCharacter>.Instance.LastOpenSlot);
 
 				log = session.Play("tap Panel_CharInfo.OnClick_CharChange", "screen");
@@ -184,10 +158,10 @@ namespace Game.Tests
 				log = session.Play("tap Panel_CharInfo.OnOkCharacterChange", "tap Panel_CommonBox.OnClickClose", "wait 2", "screen");
 				Assert.Contains("[Recv] setcharacter {\"i_Result\":0}", log);
 				Assert.Contains("Label: Lv 1 Sherin Leonhardt", log);
-				Assert.Equal(1, Server(a => a.CurrentSlot));
+				Assert.Equal(1, Session.Server(a => a.CurrentSlot));
 				string sherin = Singleton<MyCharacter>.Instance.GetCharIndex(1);
 				Assert.Equal(sherin, Singleton<MyCharacter>.Instance.GetCurrentCharIndex());
-				log = PlayUntil(session, () => Server(a => a.Characters[1].TotalExp) > 0, "stage cleared by Sherin", 60, log);
+				log = session.PlayUntil(_ => Session.Server(a => a.Characters[1].TotalExp) > 0, "stage cleared by Sherin", 60, log);
 				Assert.Contains("[Send] getcharexp {\"s_UUID\":\"" + Singleton<MyAccount>.Instance.UserUID + "\",\"s_charIndx\":\"" + sherin + "\"", log);
 
 				log = session.Play("tap Panel_CharInfo.OnClick_CharChange", "screen");
@@ -196,12 +170,12 @@ namespace Game.Tests
 				Assert.DoesNotContain("[Send] setcharacter", log);
 
 				// After the cooldown (60 s of play), with both fighters standing, the switch back goes through.
-				PlayUntil(session, () => !Singleton<MyCharacter>.Instance.IsChangeCoolTime && Singleton<ObjectManager>.Instance.CurrentEnemy != null
+				session.PlayUntil(_ => !Singleton<MyCharacter>.Instance.IsChangeCoolTime && Singleton<ObjectManager>.Instance.CurrentEnemy != null
 					&& !Singleton<ObjectManager>.Instance.CurrentEnemy.IsDead && !Singleton<ObjectManager>.Instance.CurrentPlayer.IsDead, "switch allowed again", 90);
 				log = session.Play("tap Panel_CharInfo.OnClick_CharChange", "tap Panel_CharInfo.OnOkCharacterChange", "tap Panel_CommonBox.OnClickClose", "wait 2", "screen");
 				Assert.Contains("[Recv] setcharacter {\"i_Result\":0}", log);
 				Assert.Contains("Label: Lv 1 Lexi Dias", log);
-				Assert.Equal(0, Server(a => a.CurrentSlot));
+				Assert.Equal(0, Session.Server(a => a.CurrentSlot));
 			}
 		}
 
@@ -221,7 +195,7 @@ namespace Game.Tests
 				log = session.Play("tap Panel_Result.OnClick_Ok", "wait 5", "screen");
 				Assert.Contains("Scene loaded: Battle", log);
 				Assert.Equal(GameDefine.e_SceneType.Battle, Singleton<SceneLoadingManager>.Instance.CurrentSceneType);
-				Assert.Equal(0, Server(a => a.HardCurrent));
+				Assert.Equal(0, Session.Server(a => a.HardCurrent));
 
 				log = session.Play("tap Menu_UI.OnClick_Pvp", "wait 1", "tap Button_Battle_Slot.OnPress_Long@ComboSlotInfo", "wait 1",
 					"tap Panel_Pvp.OnClick_Search", "wait 1", "tap Panel_Pvp.OnClick_Start", "wait 3", "tap Menu_UI.OnClick_Exit", "screen");

@@ -4,7 +4,6 @@ using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -31,7 +30,7 @@ namespace Game.Tests
 				using ClientWebSocket other = Connect("ws://" + Environment.GetEnvironmentVariable("GAME_SERVER") + "/chat");
 				Assert.Equal("joinchennel", Receive(other).GetProperty("name").GetString());
 				Send(other, "{\"name\":\"sending\",\"args\":[{\"strNick\":\"Other\",\"strMessage\":\"you badword\"}]}");
-				log += PlayUntil(session, "Other : you *******");
+				log += PlayUntilChatShows(session, "Other : you *******");
 
 				log += session.Play("input Input hello Other", "tap Panel_ChatInfo.OnOk", "input Input too soon", "tap Panel_ChatInfo.OnOk", "screen");
 				JsonElement line = Receive(other);
@@ -44,13 +43,13 @@ namespace Game.Tests
 				Assert.DoesNotContain("too soon", chat.Split('\n')[0]);
 
 				GameServer.Chat.Broadcast("gmbroadcast", new Dictionary<string, object> { { "strNick", "GM" }, { "strMessage", "Welcome" } });
-				log += PlayUntil(session, "GM[-] : Welcome");
+				log += PlayUntilChatShows(session, "GM[-] : Welcome");
 				GameServer.Chat.Broadcast("getitembroadcast", new Dictionary<string, object> { { "strNickname", "Other" }, { "iIndex", 600100000 }, { "iGrade", 3 } });
-				log += PlayUntil(session, "Other got [800080ff]3");
+				log += PlayUntilChatShows(session, "Other got [800080ff]3");
 				Assert.True(UI.Battle.m_User_Event.gameObject.activeSelf);
 				Assert.Contains(" got ", Helper.GetFindChildComponent<UILabel>(UI.Battle.m_User_Event.transform, "Label").text);
 				GameServer.Chat.Broadcast("ncvbroadcast", new Dictionary<string, object> { { "iHour", 20 }, { "iMin", 30 }, { "iTime", 2 }, { "strAct", "Event" } });
-				log += PlayUntil(session, "20시 30분 부터 2동안 Event");
+				log += PlayUntilChatShows(session, "20시 30분 부터 2동안 Event");
 				Assert.Contains("20시 30분", Helper.GetFindChildComponent<UILabel>(UI.Battle.m_User_Event.transform, "Label").text);
 				foreach (string chatClass in new[] { "at ChatManager", "at Panel_ChatInfo", "at UserEvent", "at SocketIOClient" })
 					Assert.DoesNotContain(chatClass, log);
@@ -63,10 +62,7 @@ namespace Game.Tests
 		{
 			using (Session session = new Session())
 			{
-				string log = session.Play("wait 1", "tap Panel_SelectLanguage.OnClick_Kor", "tap Panel_SelectLanguage.OnClick_Ok", "wait 2",
-					"tap AssetBundleManager.OnClick_MainDownload", "wait 5", "tap Panel_Login.OnClcik_Guest", "wait 3",
-					"input Input K" + Guid.NewGuid().ToString("N").Substring(0, 8), "tap Panel_NickName.OnOk", "wait 1",
-					"tap Panel_CharPreview.OnClick_BattleButton", "wait 5");
+				string log = session.PlayToBattle("Kor");
 				Assert.Contains("GLink stand-in: community notice page opened", log);
 				Assert.Contains("GLink stand-in: community home page opened", session.Play("tap Menu_UI.OnClick_Notify"));
 			}
@@ -97,7 +93,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Plays half-seconds until the chat panel shows the text (the server's frames arrive in real time).</summary>
-		static string PlayUntil(Session session, string text)
+		static string PlayUntilChatShows(Session session, string text)
 		{
 			string log = string.Empty;
 			for (int i = 0; i < 40 && !log.Contains(text); i++)

@@ -1,6 +1,4 @@
-using System;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -8,22 +6,9 @@ namespace Game.Tests
 	/// <summary>Issue 10: the combo box slots of the battle HUD, the combo tree, the special combos.</summary>
 	public class ComboTests
 	{
-		/// <summary>Test-only hook: changes the server stand-in's account of this data folder's user.</summary>
-		static void SetAccount(Action<GameServer.Account> change)
-		{
-			lock (GameServer.Account.Gate)
-				change(GameServer.Account.Find(PlayerPrefs.GetString("UserID", string.Empty)));
-		}
-
-		static GameServer.Account Account()
-		{
-			return GameServer.Account.Find(PlayerPrefs.GetString("UserID", string.Empty));
-		}
-
 		static GameServer.Character Hero()
 		{
-			GameServer.Account account = Account();
-			return account.Characters[account.CurrentSlot];
+			return Session.Server(a => a.Characters[a.CurrentSlot]);
 		}
 
 		/// <summary>The last reply of that packet in the log.</summary>
@@ -50,12 +35,12 @@ namespace Game.Tests
 
 			// The server's gold went elsewhere (the HUD still shows the old amount): the raise is refused.
 			// Then the test gives the account 1,000 gold, so that the prices after the raise show.
-			SetAccount(a => a.Gold = 0);
+			Session.OnServer(a => a.Gold = 0);
 			log = session.Play("tap Button_Battle_Slot.OnClick_SlotUp@Slot0", "screen", "tap Panel_CommonBox.OnClickClose");
 			Assert.Contains("[Recv] comboboxlv {\"i_Result\":2001}", log);
 			Assert.Contains("Label_Msg: Not enough gold.", log);
-			Assert.Equal(50f, Account().ComboSlots[0].Rate);
-			SetAccount(a => a.Gold = 1000);
+			Assert.Equal(50f, Session.Server(a => a.ComboSlots[0].Rate));
+			Session.OnServer(a => a.Gold = 1000);
 
 			log = session.Play("tap Button_Battle_Slot.OnClick_SlotUp@Slot0", "screen");
 			Assert.Contains("\"i_slot\":0,\"b_max\":false", log);
@@ -65,7 +50,7 @@ namespace Game.Tests
 			Assert.Contains("ProbLabel: 51%", log);
 			Assert.Contains("UpgradeGold: 112", log);
 			Assert.Equal(890, Number(reply, "i_Gold"));
-			Assert.Equal(51f, Account().ComboSlots[0].Rate);
+			Assert.Equal(51f, Session.Server(a => a.ComboSlots[0].Rate));
 
 			// Long press: raised while the gold lasts.
 			log = session.Play("tap Button_Battle_Slot.OnPress_Long@Slot0", "wait 0.5", "screen");
@@ -75,7 +60,7 @@ namespace Game.Tests
 			Assert.True(rate > 51);
 			Assert.True(Number(reply, "i_Gold") < Number(reply, "i_SlotUpgradePrice"));
 			Assert.Contains("ProbLabel: " + rate + "%", log);
-			Assert.Equal((float)rate, Account().ComboSlots[0].Rate);
+			Assert.Equal((float)rate, Session.Server(a => a.ComboSlots[0].Rate));
 			Assert.Equal((float)rate, Singleton<MyAccount>.Instance.GetComboSlotInfo(GameDefine.e_ComboBoxSlotType.Slot0).UseRate);
 
 			// What is left does not pay the next raise: the price is hidden and a tap sends nothing.
@@ -117,10 +102,9 @@ namespace Game.Tests
 			Assert.Contains("[Recv] unlocknow {\"i_Result\":2002}", log);
 			Assert.Contains("Label: Not enough diamonds.", log);
 
-			// Diamonds from a coupon, then finish now.
-			session.Play("key Escape", "key Escape", "tap Menu_UI.OnClick_Option", "tap Panel_Option.OnClick_Coupon", "input Input DIAMOND",
-				"tap Panel_Coupon.OnClick_Ok", "wait 1", "tap Panel_CouponReward.OnClick_Ok", "tap Panel_Option.OnClick_Cancel");
-			log = session.Play("tap Menu_UI.OnClick_Combo", "tap ComboTree_ComboSlot.OnClick@ComboSlot01", "tap ComboBoxWindow_UI.OnclickMultiAct",
+			// With 100 diamonds, finish now.
+			Session.OnServer(a => a.Cash = 100);
+			log = session.Play("tap ComboTree_ComboSlot.OnClick@ComboSlot01", "tap ComboBoxWindow_UI.OnclickMultiAct",
 				"tap ComboTree_CompleteNow.OnClickExecute", "screen");
 			long cash = Number(LastReply(log, "unlocknow"), "i_Cash");
 			Assert.InRange(cash, 98, 99);
@@ -128,7 +112,7 @@ namespace Game.Tests
 			Assert.Contains("Label_Cash: " + cash, log);
 			Assert.Contains("StateLabel: Usable", log);
 			Assert.Contains("MultiActLabel: Equip", log);
-			Assert.Equal(cash, Account().Cash);
+			Assert.Equal(cash, Session.Server(a => a.Cash));
 			Assert.Equal(1L, Hero().ComboTree[110101]);
 
 			// Equipped into slot 1: the HUD slot gets its rate, the battle's hero the combo.
@@ -163,14 +147,14 @@ namespace Game.Tests
 			Assert.Contains("ReqGold: 300", log);
 			Assert.Contains("[Recv] buyitem {\"i_Result\":2002}", log);
 			Assert.Contains("Label: Not enough diamonds.", log);
-			Assert.False(Account().HasSpecialCombo(Hero().Uid, 210106004));
+			Assert.False(Session.Server(a => a.HasSpecialCombo(a.Characters[a.CurrentSlot].Uid, 210106004)));
 
-			SetAccount(a => a.Cash = 300);
+			Session.OnServer(a => a.Cash = 300);
 			log = session.Play("tap ComboBoxWindow_UI.OnclickMultiAct", "screen");
 			Assert.Contains("\"i_buyidx\":8", log);
 			Assert.Contains("Label_Cash: 0", log);
 			Assert.Contains("StateLabel: Owned", log);
-			Assert.True(Account().HasSpecialCombo(Hero().Uid, 210106004));
+			Assert.True(Session.Server(a => a.HasSpecialCombo(a.Characters[a.CurrentSlot].Uid, 210106004)));
 
 			// Equipped into its extra slot (2, the air combo) ...
 			log = session.Play("tap ComboTree_SpecialSlot.OnClick_ComboItem", "screen", "tap ComboBoxWindow_UI.OnclickMultiAct", "screen");

@@ -1,7 +1,4 @@
-using System;
 using System.Text.RegularExpressions;
-using System.Threading;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -9,13 +6,6 @@ namespace Game.Tests
 	/// <summary>Issue 11: the inventory (list, item info, equip, lock), reinforce and upgrade, sell and auto-sell, the back key.</summary>
 	public class InventoryTests
 	{
-		/// <summary>Test-only hook: changes the server stand-in's account of this data folder's user.</summary>
-		static void SetAccount(Action<GameServer.Account> change)
-		{
-			lock (GameServer.Account.Gate)
-				change(GameServer.Account.Find(PlayerPrefs.GetString("UserID", string.Empty)));
-		}
-
 		/// <summary>Test-only: a new piece of equipment (Itemdb index) in the current hero's bag, marked new as a drop is.</summary>
 		static GameServer.Item Give(GameServer.Account account, int index)
 		{
@@ -33,11 +23,8 @@ namespace Game.Tests
 		/// <summary>The returning user's start into the battle, on the same data folder.</summary>
 		static Session Restart(Session session, out string log)
 		{
-			string dataDir = session.DataDir;
 			session.Dispose();
-			Session next = new Session(dataDir);
-			log = next.Play("wait 6", "tap Panel_Login.OnLoginButtonClick", "wait 8");
-			return next;
+			return Session.Return(session.DataDir, out log);
 		}
 
 		/// <summary>Whether the item info window's Sell button (for the chosen item) can be pressed.</summary>
@@ -66,7 +53,7 @@ namespace Game.Tests
 			{
 				session.PlayToBattle();
 				GameServer.Item outfit = null;
-				SetAccount(a => { Give(a, 620010000); outfit = Give(a, 620030000); });
+				Session.OnServer(a => { Give(a, 620010000); outfit = Give(a, 620030000); });
 
 				string log = session.Play("tap Menu_UI.OnClick_CharacterInfo", "wait 1", "screen", "key Escape");
 				long defBefore = Last(log, @"Lexi Dias[^\[]*?DEF_U: ([\d,]+)");
@@ -94,7 +81,7 @@ namespace Game.Tests
 				Assert.Contains("[Recv] changeequipment {\"i_Result\":0,\"i_Equipslot\":3", log);
 				Assert.Contains("Scene loaded: Battle", log);
 				Assert.Equal(110010101, Singleton<MyCharacter>.Instance.CurrentCharInfo.TableIdx);
-				SetAccount(a => Assert.Equal(110010101, Hero(a).TableIdx));
+				Assert.Equal(110010101, Session.Server(a => Hero(a).TableIdx));
 
 				log = session.Play("key Escape", "tap Menu_UI.OnClick_CharacterInfo", "wait 1", "screen");
 				Assert.True(Last(log, @"Lexi Dias[^\[]*?DEF_U: ([\d,]+)") > defBefore);
@@ -108,7 +95,7 @@ namespace Game.Tests
 			try
 			{
 				session.PlayToBattle();
-				SetAccount(a => { a.Powder = 100; a.Cash = 1; });
+				Session.OnServer(a => { a.Powder = 100; a.Cash = 1; });
 				string log;
 				session = Restart(session, out log);
 
@@ -123,7 +110,7 @@ namespace Game.Tests
 				Assert.Contains("Label_Msg: Not enough gold.", log);
 
 				// With gold the reinforce runs, and its timer finishes into the result window with the new stats.
-				SetAccount(a => a.Gold = 2000);
+				Session.OnServer(a => a.Gold = 2000);
 				session = Restart(session, out log);
 				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "tap Character_InvenItem.OnClickUpgrade", "wait 1",
 					"tap ReinforceWindow.OnClickReinforceBtn", "wait 1", "screen");
@@ -134,7 +121,8 @@ namespace Game.Tests
 				Assert.Contains("[ReinforceResult] UIPopup_Root(Clone)/ReinforceUI(Clone)/ReinforceResultPanel", log);
 				Assert.Contains("AfterUpLvVal: 1", log);
 				Assert.Contains("ReinforceLabel: +1", log);
-				Thread.Sleep(3000);     // the server's clock is the real one
+				// The server's clock is the real one: its end time moved up to now.
+				Session.OnServer(a => Hero(a).Equip[0].CompleteMs = GameServer.Account.NowMs());
 
 				// The next one is finished now for a diamond; the one after that finds none left.
 				log = session.Play("key Escape", "tap Character_InvenItem.OnClickUpgrade", "wait 1", "tap ReinforceWindow.OnClickReinforceBtn", "wait 1",
@@ -146,7 +134,7 @@ namespace Game.Tests
 				Assert.Contains("\"i_Cash\":0,", log);
 				Assert.Contains("Label_Cash: 0", log);
 				Assert.Contains("ReinforceLabel: +2", log);
-				SetAccount(a => Assert.Equal(3, Hero(a).Equip[0].Level));
+				Assert.Equal(3, Session.Server(a => Hero(a).Equip[0].Level));
 
 				log = session.Play("key Escape", "tap Character_InvenItem.OnClickUpgrade", "wait 1", "tap ReinforceWindow.OnClickReinforceBtn", "wait 1",
 					"tap Character_InvenItem.OnClickUpgrade", "wait 1", "tap ReinforceWindow.OnClickCompleteNowBtn", "wait 1", "tap ReinforceComplete.OnClickExecute", "wait 1", "screen");
@@ -154,7 +142,7 @@ namespace Game.Tests
 				Assert.Contains("Label_Message: Not enough diamonds. Buy more?", log);
 
 				// The completion check at the next battle start finds the finished upgrade (its end time moved up: the server's clock is real).
-				SetAccount(a => Hero(a).Equip[0].CompleteMs = GameServer.Account.NowMs());
+				Session.OnServer(a => Hero(a).Equip[0].CompleteMs = GameServer.Account.NowMs());
 				session = Restart(session, out log);
 				Assert.Contains("[Recv] itemcheck {\"i_Result\":0,\"b_Complete\":true}", log);
 				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "screen");
@@ -173,7 +161,7 @@ namespace Game.Tests
 			{
 				session.PlayToBattle();
 				GameServer.Item helm = null;
-				SetAccount(a => { helm = Give(a, 620010000); helm.Lock = true; a.MaxStage = 501; });
+				Session.OnServer(a => { helm = Give(a, 620010000); helm.Lock = true; a.MaxStage = 501; });
 
 				// The next stage clear reports floor 101: auto-sell unlocks.
 				string log = session.Play("wait 15", "screen", "tap Panel_CommonBox.OnClickClose");
@@ -196,11 +184,11 @@ namespace Game.Tests
 				long gold = Last(log, @"\[Recv\] sellitem .*""i_Gold"":(\d+)");
 				Assert.True(Last(log, @"Label_Gold: ([\d,]+)") >= gold);
 				Assert.True(gold >= goldBefore + price);
-				SetAccount(a => Assert.DoesNotContain(helm, Hero(a).Inventory));
+				Assert.DoesNotContain(helm, Session.Server(a => Hero(a).Inventory));
 
 				// Auto-sell up to grade 2 (Uncommon): the bag's grade-1 pieces go at once, then each new drop of that grade,
 				// its gold riding on the next reply (here the inventory's refresh).
-				SetAccount(a => Give(a, 620040000));
+				Session.OnServer(a => Give(a, 620040000));
 				log = session.Play("tap EquipInven_UI.OnClickAutoSellBtn", "wait 1", "screen", "tap Panel_AutoSell.SelectGrade 2", "tap UIToggle.Set@ApplyOn true",
 					"tap Panel_AutoSell.Close", "wait 1");
 				Assert.Contains("Label: Up to Uncommon", log);
@@ -208,10 +196,10 @@ namespace Game.Tests
 				Assert.Contains("\"i_SellGrade\":2}", log);
 				Assert.Contains("[Push] autosell", log);
 				GameServer.Item drop = null;
-				SetAccount(a => drop = Give(a, 620040000));
+				Session.OnServer(a => drop = Give(a, 620040000));
 				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 3", "screen");
 				Assert.Contains("[Push] autosell", log);
-				SetAccount(a => Assert.DoesNotContain(drop, Hero(a).Inventory));
+				Assert.DoesNotContain(drop, Session.Server(a => Hero(a).Inventory));
 				Assert.True(Last(log, @"Label_Gold: ([\d,]+)") > gold);
 			}
 		}

@@ -72,6 +72,34 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The account reset on the login screen forgets what the device kept: the next start downloads the data again and asks how to log in.</summary>
+		[Fact]
+		public void ResetForgetsTheAccountAndTheDownloadedData()
+		{
+			string dataDir;
+			using (Session session = new Session())
+			{
+				dataDir = session.DataDir;
+				session.PlayToLogin();
+				session.Play("tap Panel_Login.OnClcik_Guest", "wait 3");
+			}
+
+			using (Session session = new Session(dataDir))
+			{
+				string screen = session.Play("wait 6", "tap Panel_Login.OnClick_Reset", "screen");
+				Assert.Contains("계정 정보가 초기화 되었습니다", screen);
+				Assert.Equal(string.Empty, PlayerPrefs.GetString("UserID", string.Empty));
+			}
+
+			using (Session session = new Session(dataDir))
+			{
+				Assert.Contains("Download now?", session.Play("wait 3", "screen"));
+				session.Play("tap AssetBundleManager.OnClick_MainDownload", "wait 5");
+				Assert.True(UI.Panel_Login.transform.Find("Panel_SelectLogin").gameObject.activeInHierarchy);
+				Assert.False(UI.Panel_Login.transform.Find("Button_Start").gameObject.activeInHierarchy);
+			}
+		}
+
 		[Fact]
 		public void FacebookLoginMakesAnAccount()
 		{
@@ -88,9 +116,7 @@ namespace Game.Tests
 		static void AssertSnsLoginMakesAnAccount(string setting, string tap, string type, string signedIn)
 		{
 			string user = "sns" + Guid.NewGuid().ToString("N");
-			string previous = Environment.GetEnvironmentVariable(setting);
-			Environment.SetEnvironmentVariable(setting, user);
-			try
+			Session.WithSetting(setting, user, () =>
 			{
 				using (Session session = new Session())
 				{
@@ -105,21 +131,14 @@ namespace Game.Tests
 					Assert.Contains("[Panel_NickName]", log);
 					Assert.DoesNotContain("Error:", log);
 				}
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable(setting, previous);
-			}
+			});
 		}
 
 		/// <summary>Runs the command, then plays on until the Battle scene has loaded; returns the log up to that load.</summary>
 		static string PlayUntilBattle(Session session, string command)
 		{
 			const string marker = "Scene loaded: Battle";
-			string log = session.Play(command);
-			for (int i = 0; i < 20 && !log.Contains(marker); i++)
-				log += session.Play("wait 1");
-			Assert.True(log.Contains(marker), "no Battle scene load:\n" + log);
+			string log = session.PlayUntil(l => l.Contains(marker), "Battle scene load", 20, session.Play(command));
 			return log.Substring(0, log.IndexOf(marker, StringComparison.Ordinal) + marker.Length);
 		}
 

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -62,9 +61,7 @@ namespace Game.Tests
 		[Fact]
 		public void AServerWithANewerAppVersionShowsTheStoreMessageAndStops()
 		{
-			string previous = Environment.GetEnvironmentVariable("GAME_APKVER");
-			Environment.SetEnvironmentVariable("GAME_APKVER", "5");
-			try
+			Session.WithSetting("GAME_APKVER", "5", () =>
 			{
 				using (Session session = new Session())
 				{
@@ -79,11 +76,7 @@ namespace Game.Tests
 					// The box's OK opens the store.
 					Assert.Contains("Application.OpenURL: market://", session.Play("tap AssetBundleManager.OnClick_GoStore"));
 				}
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("GAME_APKVER", previous);
-			}
+			});
 		}
 
 		/// <summary>Ticks the box of that agreement block: the toggle turns on, then the handler its onChange calls in the prefab.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -10,51 +9,42 @@ namespace Game.Tests
 	/// battle) and Panel_PvpRank (ranking, battle log, season reward once).</summary>
 	public class PvpTests
 	{
-		/// <summary>Sets the account's state on the server stand-in (gold, shield, hero level) without playing there.</summary>
-		static void OnServer(string uuid, Action<GameServer.Account> change)
-		{
-			lock (GameServer.Account.Gate)
-				change(GameServer.Account.Find(uuid));
-		}
-
-		static T Server<T>(string uuid, Func<GameServer.Account, T> read)
-		{
-			lock (GameServer.Account.Gate)
-				return read(GameServer.Account.Find(uuid));
-		}
-
 		/// <summary>A new guest in the battle whose account the server then gives the search price and the slot
 		/// upgrade (16,360 gold needed) and a level-30 hero; the client sees it at its next login.</summary>
-		static string NewDuelist(out string dataDir, Action<GameServer.Account> more = null)
+		static string NewDuelist(Action<GameServer.Account> more = null)
 		{
-			string uuid;
 			using (Session session = new Session())
 			{
 				session.PlayToBattle();
-				dataDir = session.DataDir;
-				uuid = Singleton<MyAccount>.Instance.UserUID;
+				Session.OnServer(a =>
+				{
+					a.Gold = 20000;
+					a.Characters[0].Level = 30;
+					more?.Invoke(a);
+				});
+				return session.DataDir;
 			}
-			OnServer(uuid, a =>
-			{
-				a.Gold = 20000;
-				a.Characters[0].Level = 30;
-				more?.Invoke(a);
-			});
-			return uuid;
 		}
 
-		/// <summary>A shield keeps the level-30 duelist out of later tests' searches (their opponent must be weaker).</summary>
-		static void Retire(string uuid)
+		/// <summary>The returning level-30 duelist's start into the battle and its play, then, whether that passed or not, a
+		/// shield that keeps it out of later tests' searches (their opponent must be weaker).</summary>
+		static void Duel(string dataDir, Action<Session> play)
 		{
-			OnServer(uuid, a => a.ShieldMs = GameServer.Account.NowMs() + 3600 * 1000);
+			try
+			{
+				using (Session session = Session.Return(dataDir, out _))
+					play(session);
+			}
+			finally
+			{
+				Session.OnServer(a => a.ShieldMs = GameServer.Account.NowMs() + 3600 * 1000);
+			}
 		}
 
-		/// <summary>The returning guest's login, then the PvP panel with its first combo slot raised to the top
-		/// (the search button waits for that).</summary>
+		/// <summary>The PvP panel with its first combo slot raised to the top (the search button waits for that).</summary>
 		static string OpenPvp(Session session)
 		{
-			return session.Play("wait 3", "tap Panel_Login.OnClcik_Guest", "wait 5", "tap Menu_UI.OnClick_Pvp", "wait 1",
-				"tap Button_Battle_Slot.OnPress_Long@ComboSlotInfo", "wait 1", "screen");
+			return session.Play("tap Menu_UI.OnClick_Pvp", "wait 1", "tap Button_Battle_Slot.OnPress_Long@ComboSlotInfo", "wait 1", "screen");
 		}
 
 		/// <summary>Fight, then plays until the result (the duel lasts at most Pvpinfo's 60 s).</summary>
@@ -63,16 +53,13 @@ namespace Game.Tests
 			string log = session.Play("tap Panel_Pvp.OnClick_Start", "wait 3");
 			Assert.Contains("Scene loaded: Pvp", log);
 			Assert.IsType<OtherPlayerObject>(Singleton<ObjectManager>.Instance.CurrentEnemy);
-			for (int i = 0; i < 70 && !log.Contains("[Recv] pvpend"); i++)
-				log += session.Play("wait 1");
-			return log + session.Play("wait 1", "screen");
+			return session.PlayUntil(l => l.Contains("[Recv] pvpend"), "duel result", 70, log) + session.Play("wait 1", "screen");
 		}
 
 		[Fact]
 		public void DuelThroughTheShieldToTheResultAndBack()
 		{
-			string uuid = NewDuelist(out string dir, a => a.ShieldMs = GameServer.Account.NowMs() + 3600 * 1000);
-			using (Session session = new Session(dir))
+			Duel(NewDuelist(a => a.ShieldMs = GameServer.Account.NowMs() + 3600 * 1000), session =>
 			{
 				string log = OpenPvp(session);
 				Assert.Contains("\"i_Slot\":0,\"f_ComboProbability\":90", log);
@@ -81,7 +68,7 @@ namespace Game.Tests
 				Assert.Contains("Label: 59m", log);   // the shield's time left
 
 				// The shield is up: the search asks first, and OK drops the shield and searches for 10,000 gold.
-				long gold = Server(uuid, a => a.Gold);
+				long gold = Session.Server(a => a.Gold);
 				log = session.Play("tap Panel_Pvp.OnClick_Search", "wait 1", "screen");
 				Assert.DoesNotContain("[Send] pvpsearch", log);
 				Assert.Contains("Label_Desc: Searching removes your shield. Continue?", log);
@@ -91,28 +78,26 @@ namespace Game.Tests
 				Assert.InRange(Singleton<MyAccount>.Instance.Money_Gold, gold - 10000, gold - 10000 + 100);
 				string opponent = Singleton<MyPvpInfo>.Instance.PvpTargetInfo.NickName;
 				Assert.Contains("Label_TargetNick: [  " + opponent + "  ]", log);
-				Assert.Equal(0L, Server(uuid, a => a.ShieldMs));
+				Assert.Equal(0L, Session.Server(a => a.ShieldMs));
 
 				// The level-30 hero beats the opponent before the time is up: three stars, +30 points.
-				log = Fight(session); 
+				log = Fight(session);
 				Assert.Contains("\"b_Win\":true,\"f_targetHP\":0}", log);
 				Assert.Contains("Label_Win: Victory", log);
 				Assert.Contains("Label_PvpPoint_Count: 30", log);
-				Assert.Equal(30, Server(uuid, a => a.PvpPoint));
-				Assert.Equal(Server(uuid, a => a.Gold), Singleton<MyAccount>.Instance.Money_Gold);
+				Assert.Equal(30, Session.Server(a => a.PvpPoint));
+				Assert.Equal(Session.Server(a => a.Gold), Singleton<MyAccount>.Instance.Money_Gold);
 
 				log = session.Play("tap Panel_Result.OnClick_Ok", "wait 5", "screen");
 				Assert.Contains("Scene loaded: Battle", log);
 				Assert.Contains("Label: Shop", log);
-			}
-			Retire(uuid);
+			});
 		}
 
 		[Fact]
 		public void RankingAndHistoryShowTheDuelAndTheSeasonRewardIsClaimedOnce()
 		{
-			string uuid = NewDuelist(out string dir);
-			using (Session session = new Session(dir))
+			Duel(NewDuelist(), session =>
 			{
 				OpenPvp(session);
 				session.Play("tap Panel_Pvp.OnClick_Search", "wait 1");
@@ -132,18 +117,17 @@ namespace Game.Tests
 				Assert.Contains("Label_Point: +30", log);
 
 				// The reward is a piece of equipment of the kind the reply names, new in the hero's bag.
-				List<string> bag = Server(uuid, a => a.Characters[0].Inventory.ConvertAll(i => i.Uid));
+				List<string> bag = Session.Server(a => a.Characters[0].Inventory.ConvertAll(i => i.Uid));
 				log = session.Play("tap Panel_PvpRank.OnClick_ButtonReward", "wait 1");
 				Match reward = Regex.Match(log, "\\[Recv\\] rewardseason \\{\"i_Result\":0,\"list_Reward\":\\[\\{\"i_Type\":(\\d),\"i_EA\":1\\}\\]\\}");
 				Assert.True(reward.Success, log);
-				Assert.True(Server(uuid, a => a.Characters[0].Inventory.Exists(i => !bag.Contains(i.Uid) && i.IsNew
+				Assert.True(Session.Server(a => a.Characters[0].Inventory.Exists(i => !bag.Contains(i.Uid) && i.IsNew
 					&& i.Kind == int.Parse(reward.Groups[1].Value))));
 
 				log = session.Play("tap Panel_PvpRank.OnClick_ButtonReward", "wait 1", "screen");
 				Assert.Contains("[Recv] rewardseason {\"i_Result\":6011}", log);
 				Assert.Contains("Label_Msg: Reward already taken.", log);
-			}
-			Retire(uuid);
+			});
 		}
 	}
 }

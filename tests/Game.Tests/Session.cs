@@ -3,6 +3,8 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using Player;
+using UnityEngine;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -15,7 +17,11 @@ namespace Game.Tests
 		readonly Host m_Host = new Host();
 		public readonly string DataDir;
 
-		public Session(string dataDir = null)
+		public Session(string dataDir = null) : this(dataDir, host => host.Start())
+		{
+		}
+
+		Session(string dataDir, Func<Host, string> start)
 		{
 			if (s_Server == null)
 				s_Server = GameServer.Server.Start(0);
@@ -23,7 +29,17 @@ namespace Game.Tests
 			DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 			ClearSignIn();
-			m_Host.Start();
+			// The same rolls on every run: a battle plays out alike whatever ran before it.
+			UnityEngine.Random.InitState(1);
+			start(m_Host);
+		}
+
+		/// <summary>The README's tool command: a tool scene with those inspector values instead of the start.</summary>
+		public static Session OpenTool(string tool, params string[] values)
+		{
+			// A tool scene is entered as a fresh Play: no start scene has switched the game to bundles.
+			GameManager.IsAssetBundle = false;
+			return new Session(null, host => host.StartTool(tool, values));
 		}
 
 		/// <summary>A new start of the app is signed in nowhere: the sign-in state that outlives a session in this test process is cleared.</summary>
@@ -45,18 +61,67 @@ namespace Game.Tests
 			return output.ToString();
 		}
 
-		/// <summary>The language choice and the download prompt of a first start, up to the login scene.</summary>
-		public string PlayToLogin()
+		/// <summary>Plays second by second until the condition holds, of the game or of what was printed (at most the given
+		/// seconds); returns the given log and what was printed.</summary>
+		public string PlayUntil(Func<string, bool> done, string what, int seconds, string log = "")
 		{
-			return Play("wait 1", "tap Panel_SelectLanguage.OnClick_Eng", "tap Panel_SelectLanguage.OnClick_Ok", "wait 2",
+			for (int i = 0; i < seconds && !done(log); i++)
+				log += Play("wait 1");
+			Assert.True(done(log), "no " + what + " within " + seconds + " s:\n" + log);
+			return log;
+		}
+
+		/// <summary>The language choice and the download prompt of a first start, up to the login scene.</summary>
+		public string PlayToLogin(string language = "Eng")
+		{
+			return Play("wait 1", "tap Panel_SelectLanguage.OnClick_" + language, "tap Panel_SelectLanguage.OnClick_Ok", "wait 2",
 				"tap AssetBundleManager.OnClick_MainDownload", "wait 5");
 		}
 
 		/// <summary>A new guest with a nickname of its own, through the login chain into the main battle.</summary>
-		public string PlayToBattle()
+		public string PlayToBattle(string language = "Eng")
 		{
-			return PlayToLogin() + Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input T" + Guid.NewGuid().ToString("N").Substring(0, 8),
+			return PlayToLogin(language) + Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input T" + Guid.NewGuid().ToString("N").Substring(0, 8),
 				"tap Panel_NickName.OnOk", "wait 1", "tap Panel_CharPreview.OnClick_BattleButton", "wait 5");
+		}
+
+		/// <summary>A new start on that data folder: the returning user's Start, through the login chain into the main battle.</summary>
+		public static Session Return(string dataDir, out string log)
+		{
+			Session session = new Session(dataDir);
+			log = session.Play("wait 6", "tap Panel_Login.OnLoginButtonClick", "wait 8");
+			Assert.Contains("Scene loaded: Battle", log);
+			return session;
+		}
+
+		/// <summary>Test-only hook: changes the account of this data folder's user on the server stand-in (the client sees
+		/// it in the server's next replies, all of it at its next login).</summary>
+		internal static void OnServer(Action<GameServer.Account> change)
+		{
+			lock (GameServer.Account.Gate)
+				change(GameServer.Account.Find(PlayerPrefs.GetString("UserID", string.Empty)));
+		}
+
+		/// <summary>Test-only hook: reads the account of this data folder's user on the server stand-in.</summary>
+		internal static T Server<T>(Func<GameServer.Account, T> read)
+		{
+			lock (GameServer.Account.Gate)
+				return read(GameServer.Account.Find(PlayerPrefs.GetString("UserID", string.Empty)));
+		}
+
+		/// <summary>Runs the play with that environment setting, then puts the setting back.</summary>
+		public static void WithSetting(string name, string value, Action play)
+		{
+			string previous = Environment.GetEnvironmentVariable(name);
+			Environment.SetEnvironmentVariable(name, value);
+			try
+			{
+				play();
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable(name, previous);
+			}
 		}
 
 		public void Dispose()

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -7,11 +6,6 @@ namespace Game.Tests
 	/// <summary>The jobs of issue 12: the shop (J14), ads (J15), daily attendance (J16), daily packages and diamonds for money (J17).</summary>
 	public class ShopTests
 	{
-		static GameServer.Account Account()
-		{
-			return GameServer.Account.Find(PlayerPrefs.GetString("UserID", string.Empty));
-		}
-
 		/// <summary>The "#n" of the shop row showing that Shopinfo index, in the order screen lists the rows (what `tap ...#n` picks).</summary>
 		static string Row(int shopIndex)
 		{
@@ -55,17 +49,17 @@ namespace Game.Tests
 				Assert.Equal(100, Singleton<MyAccount>.Instance.Cash);
 
 				// Equipment for gold: a new piece in the bag.
-				int bag = Account().Characters[Account().CurrentSlot].Inventory.Count;
+				int bag = Session.Server(a => a.Characters[a.CurrentSlot].Inventory.Count);
 				session.Play("tap Menu_UI.OnClick_Shop", "tap Shop_SecondMenu.OnClick_Equipment");
-				long gold = Account().Gold;
+				long gold = Session.Server(a => a.Gold);
 				string log = session.Play("tap Shop_Item.OnClickBuyButton" + Row(3), "wait 1", "screen");
-				Assert.Contains("[Send] buyitem {\"s_UUID\":\"" + Account().Uuid + "\",\"s_charIndx\":\"" + Account().Characters[Account().CurrentSlot].Uid
-					+ "\",\"i_buyidx\":3,\"i_Count\":1}", log);
+				Assert.Contains("[Send] buyitem {\"s_UUID\":\"" + Session.Server(a => a.Uuid) + "\",\"s_charIndx\":\""
+					+ Session.Server(a => a.Characters[a.CurrentSlot].Uid) + "\",\"i_buyidx\":3,\"i_Count\":1}", log);
 				Assert.Contains("Label_Message: Purchase complete.", log);
 				Assert.Contains("Label_ItemName: Earth Helm", log);
 				Assert.Contains("[Recv] buyitem {\"i_Result\":0,\"i_Gold\":" + (gold - 500) + ",", log);
 				Assert.Contains("Label_Money: " + (gold - 500).ToString("#,##0"), log);
-				Assert.Equal(bag + 1, Account().Characters[Account().CurrentSlot].Inventory.Count);
+				Assert.Equal(bag + 1, Session.Server(a => a.Characters[a.CurrentSlot].Inventory.Count));
 
 				// Two hardcore tickets for diamonds through the multi-buy panel.
 				session.Play("tap Shop_Result.OnClickOk", "tap Shop_SecondMenu.OnClick_Misc");
@@ -77,8 +71,8 @@ namespace Game.Tests
 				Assert.Contains("\"i_buyidx\":7,\"i_Count\":2}", log);
 				Assert.Contains("Label_ItemName: Hardcore Ticket", log);
 				Assert.Contains("Label_Cash: 0", log);
-				Assert.Equal(0, Account().Cash);
-				Assert.Equal(2, Account().Ticket);
+				Assert.Equal(0, Session.Server(a => a.Cash));
+				Assert.Equal(2, Session.Server(a => a.Ticket));
 				Assert.Equal(2, Singleton<MyAccount>.Instance.HardCoreTicket);
 			}
 		}
@@ -96,15 +90,15 @@ namespace Game.Tests
 				Assert.Contains("[Recv] viewads {\"i_Result\":0,\"i_RemainAdsCount\":4,", log);
 				Assert.Contains("Label_Explain: You received the ad reward.", log);
 				Assert.Contains("Label: 19m", log);
-				Assert.Equal(1, Account().Ticket);
-				Assert.Single(Account().ActiveBuffs());
+				Assert.Equal(1, Session.Server(a => a.Ticket));
+				Assert.Single(Session.Server(a => a.ActiveBuffs()));
 				Assert.True(Singleton<AdRewardInfo>.Instance.GetRemainTime(1) > 1100);
 
 				log = session.Play("tap Shop_Item.OnClick_UnityAds" + ad, "wait 1", "screen");
 				Assert.Contains("[Recv] viewads {\"i_Result\":2010}", log);
 				Assert.Contains("Label_Msg: You cannot take this reward.", log);
-				Assert.Equal(1, Account().Ticket);
-				Assert.Equal(4, Account().RemainAds);
+				Assert.Equal(1, Session.Server(a => a.Ticket));
+				Assert.Equal(4, Session.Server(a => a.RemainAds));
 			}
 		}
 
@@ -122,7 +116,7 @@ namespace Game.Tests
 				log = session.Play("tap Panel_DailyReward.OnClick_Image", "wait 1", "screen");
 				Assert.Contains("[Send] takecash", log);
 				Assert.Contains("Label_TodayReward_0: Today's reward (day 1)", log);
-				Assert.Equal(10, Account().Cash);
+				Assert.Equal(10, Session.Server(a => a.Cash));
 
 				log = session.Play("tap Panel_DailyRewardResult.OnClick_Ok", "wait 2", "screen");
 				Assert.Contains("[Panel_Notice]", log);
@@ -134,17 +128,15 @@ namespace Game.Tests
 
 			// The next day (the account's days moved back one): the notice broadcast rides on the first reply and day 2 pays 20.
 			string yesterday = DateTime.UtcNow.AddDays(-1).ToString("yyyy-MM-dd");
-			using (Session session = new Session(dataDir))
+			Session.OnServer(a => { a.DailyTakenDay = yesterday; a.NoticeDay = yesterday; });
+			using (Session session = Session.Return(dataDir, out string log))
 			{
-				GameServer.Account account = Account();
-				account.DailyTakenDay = yesterday;
-				account.NoticeDay = yesterday;
-				string log = session.Play("wait 6", "tap Panel_Login.OnLoginButtonClick", "wait 10", "screen");
+				log += session.Play("screen");
 				Assert.Contains("[Push] noticebroadcasting", log);
 				Assert.Contains("[Recv] inquirydaily {\"i_Result\":0,\"b_Daily\":true}", log);
 				log = session.Play("tap Panel_DailyReward.OnClick_Image", "wait 1", "screen");
 				Assert.Contains("Label_TodayReward_0: Today's reward (day 2)", log);
-				Assert.Equal(30, Account().Cash);
+				Assert.Equal(30, Session.Server(a => a.Cash));
 				Assert.Equal(30, Singleton<MyAccount>.Instance.Cash);
 			}
 		}
@@ -166,8 +158,8 @@ namespace Game.Tests
 				Assert.Contains("Billing stand-in: purchase of basicdaily not completed", log);
 				Assert.DoesNotContain("[Send] iapandroid", log);
 				Assert.DoesNotContain("[Send] buyitem", log);
-				Assert.Equal(0, Account().Cash);
-				Assert.Empty(Account().PackageDays);
+				Assert.Equal(0, Session.Server(a => a.Cash));
+				Assert.Empty(Session.Server(a => a.PackageDays));
 
 				Billing.IAPActivity.AllowPurchasesForTest = true;
 				try
@@ -185,7 +177,7 @@ namespace Game.Tests
 				log = session.Play("tap Shop_Main.Close", "tap Menu_UI.SetBasicDaily", "wait 1", "screen");
 				Assert.Contains("\"i_Today\":10,\"i_Remain\":29}", log);
 				Assert.Contains("[Panel_BasicDailyReward]", log);
-				Assert.Equal(90, Account().Cash);
+				Assert.Equal(90, Session.Server(a => a.Cash));
 				Assert.Equal(90, Singleton<MyAccount>.Instance.Cash);
 			}
 		}

@@ -1,9 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
-using Player;
 using Xunit;
 
 namespace Game.Tests
@@ -14,17 +10,8 @@ namespace Game.Tests
 		/// <summary>Runs a tool scene with those inspector values and the command lines; returns all they printed.</summary>
 		static string PlayTool(string[] tool, params string[] lines)
 		{
-			// A tool scene is entered as a fresh Play: no start scene has switched the game to bundles.
-			GameManager.IsAssetBundle = false;
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
-			using (Host host = new Host())
-			{
-				StringBuilder output = new StringBuilder(host.StartTool(tool[0], tool[1..]));
-				foreach (string line in lines)
-					output.Append(host.Command(line));
-				output.Append(host.Quit());
-				return output.ToString();
-			}
+			using (Session session = Session.OpenTool(tool[0], tool[1..]))
+				return session.Play(lines);
 		}
 
 		/// <summary>The clips the character played, in order, each once, from screens taken every 0.1 s.</summary>

@@ -320,7 +320,7 @@ INSERT INTO UiStringinfo VALUES ('NickName_Input', '닉네임 입력', 'Enter ni
 INSERT INTO UiStringinfo VALUES ('NickName_Succeed', '닉네임 설정 완료', 'Nickname set', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('NickName_Succeed_Explain', '닉네임이 설정되었습니다.', 'Your nickname has been set.', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('NickName_Title', '닉네임', 'Nickname', NULL, NULL);
-INSERT INTO UiStringinfo VALUES ('Nick_Succeeded', '확인', 'OK', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('Nick_Succeeded', '{0} 님, 환영합니다!', 'Welcome, {0}!', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Not_Enough_Gold', '골드가 부족합니다.', 'Not enough gold.', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Not_Enough_Powder', '파우더가 부족합니다.', 'Not enough powder.', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Notification_Agreement', '푸시 알림 받기', 'Receive push notifications', NULL, NULL);

@@ -2,11 +2,10 @@
 // Unity player's com.unity3d.player.UnityPlayer.currentActivity, which src/InAppBillingManager.cs reaches through
 // UnityEngine.AndroidJavaClass. Billing is not rebuilt: no purchase completes. BuyItem + launchActivity answer the
 // callback object's PurchaseJson("fail"), as the plugin reports a failed or cancelled purchase (the way the Java side's
-// UnitySendMessage would). Only a test may set IAPActivity.AllowPurchasesForTest; then the purchase answers a
-// purchase JSON {"productId": <item>, "OderID": "TEST-ORDER-<n>"} instead. The licence key given to InitIAP is ignored.
-// Registered with UnityEngine.AndroidJavaObject.Register by a module initializer, which runs when the Plugins
-// assembly is first used (StartScene's first line already calls the Igaworks stand-in here); Register() does the
-// same and may be called again.
+// UnitySendMessage would). Only a test may set IAPActivity.AllowPurchasesForTest (internal, seen by Game.Tests); then
+// the purchase answers a purchase JSON {"productId": <item>, "OderID": "TEST-ORDER-<n>"} instead. The licence key given
+// to InitIAP is ignored. Registered with UnityEngine.AndroidJavaObject.Register by a module initializer, which runs when
+// the Plugins assembly is first used (StartScene's first line already calls the Igaworks stand-in here).
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -16,11 +15,11 @@ namespace Billing
 {
 	public static class IAPActivity
 	{
-		public const string JavaClassName = "kr.co.galnolio.archenemy.IAPAcitivity";
-		public const string UnityPlayerClassName = "com.unity3d.player.UnityPlayer";
+		const string JavaClassName = "kr.co.galnolio.archenemy.IAPAcitivity";
+		const string UnityPlayerClassName = "com.unity3d.player.UnityPlayer";
 
 		/// <summary>Set only by tests: when true, a purchase completes instead of failing.</summary>
-		public static bool AllowPurchasesForTest;
+		internal static bool AllowPurchasesForTest;
 
 		static string callbackObject;
 		static string pendingItem;
@@ -28,17 +27,12 @@ namespace Billing
 
 #pragma warning disable CA2255 // a library module initializer is wanted here: it registers the Java class stand-ins
 		[ModuleInitializer]
-		internal static void RegisterOnLoad()
-		{
-			Register();
-		}
-#pragma warning restore CA2255
-
-		public static void Register()
+		internal static void Register()
 		{
 			AndroidJavaObject.Register(JavaClassName, typeof(IAPActivity));
 			AndroidJavaObject.Register(UnityPlayerClassName, typeof(UnityPlayerStandIn));
 		}
+#pragma warning restore CA2255
 
 		public static void setCallbackObject(string gameObjectName)
 		{

@@ -10,18 +10,16 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		readonly List<Object> m_Loaded = new List<Object>();
-		byte[] m_Bytes;
 		bool m_Unloaded;
 
 		internal AssetBundle()
 		{
 		}
 
-		/// <summary>A bundle from downloaded bytes; bundleName (the file name in the URL) picks untyped placeholder kinds.</summary>
-		public static AssetBundle FromBytes(byte[] bytes, string bundleName = null)
+		/// <summary>A bundle from downloaded bytes (WWW.assetBundle); bundleName (the file name in the URL) picks untyped placeholder kinds.</summary>
+		internal static AssetBundle FromBytes(byte[] bytes, string bundleName = null)
 		{
 			AssetBundle bundle = new AssetBundle();
-			bundle.m_Bytes = bytes ?? new byte[0];
 			bundle.name = bundleName ?? string.Empty;
 			return bundle;
 		}

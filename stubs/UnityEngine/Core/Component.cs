@@ -35,8 +35,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-
-		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 	}
 
 	public class Behaviour : Component
@@ -54,8 +52,6 @@ namespace UnityEngine
 				Engine.RefreshEnabled(this);
 			}
 		}
-
-		public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
 
 		internal void SetEnabledSilently(bool value) => m_Enabled = value;
 	}

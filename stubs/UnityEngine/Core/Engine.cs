@@ -1,6 +1,7 @@
 // Host side of the engine stand-in (no Unity counterpart): the frame loop on simulated time, message
 // sending (found by reflection, private too), coroutines, Invoke, deferred Destroy and scene loads.
-// The host (Player, tests) calls Step/Run/PressKey/Touch/Quit/Reset and creates each scene's root objects
+// The host (Player, tests) calls Step/Run/PressKey/Touch/Quit/Reset, logs what game code it calls
+// throws with LogException, and creates each scene's root objects
 // on SceneLoaded.
 //
 // One frame (Step), in Unity's order: time advances by FrameStep (1/30 s, times timeScale for the
@@ -29,7 +30,7 @@ namespace UnityEngine
 		/// <summary>Raised after a scene load took effect, with the scene's name; handlers create its root objects.</summary>
 		public static event Action<string> SceneLoaded;
 
-		/// <summary>Exceptions thrown by game code inside messages, coroutines and Invoke (logged, then kept here).</summary>
+		/// <summary>Exceptions thrown by game code inside messages, coroutines, Invoke and the host's calls (logged, then kept here).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		static string s_ResourcesPath;
@@ -50,7 +51,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Longest real time a frame waits for web requests in flight (WWW) before it runs.</summary>
-		public static TimeSpan NetworkWait = TimeSpan.FromSeconds(30);
+		static readonly TimeSpan NetworkWait = TimeSpan.FromSeconds(30);
 
 		internal static GameObject s_ConstructingFor;
 
@@ -555,7 +556,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void LogException(Exception e)
+		/// <summary>Logs an exception thrown by game code and keeps it in Exceptions.</summary>
+		public static void LogException(Exception e)
 		{
 			Exceptions.Add(e);
 			Debug.LogError(e.GetType().FullName + ": " + e.Message + Environment.NewLine + e.StackTrace);

@@ -13,9 +13,6 @@ namespace UnityEngine
 		/// <summary>True during the frame the key was pressed.</summary>
 		public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
 
-		/// <summary>True while the key is held (a host press holds it for one frame).</summary>
-		public static bool GetKey(KeyCode key) => s_Down.Contains(key);
-
 		static Transform s_QueuedTouch;
 
 		/// <summary>The object touched this frame, null when there is no touch.</summary>

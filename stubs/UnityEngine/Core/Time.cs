@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public static float smoothDeltaTime => s_DeltaTime;
 
-		public static float unscaledDeltaTime => Engine.FrameStep;
-
 		public static float time => s_Time;
 
 		public static float realtimeSinceStartup => s_Realtime;

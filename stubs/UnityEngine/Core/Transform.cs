@@ -32,8 +32,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform parent) => SetParent(parent, true);
-
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (parent == this || m_Parent == parent)
@@ -150,12 +148,6 @@ namespace UnityEngine
 			set { m_LocalScale = value; }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
-
 		// ---- world values ----
 
 		public Vector3 position
@@ -188,9 +180,9 @@ namespace UnityEngine
 
 		public Vector3 forward => rotation * Vector3.forward;
 
-		public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
+		Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
-		public Vector3 InverseTransformPoint(Vector3 point)
+		Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 local = Quaternion.Inverse(rotation) * (point - position);
 			Vector3 s = lossyScale;

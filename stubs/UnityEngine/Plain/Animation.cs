@@ -15,10 +15,7 @@ namespace UnityEngine
 		readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
 
 		/// <summary>Length in seconds: a placeholder clip lasts 1 second.</summary>
-		public float length { get; internal set; } = 1f;
-
-		/// <summary>Whether an Animator playing it wraps at the end (placeholder clips don't).</summary>
-		internal bool isLooping { get; set; }
+		public float length { get; } = 1f;
 
 		/// <summary>A copy of the clip's events, as Unity hands out.</summary>
 		public AnimationEvent[] events => m_Events.ToArray();

@@ -4,7 +4,7 @@
 // Each frame, after coroutines (Engine.Step), an enabled Animator on an active object advances its clip
 // by the scaled deltaTime times speed; every AnimationEvent whose time is passed calls the parameterless
 // method of that name on each MonoBehaviour of the Animator's GameObject (an error is logged when none
-// has it). A non-looping clip stays at its end; a looping one wraps and fires its events again.
+// has it). A clip (none loops) stays at its end.
 // Root motion and parameter values are only kept. A blank Animator has a blank controller with no
 // clips and no parameters.
 using System.Collections.Generic;
@@ -29,7 +29,6 @@ namespace UnityEngine
 			public AnimationClip Clip;
 			public float Time;
 			public bool Started;   // the first tick also fires events at time 0
-			public int Serial;     // changes with each new state, so a replaced clip stops advancing
 		}
 		readonly Playback m_Playback = new Playback();
 
@@ -73,7 +72,6 @@ namespace UnityEngine
 			m_Playback.Clip = clip;
 			m_Playback.Time = 0f;
 			m_Playback.Started = false;
-			m_Playback.Serial++;
 			if (!s_Playing.Contains(this))
 				s_Playing.Add(this);
 		}
@@ -101,55 +99,32 @@ namespace UnityEngine
 				delta = 0f;
 			if (p.Started && delta == 0f)
 				return;
-			int serial = p.Serial;
-			float length = clip.length;
 			float from = p.Time;
 			float to = from + delta;
+			if (to > clip.length)
+				to = clip.length;
 			bool fromInclusive = !p.Started;
 			p.Started = true;
-			if (!clip.isLooping || length <= 0f)
-			{
-				if (to > length)
-					to = length;
-				p.Time = to;
-				Fire(clip, from, to, fromInclusive, serial);
-				return;
-			}
-			while (true)
-			{
-				float end = to < length ? to : length;
-				p.Time = end;
-				if (!Fire(clip, from, end, fromInclusive, serial))
-					return;
-				if (to < length)
-					return;
-				// Wraps: the next loop starts at 0 and fires its events at 0 again.
-				to -= length;
-				from = 0f;
-				fromInclusive = true;
-				p.Time = to;
-			}
+			p.Time = to;
+			Fire(clip, from, to, fromInclusive);
 		}
 
 		/// <summary>Fires the clip's events with from &lt; time (or from &lt;= time) and time &lt;= to, in time order
 		/// (all of them, as Unity gathers a frame's events first, unless a receiver destroyed or deactivated the
-		/// object); false when the object is gone or a receiver started another state.</summary>
-		bool Fire(AnimationClip clip, float from, float to, bool fromInclusive, int serial)
+		/// object).</summary>
+		void Fire(AnimationClip clip, float from, float to, bool fromInclusive)
 		{
 			List<AnimationEvent> due = new List<AnimationEvent>();
 			foreach (AnimationEvent e in clip.events)
 				if ((fromInclusive ? e.time >= from : e.time > from) && e.time <= to)
 					due.Add(e);
-			if (due.Count == 0)
-				return true;
 			foreach (AnimationEvent e in due.OrderBy(e => e.time))
 			{
 				if (!Engine.SendToObject(m_GameObject, e.functionName))
 					Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + clip.name + "' of '" + m_GameObject.name + "' has no receiver.");
 				if (m_Destroyed || !enabled || !m_GameObject.IsLive)
-					return false;
+					return;
 			}
-			return m_Playback.Serial == serial;
 		}
 	}
 

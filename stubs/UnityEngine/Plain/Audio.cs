@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's AudioSource and AudioClip: nothing is heard; the clip, volume
-// and settings are kept, and Play/Stop keep whether it is playing.
+// and settings are kept; Play, Stop and PlayOneShot do nothing.
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
@@ -10,16 +10,12 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public float spatialBlend { get; set; }
 
-		internal bool playing { get; private set; }
-
 		public void Play()
 		{
-			playing = true;
 		}
 
 		public void Stop()
 		{
-			playing = false;
 		}
 
 		public void PlayOneShot(AudioClip clip)

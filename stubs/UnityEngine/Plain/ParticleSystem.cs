@@ -43,11 +43,9 @@ namespace UnityEngine
 		{
 			public MinMaxCurve(float constant)
 			{
-				constantMin = constant;
 				constantMax = constant;
 			}
 
-			public float constantMin { get; set; }
 			public float constantMax { get; set; }
 
 			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);

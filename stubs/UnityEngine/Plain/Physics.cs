@@ -26,8 +26,7 @@ namespace UnityEngine
 			Transform touched = Input.Touched;
 			if (touched != null)
 			{
-				hitInfo = new RaycastHit { transform = touched, point = touched.position, normal = -ray.direction.normalized,
-					distance = (touched.position - ray.origin).magnitude };
+				hitInfo = new RaycastHit { transform = touched };
 				return true;
 			}
 			return Raycast(ray.origin, ray.direction, out hitInfo);
@@ -36,14 +35,7 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
-			if (origin.y < 0f || direction.y >= 0f)
-				return false;
-			Vector3 dir = direction.normalized;
-			float distance = origin.y / -dir.y;
-			hitInfo.point = origin + dir * distance;
-			hitInfo.normal = Vector3.up;
-			hitInfo.distance = distance;
-			return true;
+			return origin.y >= 0f && direction.y < 0f;
 		}
 	}
 
@@ -51,8 +43,5 @@ namespace UnityEngine
 	{
 		/// <summary>The collider's transform: null for the ground, which is no object.</summary>
 		public Transform transform { get; set; }
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 	}
 }

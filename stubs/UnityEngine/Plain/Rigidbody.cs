@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's Rigidbody: no physics runs; the body's settings, velocities and
-// the forces added are kept.
+// Stand-in for the Unity engine's Rigidbody: no physics runs; the body's settings and velocities
+// are kept, forces added do nothing.
 namespace UnityEngine
 {
 	public class Rigidbody : Component
@@ -14,12 +14,8 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints { get; set; }
 		public RigidbodyInterpolation interpolation { get; set; }
 
-		/// <summary>The sum of the forces added, kept since nothing simulates them.</summary>
-		internal Vector3 addedForce { get; private set; }
-
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			addedForce += force;
 		}
 	}
 

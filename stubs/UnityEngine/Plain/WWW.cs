@@ -43,12 +43,13 @@ namespace UnityEngine
 
 		public bool isDone => m_IsDone;
 
-		public float progress => m_IsDone ? 1f : 0f;
-
 		/// <summary>Null on success (and while the request runs); otherwise what went wrong, e.g. "404 Not Found".</summary>
 		public string error => m_IsDone ? m_Error : null;
 
 		public byte[] bytes => m_IsDone ? m_Bytes : new byte[0];
+
+		/// <summary>The downloaded bundle, named after the last part of the URL's path.</summary>
+		public AssetBundle assetBundle => m_IsDone ? AssetBundle.FromBytes(m_Bytes, System.IO.Path.GetFileName(new Uri(url).AbsolutePath)) : null;
 
 		public string text
 		{

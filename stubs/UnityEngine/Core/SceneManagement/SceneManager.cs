@@ -23,8 +23,6 @@ namespace UnityEngine.SceneManagement
 		public string name => m_Name;
 
 		public bool isLoaded => m_Name != null && SceneManager.s_Loaded.Contains(m_Name);
-
-		public bool IsValid() => isLoaded;
 	}
 
 	public static class SceneManager
@@ -39,8 +37,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.QueueSceneLoad(sceneName, mode);
 
 		public static Scene GetSceneByName(string name) => new Scene(name);
-
-		public static Scene GetActiveScene() => new Scene(s_Active);
 
 		/// <summary>Destroys that scene's root objects at the end of the frame; then the operation is done.</summary>
 		public static AsyncOperation UnloadSceneAsync(string sceneName)
