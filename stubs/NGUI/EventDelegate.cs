@@ -5,6 +5,9 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 
+// Serializable like NGUI's, so a delegate wired in a prefab view is copied by Instantiate with its
+// target pointing at the copy; the copy finds its method when first run.
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
@@ -15,8 +18,8 @@ public class EventDelegate
 		public object value;
 	}
 
-	MonoBehaviour mTarget;
-	string mMethodName;
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 	Callback mCallback;
 	MethodInfo mMethod;
 	Parameter[] mParameters;
@@ -31,7 +34,15 @@ public class EventDelegate
 	{
 		mTarget = target;
 		mMethodName = methodName;
-		mMethod = FindMethod(target, methodName);
+		Resolve();
+	}
+
+	// Finds the method and makes its parameters (at construction, or first use of a copy).
+	void Resolve()
+	{
+		if (mParameters != null)
+			return;
+		mMethod = FindMethod(mTarget, mMethodName);
 		int count = (mMethod != null) ? mMethod.GetParameters().Length : 0;
 		mParameters = new Parameter[count];
 		for (int i = 0; i < count; ++i)
@@ -40,7 +51,7 @@ public class EventDelegate
 
 	public Parameter[] parameters
 	{
-		get { return mParameters; }
+		get { Resolve(); return mParameters; }
 	}
 
 	public void Execute()
@@ -51,6 +62,7 @@ public class EventDelegate
 			return;
 		}
 
+		Resolve();
 		if (mTarget == null || mMethod == null)
 			return;
 
@@ -125,7 +137,7 @@ public class EventDelegate
 			return true;
 		if (mCallback != null || other.mCallback != null)
 			return mCallback != null && mCallback.Equals(other.mCallback);
-		return ReferenceEquals(mTarget, other.mTarget) && mMethodName == other.mMethodName && mParameters.Length == 0;
+		return ReferenceEquals(mTarget, other.mTarget) && mMethodName == other.mMethodName && parameters.Length == 0;
 	}
 
 	static MethodInfo FindMethod(MonoBehaviour target, string methodName)

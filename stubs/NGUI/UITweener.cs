@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UITweener: moves from its start to its end value over duration (after delay) in scaled time, then disables itself.
+// Stand-in for NGUI's UITweener: moves from its start to its end value over duration (after delay) in scaled time, then disables itself and runs onFinished (wired in prefabs).
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UITweener : MonoBehaviour
@@ -13,6 +14,7 @@ public class UITweener : MonoBehaviour
 	public Method method = Method.Linear;
 	public float delay = 0f;
 	public float duration = 1f;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mElapsed = 0f;
 
@@ -27,6 +29,7 @@ public class UITweener : MonoBehaviour
 		{
 			Sample(1f, true);
 			enabled = false;
+			EventDelegate.Execute(onFinished);
 			return;
 		}
 		Sample(factor, false);

@@ -144,12 +144,12 @@ namespace Game.Tests
 
 			log = session.Play("tap ComboTree_SpecialSlot.OnClick_ComboItem", "screen", "tap ComboBoxWindow_UI.OnclickMultiAct", "screen");
 			Assert.Contains("Name: Iron Wall", log);
-			Assert.Contains("ReqGold: 300", log);
+			Assert.Contains("ReqGold: 100", log);
 			Assert.Contains("[Recv] buyitem {\"i_Result\":2002}", log);
 			Assert.Contains("Label: Not enough diamonds.", log);
 			Assert.False(Session.Server(a => a.HasSpecialCombo(a.Characters[a.CurrentSlot].Uid, 210106004)));
 
-			Session.OnServer(a => a.Cash = 300);
+			Session.OnServer(a => a.Cash = 100);
 			log = session.Play("tap ComboBoxWindow_UI.OnclickMultiAct", "screen");
 			Assert.Contains("\"i_buyidx\":8", log);
 			Assert.Contains("Label_Cash: 0", log);

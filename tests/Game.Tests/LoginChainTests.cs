@@ -72,16 +72,18 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The account reset on the login screen forgets what the device kept: the next start downloads the data again and asks how to log in.</summary>
+		/// <summary>The account reset on the login screen forgets what the device kept: the next start downloads the data again and asks how to
+		/// log in; the new guest account is refused the old account's nickname, which is taken.</summary>
 		[Fact]
 		public void ResetForgetsTheAccountAndTheDownloadedData()
 		{
 			string dataDir;
+			string nick = "Old" + Guid.NewGuid().ToString("N").Substring(0, 6);
 			using (Session session = new Session())
 			{
 				dataDir = session.DataDir;
 				session.PlayToLogin();
-				session.Play("tap Panel_Login.OnClcik_Guest", "wait 3");
+				session.Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input " + nick, "tap Panel_NickName.OnOk", "wait 1");
 			}
 
 			using (Session session = new Session(dataDir))
@@ -97,6 +99,11 @@ namespace Game.Tests
 				session.Play("tap AssetBundleManager.OnClick_MainDownload", "wait 5");
 				Assert.True(UI.Panel_Login.transform.Find("Panel_SelectLogin").gameObject.activeInHierarchy);
 				Assert.False(UI.Panel_Login.transform.Find("Button_Start").gameObject.activeInHierarchy);
+
+				string screen = session.Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input " + nick, "tap Panel_NickName.OnOk", "screen");
+				Assert.Contains("[GameServer] new account", screen);
+				Assert.Contains("[Recv] nickname {\"i_Result\":5012", screen);
+				Assert.Contains("Label_Error: That nickname is taken.", screen);
 			}
 		}
 

@@ -29,6 +29,7 @@ INSERT INTO ServerErrorStringinfo VALUES (7020, '게임을 업데이트해 주�
 INSERT INTO ServerErrorStringinfo VALUES (8001, '쿠폰 번호를 찾을 수 없습니다.', 'Coupon code not found.', NULL, NULL);
 INSERT INTO ServerErrorStringinfo VALUES (8002, '이미 사용한 쿠폰입니다.', 'Coupon already used.', NULL, NULL);
 INSERT INTO ServerErrorStringinfo VALUES (8003, '만료된 쿠폰입니다.', 'This coupon has expired.', NULL, NULL);
+INSERT INTO ServerErrorStringinfo VALUES (8004, '서버에 연결할 수 없습니다.', 'Could not connect to the server.', NULL, NULL);
 CREATE TABLE Stringinfo01 (s_Index TEXT, s_TextKor TEXT, s_TextEng TEXT, s_TextChina TEXT, s_TextJap TEXT);
 CREATE TABLE Stringinfo02 (i_Index INTEGER, s_TextKor TEXT, s_TextEng TEXT, s_TextChina TEXT, s_TextJap TEXT);
 INSERT INTO Stringinfo02 VALUES (14, '₩1,100', '₩1,100', NULL, NULL);
@@ -261,11 +262,11 @@ INSERT INTO UiStringinfo VALUES ('CouponReward_ButtonOk', '확인', 'OK', NULL, 
 INSERT INTO UiStringinfo VALUES ('CouponReward_Title', '쿠폰 보상', 'Coupon Reward', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Coupon_Input', '쿠폰 번호를 입력하세요', 'Enter coupon code', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Coupon_Title', '쿠폰', 'Coupon', NULL, NULL);
-INSERT INTO UiStringinfo VALUES ('DailyRewardList', '일일 보상 {0}', 'Daily Rewards {0}', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('DailyRewardList', '{0}일차', 'Day {0}', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('DailyRewardResult_ButtonOk', '확인', 'OK', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('DailyRewardResult_Title', '일일 보상', 'Daily Reward', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('DailyReward_Explain', '매일 접속하면 다이아를 받습니다.', 'Log in every day to get diamonds.', NULL, NULL);
-INSERT INTO UiStringinfo VALUES ('DailyReward_Title', '일일 패키지', 'Daily Package', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('DailyReward_Title', '출석 보상', 'Daily Login Reward', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('DailyTodayReward', '오늘의 보상 ({0}일차)', 'Today''s reward (day {0})', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Day', '일', 'd', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Dialog_Execution', '실행', 'Execute', NULL, NULL);

@@ -25,6 +25,11 @@
 // A character's animation clips (art, so missing) are named on a line of their own; the object gets an
 // Animator whose controller holds a placeholder clip of each name:
 //     <path> clips: Idle, Run, Attack01, ...
+// An event the prefab wires in the inspector (an NGUI List<EventDelegate> field such as a tween's
+// onFinished or a toggle's onChange) is a line of its own: the event list field of a component to a
+// public method of a component, each written "<path>.<Type>.<name>" (simple type names; an empty
+// <path> or "." is the root; both components must be named on earlier lines):
+//     Label.TweenAlpha.onFinished -> .Panel_SystemMsg.OnTweenEnd
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -166,6 +171,12 @@ namespace UnityEngine
 				string line = raw.Trim();
 				if (line.Length == 0 || line.StartsWith("#"))
 					continue;
+				int arrow = line.IndexOf("->", StringComparison.Ordinal);
+				if (arrow >= 0)
+				{
+					WireEvent(root, line.Substring(0, arrow).Trim(), line.Substring(arrow + 2).Trim(), file + ":" + lineNo);
+					continue;
+				}
 				string pathPart = line, typesPart = null;
 				int colon = line.IndexOf(':');
 				if (colon >= 0)
@@ -217,6 +228,39 @@ namespace UnityEngine
 					target.SetActive(false);
 			}
 			return root;
+		}
+
+		// "<path>.<Type>.<name>" -> the object, its component of that type (named earlier in the view) and the name.
+		static Component FindWired(GameObject root, string spec, out string member)
+		{
+			member = null;
+			int last = spec.LastIndexOf('.');
+			int mid = last > 0 ? spec.LastIndexOf('.', last - 1) : -1;
+			if (mid < 0)
+				return null;
+			string path = spec.Substring(0, mid).Trim();
+			Type type = Engine.FindComponentType(spec.Substring(mid + 1, last - mid - 1).Trim());
+			member = spec.Substring(last + 1).Trim();
+			GameObject go = path.Length == 0 || path == "." ? root : root.transform.Find(path).gameObject;
+			return type == null ? null : go.m_Components.Find(c => type.IsInstanceOfType(c));
+		}
+
+		// Adds to the event list field (List<EventDelegate> of NGUI, found by reflection) a delegate built
+		// with its (MonoBehaviour target, string methodName) constructor.
+		static void WireEvent(GameObject root, string from, string to, string where)
+		{
+			Component source = FindWired(root, from, out string field);
+			MonoBehaviour target = FindWired(root, to, out string method) as MonoBehaviour;
+			FieldInfo f = source?.GetType().GetField(field ?? "", BindingFlags.Public | BindingFlags.Instance);
+			Type elem = f != null && f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+			ConstructorInfo ctor = elem?.GetConstructor(new[] { typeof(MonoBehaviour), typeof(string) });
+			if (ctor == null || target == null || target.GetType().GetMethod(method) == null)
+			{
+				Debug.LogError("Prefab view " + where + ": cannot wire " + from + " -> " + to);
+				return;
+			}
+			System.Collections.IList list = (System.Collections.IList)f.GetValue(source);
+			list.Add(ctor.Invoke(new object[] { target, method }));
 		}
 
 		// ---- file index ----
