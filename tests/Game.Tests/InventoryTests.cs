@@ -72,7 +72,7 @@ namespace Game.Tests
 				Assert.Contains("[Character_ItemInfo_UI] UIPopup_Root(Clone)/ItemInfoUI(Clone)/ItemInfoWindow/ItemInfo", log);
 				Assert.Contains("ItemName: Earth Outfit", log);
 				Assert.Contains("PowLabel0: Upper DEF", log);
-				log = session.Play("tap UIToggle.Set@ItemInfo true", "tap Character_ItemInfo_UI.OnChangeLockBtn@ItemInfo", "tap Item_InfoWindow.OnClickClose", "wait 1");
+				log = session.Play("tap UIToggle.Set@ItemInfo true", "tap Item_InfoWindow.OnClickClose", "wait 1");
 				Assert.Contains("\"i_Lock\":1}]}", log);
 				Assert.True(outfit.Lock);
 
@@ -171,7 +171,7 @@ namespace Game.Tests
 				Assert.Contains("Label: Auto Sell", log);
 				Assert.Contains("ItemName: Earth Helm", log);
 				Assert.False(SellEnabled());
-				session.Play("tap UIToggle.Set@ItemInfo false", "tap Character_ItemInfo_UI.OnChangeLockBtn@ItemInfo");
+				session.Play("tap UIToggle.Set@ItemInfo false");
 				Assert.True(SellEnabled());
 				log = session.Play("tap Item_InfoWindow.OnClickClose", "wait 1", "screen");
 				Assert.Contains("\"i_Lock\":0}]}", log);

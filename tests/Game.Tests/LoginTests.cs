@@ -79,10 +79,10 @@ namespace Game.Tests
 			});
 		}
 
-		/// <summary>Ticks the box of that agreement block: the toggle turns on, then the handler its onChange calls in the prefab.</summary>
+		/// <summary>Ticks the box of that agreement block, whose toggle reports to the block.</summary>
 		static void Tick(Session session, string block)
 		{
-			session.Play("tap UIToggle.Set@" + block + " true", "tap License_AgreementInfo.OnChangeValue@" + block);
+			session.Play("tap UIToggle.Set@" + block + " true");
 		}
 	}
 }
