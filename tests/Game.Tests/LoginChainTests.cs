@@ -53,8 +53,7 @@ namespace Game.Tests
 			using (Session session = new Session())
 			{
 				dataDir = session.DataDir;
-				session.PlayToLogin();
-				session.Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input " + nick, "tap Panel_NickName.OnOk", "wait 1");
+				session.PlayToNickname(nick);
 			}
 
 			using (Session session = new Session(dataDir))
@@ -82,8 +81,7 @@ namespace Game.Tests
 			using (Session session = new Session())
 			{
 				dataDir = session.DataDir;
-				session.PlayToLogin();
-				session.Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input " + nick, "tap Panel_NickName.OnOk", "wait 1");
+				session.PlayToNickname(nick);
 			}
 
 			using (Session session = new Session(dataDir))

@@ -81,8 +81,13 @@ namespace Game.Tests
 		/// <summary>A new guest with a nickname of its own, through the login chain into the main battle.</summary>
 		public string PlayToBattle(string language = "Eng")
 		{
-			return PlayToLogin(language) + Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input T" + Guid.NewGuid().ToString("N").Substring(0, 8),
-				"tap Panel_NickName.OnOk", "wait 1", "tap Panel_CharPreview.OnClick_BattleButton", "wait 5");
+			return PlayToNickname("T" + Guid.NewGuid().ToString("N").Substring(0, 8), language) + Play("tap Panel_CharPreview.OnClick_BattleButton", "wait 5");
+		}
+
+		/// <summary>A first start to a new guest account that takes that nickname, up to the hero preview.</summary>
+		public string PlayToNickname(string nick, string language = "Eng")
+		{
+			return PlayToLogin(language) + Play("tap Panel_Login.OnClcik_Guest", "wait 3", "input Input " + nick, "tap Panel_NickName.OnOk", "wait 1");
 		}
 
 		/// <summary>A new start on that data folder: the returning user's Start, through the login chain into the main battle.</summary>
