@@ -18,8 +18,10 @@
 // Daily packages (takebasicdaily / takeadvencedaily, rule): a paid receipt for "basicdaily" / "advancedaily"
 // (Basedb Goodsinfo names) opens 30 days; each UTC day's take gives 10 (basic) or 30 (advanced) diamonds, 100 /
 // 300 on the last day. Without days left the reply has i_Remain 0 and the client opens the money shop.
-// iapandroid: the receipt's productId is the MiscInfo s_CashItemList (diamonds: i_BuyMoneyValue of
-// i_BuyMoneyKind 1) or a package name; each order (OderID / orderId, else the receipt text) is granted once.
+// iapandroid: no store can verify a receipt here, so every receipt is refused as unpaid (3012, the error the client
+// shows for any failed packet). Only a test may set Shop.AcceptReceiptsForTest (internal, seen by Game.Tests); then the
+// receipt's productId is the MiscInfo s_CashItemList (diamonds: i_BuyMoneyValue of i_BuyMoneyKind 1) or a package
+// name, and each order (OderID / orderId, else the receipt text) is granted once.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -45,6 +47,9 @@ namespace GameServer
 		const int DiaAdReward = 10;
 		const int Cash = 3, Powder = 1;             // AchieveDefine.e_RewardType
 		const int PackageLength = 30;
+
+		/// <summary>Set only by tests: when true, a receipt is taken as paid instead of refused.</summary>
+		internal static bool AcceptReceiptsForTest;
 		static readonly Dictionary<string, int[]> Packages = new Dictionary<string, int[]>
 		{
 			{ "basicdaily", new[] { 10, 100 } },      // diamonds a day, on the last day
@@ -290,11 +295,11 @@ namespace GameServer
 
 		// ---- in-app purchase ----
 
-		/// <summary>A paid receipt: diamonds of the product (i_AddCash) or a package's 30 days; each order once.</summary>
+		/// <summary>Refused as unpaid; a test-accepted receipt: diamonds of the product (i_AddCash) or a package's 30 days; each order once.</summary>
 		static Dictionary<string, object> Iap(Account account, Request req)
 		{
 			string receipt = req.Str("s_Recipt");
-			if (receipt == string.Empty)
+			if (!AcceptReceiptsForTest || receipt == string.Empty)
 				return Packets.Error(ErrorId.NotExistIndex);
 			string product = null, order = null;
 			try

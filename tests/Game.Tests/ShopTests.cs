@@ -142,7 +142,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MoneyPurchasesGoToBillingWhichGrantsNothingUnlessATestAllowsIt()
+		public void MoneyPurchasesGoToBillingAndTheServerWhichGrantNothingUnlessATestAllowsIt()
 		{
 			using (Session session = new Session())
 			{
@@ -161,14 +161,19 @@ namespace Game.Tests
 				Assert.Equal(0, Session.Server(a => a.Cash));
 				Assert.Empty(Session.Server(a => a.PackageDays));
 
-				Billing.IAPActivity.AllowPurchasesForTest = true;
+				// A receipt typed in as the store's answer: no store verifies it, so the server refuses it.
+				log = session.Play("tap InAppBillingManager.PurchaseJson {\"productId\":\"buydiamond80\",\"OderID\":\"X1\"}", "wait 1");
+				Assert.Contains("[Recv] iapandroid {\"i_Result\":3012}", log);
+				Assert.Equal(0, Session.Server(a => a.Cash));
+
+				Billing.IAPActivity.AllowPurchasesForTest = GameServer.Shop.AcceptReceiptsForTest = true;
 				try
 				{
 					log = session.Play("tap Shop_Item.OnClickBuyButton" + Row(14), "wait 1", "tap Shop_Item.OnClickBuyButton" + Row(16), "wait 1");
 				}
 				finally
 				{
-					Billing.IAPActivity.AllowPurchasesForTest = false;
+					Billing.IAPActivity.AllowPurchasesForTest = GameServer.Shop.AcceptReceiptsForTest = false;
 				}
 				Assert.Contains("[Recv] iapandroid {\"i_Result\":0,\"i_AddCash\":80}", log);
 				Assert.Contains("[Recv] iapandroid {\"i_Result\":0,\"i_AddCash\":0}", log);

@@ -1,11 +1,11 @@
-// Stand-in for the game's Android in-app billing plugin (Java class kr.co.galnolio.archenemy.IAPAcitivity) and the
-// Unity player's com.unity3d.player.UnityPlayer.currentActivity, which src/InAppBillingManager.cs reaches through
-// UnityEngine.AndroidJavaClass. Billing is not rebuilt: no purchase completes. BuyItem + launchActivity answer the
-// callback object's PurchaseJson("fail"), as the plugin reports a failed or cancelled purchase (the way the Java side's
-// UnitySendMessage would). Only a test may set IAPActivity.AllowPurchasesForTest (internal, seen by Game.Tests); then
-// the purchase answers a purchase JSON {"productId": <item>, "OderID": "TEST-ORDER-<n>"} instead. The licence key given
-// to InitIAP is ignored. Registered with UnityEngine.AndroidJavaObject.Register by a module initializer, which runs when
-// the Plugins assembly is first used (StartScene's first line already calls the Igaworks stand-in here).
+// Stand-in for the game's Android in-app billing plugin (its Java class IAPAcitivity) and the Unity player's
+// UnityPlayer.currentActivity, which src/InAppBillingManager.cs reaches through UnityEngine.AndroidJavaClass. Billing
+// is not rebuilt: no purchase completes. BuyItem + launchActivity answer the callback object's PurchaseJson("fail"), as
+// the plugin reports a failed or cancelled purchase (the way the Java side's UnitySendMessage would). Only a test may
+// set IAPActivity.AllowPurchasesForTest (internal, seen by Game.Tests); then the purchase answers a purchase JSON
+// {"productId": <item>, "OderID": "TEST-ORDER-<n>"} instead. The licence key given to InitIAP is ignored. Registered
+// under the Java classes' own names with UnityEngine.AndroidJavaObject.Register by a module initializer, which runs
+// when the Plugins assembly is first used (StartScene's first line already calls the Igaworks stand-in here).
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -15,8 +15,8 @@ namespace Billing
 {
 	public static class IAPActivity
 	{
-		const string JavaClassName = "kr.co.galnolio.archenemy.IAPAcitivity";
-		const string UnityPlayerClassName = "com.unity3d.player.UnityPlayer";
+		const string JavaClassName = "IAPAcitivity";
+		const string UnityPlayerClassName = "UnityPlayer";
 
 		/// <summary>Set only by tests: when true, a purchase completes instead of failing.</summary>
 		internal static bool AllowPurchasesForTest;
@@ -87,7 +87,7 @@ namespace Billing
 			}
 		}
 
-		/// <summary>Plays com.unity3d.player.UnityPlayer: its currentActivity is a placeholder activity object.</summary>
+		/// <summary>Plays the Unity player's UnityPlayer class: its currentActivity is a placeholder activity object.</summary>
 		internal static class UnityPlayerStandIn
 		{
 			public static readonly object currentActivity = new object();

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's AndroidJavaObject / AndroidJavaClass (calls into the Android
-// Java side). There is no Java here: a C# object registered under a Java class name plays that
-// class. CallStatic invokes the registered object's public method of the same name (by
+// Java side). There is no Java here: a C# object registered under a Java class's own name (the part
+// after the last dot of its full name) plays that class. CallStatic invokes the registered object's public method of the same name (by
 // reflection, matched on argument count; Java objects go in as the C# objects they wrap);
 // GetStatic reads its public field or property of that name. Calls to a class nobody
 // registered do nothing and return default values.
@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, object> s_Classes = new Dictionary<string, object>();
 
-		/// <summary>Makes impl answer for the Java class javaClassName (an instance, or a Type for static members); null removes it.</summary>
+		/// <summary>Makes impl answer for the Java class of that own name (an instance, or a Type for static members); null removes it.</summary>
 		public static void Register(string javaClassName, object impl)
 		{
 			lock (s_Classes)
@@ -41,7 +41,7 @@ namespace UnityEngine
 			lock (s_Classes)
 			{
 				object impl;
-				return className != null && s_Classes.TryGetValue(className, out impl) ? impl : null;
+				return className != null && s_Classes.TryGetValue(className.Substring(className.LastIndexOf('.') + 1), out impl) ? impl : null;
 			}
 		}
 
