@@ -715,8 +715,6 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
                 {
                     // A cached bundle is opened from its saved version.
                     yield return StartCoroutine(data.LoadBundle(Version, Helper.GetAppendString("{0}{1}/{2}", m_strMainPath, Version.ToString(), BundleName), iScene_MaxBundleFileSizeByte));
-                    // With IsLoad false, the info is created for a cached bundle and registered
-                    // under its name.
                     m_dicSceneBundle.Add(BundleName, data);
                 }
             }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Google Analytics wrapper. Analytics are not sent anywhere: each event and the user id are only
+/// Stand-in for the Google Analytics wrapper (the analytics service is not rebuilt). Analytics are not sent anywhere: each event and the user id are only
 /// written to the log.
 /// </summary>
 public class GoogleAnalyticsController

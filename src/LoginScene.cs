@@ -40,10 +40,10 @@ public class LoginScene : Singleton<LoginScene>
             UnityEngine.GameObject temp = UnityEngine.Object.Instantiate(PrefabsObension);
             temp.transform.localPosition = UnityEngine.Vector3.zero;
 
-            // The language default is only corrected when asset bundles are not used, so a Default
-            // value stored in a bundle build stays as it is.
+            // The language default is only corrected when asset bundles are not used, so an unchosen
+            // language (Max) stored in a bundle build stays as it is.
             int LanguageIndex = MyPlayerPrefs.LoadLanguageType();
-            // 2023.03.03 PC언어 지원 중지로 인한 Default 값 처리
+            // 2023.03.03: PC language support stopped; an unchosen language (Max) becomes English.
             if (LanguageIndex == (int)GameOption.e_Language.Max)
             {
                 MyPlayerPrefs.SaveLanguageType((int)GameOption.e_Language.Eng);

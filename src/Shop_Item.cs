@@ -438,7 +438,7 @@ public class Shop_Item : MonoBehaviour
     }
 
     /// <summary>
-    /// The alert shows only when neither the EXP nor the GOLD ad reward is still cooling down.
+    /// The alert shows only when neither the Gold nor the Powder ad reward is still cooling down.
     /// </summary>
     public void UpdateAlert()
     {
@@ -591,7 +591,7 @@ public class Shop_Item : MonoBehaviour
                 return CashIndex;
             }
             
-            // Only misc items priced in Cash carry a billing id; every other item returns an empty
+            // Only misc items priced in real money (Currency) carry a billing id; every other item returns an empty
             // string.
             if( ItemHelper.GetMoneyType(misc_info.iBuyCurrency) == ItemDefine.e_MoneyType.Currency )
             {

@@ -1,5 +1,5 @@
-// Stand-ins for namespaces that src/ only names in `using` lines, with no type from them used
-// (notes/gaps.md C.x): ProtocolBuffer and GameDB (Panel_Ads, Panel_BasicDailyReward, Panel_BattleBuff,
+// Stand-ins for namespaces that src/ only names in `using` lines, with no type from them used:
+// ProtocolBuffer and GameDB (Panel_Ads, Panel_BasicDailyReward, Panel_BattleBuff,
 // Panel_BattleInfo), Gamenet (Packet_Auth, Packet_AuthFB, Packet_AdvanceDaily), Shared (ReinforceWindow),
 // SimpleJson (Packet_SellItem, Packet_SetAutoSellItem) and Fennevel.Mass (BaseSkill).
 // A `using` of a namespace that no referenced assembly holds fails to compile, and a namespace with no type is not

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The jobs of issue 13: missions (achievements), the hero window and its passives, coupons, options and the SNS link.</summary>
+	/// <summary>Missions (achievements), the hero window and its passives, coupons, options and the SNS link.</summary>
 	public class AccountTests
 	{
 		[Fact]

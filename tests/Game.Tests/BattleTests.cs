@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The auto battle (J3): stage clear through BattleScene with the server stand-in, the tap bonus, and
+	/// <summary>The auto battle: stage clear through BattleScene with the server stand-in, the tap bonus, and
 	/// the damage and stage-advance rules the loop rests on.</summary>
 	public class BattleTests
 	{

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The battle's other turns (J4-J7, J26): death and continue, timeleap, hardcore, hero switch, leaving a mode.
+	/// <summary>The battle's other turns: death and continue, timeleap, hardcore, hero switch, leaving a mode.
 	/// A dialog's OK is played by tapping the handler its button calls, then Panel_CommonBox.OnClickClose.</summary>
 	public class BattleTurnsTests
 	{
@@ -22,7 +22,7 @@ namespace Game.Tests
 
 		static int Stage => Singleton<MyAccount>.Instance.BattleNormalInfo.CurLevel;
 
-		/// <summary>J4: the level-1 hero falls to the boss of stage 20; the first time 50 diamonds (Continueinfo zone 5) continue,
+		/// <summary>The level-1 hero falls to the boss of stage 20; the first time 50 diamonds (Continueinfo zone 5) continue,
 		/// the second time 10 diamonds are too few (Panel_Purchase), and the countdown's end falls back to stage 19.</summary>
 		[Fact]
 		public void DeathContinuesForDiamondsThenFallsBackWhenTheCountdownEnds()
@@ -65,7 +65,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>J5: past stage 20 the timeleap opens the two areas behind; the boosted move (100 diamonds, x2) with the ad
+		/// <summary>Past stage 20 the timeleap opens the two areas behind; the boosted move (100 diamonds, x2) with the ad
 		/// (+50%) pays three times the preview, goes back to stage 11, shows the result and opens the second hero's slot.</summary>
 		[Fact]
 		public void TimeleapWithThePaidAndAdBonusPaysThePreviewAndOpensTheSecondHero()
@@ -106,7 +106,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>J6: a level-5 hero with one ticket plays hardcore; each cleared stage is a hardstage, the death ends the run
+		/// <summary>A level-5 hero with one ticket plays hardcore; each cleared stage is a hardstage, the death ends the run
 		/// (endhard) with the result, OK goes back to the main battle, and with no ticket left the panel refuses.</summary>
 		[Fact]
 		public void HardcoreRunWithATicketEndsOnDeathWithTheResult()
@@ -143,7 +143,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>J7: with Sherin's slot open (as the first timeleap leaves it) the switch asks, sends setcharacter and Sherin
+		/// <summary>With Sherin's slot open (as the first timeleap leaves it) the switch asks, sends setcharacter and Sherin
 		/// fights; a second switch at once is refused by the cooldown, one after it (60 s of play) is accepted.</summary>
 		[Fact]
 		public void HeroSwitchAndItsCooldown()
@@ -179,7 +179,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>J26: Exit in hardcore asks, ends the run (endhard) with its result and goes back to the battle; Exit in a
+		/// <summary>Exit in hardcore asks, ends the run (endhard) with its result and goes back to the battle; Exit in a
 		/// duel asks, ends it as a loss (pvpend) and goes back the same way.</summary>
 		[Fact]
 		public void ExitFromHardcoreAndPvpGoesBackToTheBattle()

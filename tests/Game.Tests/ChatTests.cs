@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Chat (J24) and the community notice (J25).</summary>
+	/// <summary>Chat and the community notice.</summary>
 	public class ChatTests
 	{
 		/// <summary>

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 10: the combo box slots of the battle HUD, the combo tree, the special combos.</summary>
+	/// <summary>The combo box slots of the battle HUD, the combo tree, the special combos.</summary>
 	public class ComboTests
 	{
 		static GameServer.Character Hero()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 11: the inventory (list, item info, equip, lock), reinforce and upgrade, sell and auto-sell, the back key.</summary>
+	/// <summary>The inventory (list, item info, equip, lock), reinforce and upgrade, sell and auto-sell, the back key.</summary>
 	public class InventoryTests
 	{
 		/// <summary>Test-only: a new piece of equipment (Itemdb index) in the current hero's bag, marked new as a drop is.</summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>PvP (J19, J20): the duel from Panel_Pvp (shield, search, fight in the Pvp scene, result, back to the
+	/// <summary>PvP: the duel from Panel_Pvp (shield, search, fight in the Pvp scene, result, back to the
 	/// battle) and Panel_PvpRank (ranking, battle log, season reward once).</summary>
 	public class PvpTests
 	{

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The jobs of issue 12: the shop (J14), ads (J15), daily attendance (J16), daily packages and diamonds for money (J17).</summary>
+	/// <summary>The shop, ads, daily attendance, daily packages and diamonds for money.</summary>
 	public class ShopTests
 	{
 		/// <summary>The "#n" of the shop row showing that Shopinfo index, in the order screen lists the rows (what `tap ...#n` picks).</summary>
