@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The jobs of the login chain: guest login with a new nickname, a returning user's Start, Facebook and Google login.</summary>
+	/// <summary>The login chain: guest login with a new nickname, a returning user's Start, Facebook and Google login.</summary>
 	public class LoginChainTests
 	{
 		static readonly string[] Chain = { "[Send] inquirypvpcombo", "[Recv] inquirypvpcombo", "[Send] inquiryachivements", "[Recv] inquiryachivements",
