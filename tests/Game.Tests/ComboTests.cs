@@ -74,8 +74,9 @@ namespace Game.Tests
 		{
 			using Session session = new Session();
 			session.PlayToBattle();
-			string log = session.Play("tap Menu_UI.OnClick_Combo", "tap UIToggle.Set@ConceptTabBtn0 true",
-				"tap ComboTree_ComboSlot.OnClick@ComboSlot01", "screen", "key Escape", "key Escape");
+			// Concept 2's tab, then back to concept 1's.
+			string log = session.Play("tap Menu_UI.OnClick_Combo", "tap UIToggle.Set@ConceptTabBtn0 true", "tap UIToggle.Set@ConceptTabBtn1 true",
+				"tap UIToggle.Set@ConceptTabBtn0 true", "tap ComboTree_ComboSlot.OnClick@ComboSlot01", "screen", "key Escape", "key Escape");
 			Assert.Contains("StateLabel: Equipped", log);
 			Assert.Contains("Name: Rising Blade", log);
 			Assert.Contains("Notify: Requires level 3", log);

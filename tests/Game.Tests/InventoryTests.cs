@@ -67,6 +67,11 @@ namespace Game.Tests
 				Assert.Contains("[Recv] changeequipment {\"i_Result\":0,\"i_Equipslot\":1", log);
 				Assert.Contains("Label: In Use", log);
 
+				// The weapon tab lists the weapons again.
+				log = session.Play("tap UIToggle.Set@Weapon true", "screen");
+				Assert.Contains("ItemName: Sky Gauntlet", log);
+				Assert.DoesNotContain("ItemName: Earth Helm", log);
+
 				// Item info of the outfit, then its lock, sent when the window closes.
 				log = session.Play("tap UIToggle.Set@Armor2 true", "tap Character_InvenItem.OnClickItem", "wait 1", "screen");
 				Assert.Contains("[Character_ItemInfo_UI] UIPopup_Root(Clone)/ItemInfoUI(Clone)/ItemInfoWindow/ItemInfo", log);

@@ -30,6 +30,9 @@
 // public method of a component, each written "<path>.<Type>.<name>" (simple type names; an empty
 // <path> or "." is the root; both components must be named on earlier lines):
 //     Label.TweenAlpha.onFinished -> .Panel_SystemMsg.OnTweenEnd
+// A value set in the inspector on a public field of a component named on an earlier line (a number, bool or text)
+// is a line of its own:
+//     Tab0.UIToggle.group = 1
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -171,6 +174,17 @@ namespace UnityEngine
 				string line = raw.Trim();
 				if (line.Length == 0 || line.StartsWith("#"))
 					continue;
+				int equals = line.IndexOf('=');
+				if (equals >= 0)
+				{
+					Component component = FindWired(root, line.Substring(0, equals).Trim(), out string field);
+					FieldInfo f = component?.GetType().GetField(field, BindingFlags.Public | BindingFlags.Instance);
+					if (f == null)
+						Debug.LogError("Prefab view " + file + ":" + lineNo + ": no field " + line);
+					else
+						f.SetValue(component, Convert.ChangeType(line.Substring(equals + 1).Trim(), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+					continue;
+				}
 				int arrow = line.IndexOf("->", StringComparison.Ordinal);
 				if (arrow >= 0)
 				{
