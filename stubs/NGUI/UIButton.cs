@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UIButton: keeps isEnabled, its state sprite names and the onClick delegates, which a click
-// (OnClick, what the Player's `tap UIButton.OnClick@Name` sends) runs. Nothing is drawn.
+// Stand-in for NGUI's UIButton: keeps isEnabled (false too while the component is disabled, as in NGUI), its state
+// sprite names and the onClick delegates, which a click (OnClick, what the Player's `tap UIButton.OnClick@Name` sends)
+// runs. Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,14 +16,14 @@ public class UIButton : MonoBehaviour
 
 	public bool isEnabled
 	{
-		get { return mIsEnabled; }
+		get { return enabled && mIsEnabled; }
 		set { mIsEnabled = value; }
 	}
 
 	/// <summary>The click a touch sends the button: runs its onClick delegates while it is enabled.</summary>
 	public void OnClick()
 	{
-		if (mIsEnabled)
+		if (isEnabled)
 			EventDelegate.Execute(onClick);
 	}
 }

@@ -94,9 +94,9 @@ namespace Game.Tests
 				Assert.Single(Session.Server(a => a.ActiveBuffs()));
 				Assert.True(Singleton<AdRewardInfo>.Instance.GetRemainTime(1) > 1100);
 
-				log = session.Play("tap Shop_Item.OnClick_UnityAds" + ad, "wait 1", "screen");
-				Assert.Contains("[Recv] viewads {\"i_Result\":2010}", log);
-				Assert.Contains("Label_Msg: You cannot take this reward.", log);
+				// During the cooldown the ad button is disabled: a press sends nothing.
+				log = session.Play("tap UIButton.OnClick@AdsBtn", "wait 1");
+				Assert.DoesNotContain("[Send] viewads", log);
 				Assert.Equal(1, Session.Server(a => a.Ticket));
 				Assert.Equal(4, Session.Server(a => a.RemainAds));
 			}
