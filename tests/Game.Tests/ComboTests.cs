@@ -172,6 +172,15 @@ namespace Game.Tests
 			Assert.Equal(0, Hero().ExCombo[2]);
 			Assert.Equal(0, Singleton<MyCharacter>.Instance.CurrentCharInfo.SlotExComboIndex[2]);
 			Assert.Contains("StateLabel: Owned", log.Substring(log.LastIndexOf("> screen")));
+
+			// Each unequip empties the slot, however soon the server answers.
+			for (int i = 0; i < 3; i++)
+			{
+				log = session.Play("tap ComboTree_SpecialSlot.OnClick_ComboItem", "tap ComboBoxWindow_UI.OnclickMultiAct",
+					"tap ComboTree_SpecialSlot.OnClick_ComboItem", "tap ComboBoxWindow_UI.OnclickMultiAct", "screen");
+				Assert.Contains("StateLabel: Owned", log.Substring(log.LastIndexOf("> screen")));
+				Assert.Equal(0, Singleton<MyCharacter>.Instance.CurrentCharInfo.SlotExComboIndex[2]);
+			}
 		}
 	}
 }

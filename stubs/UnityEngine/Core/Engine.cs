@@ -6,8 +6,8 @@
 //
 // One frame (Step), in Unity's order: time advances by FrameStep (1/30 s, times timeScale for the
 // scaled clock); Start for behaviours that have not started; Update; Invoke calls that are due;
-// coroutines that can resume; Animators (clips advance, their events fire); LateUpdate; OnGUI (once);
-// scene loads and unloads asked for this frame.
+// coroutines that can resume (no earlier than the frame after their yield); Animators (clips advance,
+// their events fire); LateUpdate; OnGUI (once); scene loads and unloads asked for this frame.
 // Objects passed to Destroy go away at the end of each of these phases.
 using System;
 using System.Collections;
@@ -646,6 +646,7 @@ namespace UnityEngine
 		/// <summary>Runs the coroutine until it yields something to wait for, or ends.</summary>
 		static void Advance(Coroutine co)
 		{
+			int entered = 0;   // nested routines pushed in this run
 			while (!co.m_Done)
 			{
 				IEnumerator top = co.m_Stack.Peek();
@@ -670,16 +671,22 @@ namespace UnityEngine
 						Finish(co);
 						return;
 					}
+					// One yielded in this run and over already (a request already answered): the routine that yielded
+					// it goes on next frame.
+					if (entered > 0)
+					{
+						co.m_WaitFrame = Time.frameCount;
+						return;
+					}
 					continue;
 				}
 				object y = top.Current;
 				if (y is IEnumerator nested)
 				{
 					co.m_Stack.Push(nested);
+					entered++;
 					continue;
 				}
-				if (y is Coroutine other && other.m_Done)
-					continue;
 				co.m_Wait = y;
 				co.m_WaitFrame = Time.frameCount;
 				if (y is WaitForSeconds w)
@@ -711,13 +718,13 @@ namespace UnityEngine
 			switch (wait)
 			{
 				case Coroutine other:
-					return other.m_Done;
+					return other.m_Done && Time.frameCount > co.m_WaitFrame;
 				case WaitForSeconds _:
 					return Time.time + 1e-4f >= co.m_WaitUntil && Time.frameCount > co.m_WaitFrame;
 				case WaitForSecondsRealtime _:
 					return Time.realtimeSinceStartup + 1e-4f >= co.m_WaitUntil && Time.frameCount > co.m_WaitFrame;
 				case AsyncOperation op:
-					return op.isDone;
+					return op.isDone && Time.frameCount > co.m_WaitFrame;
 				default:
 					return Time.frameCount > co.m_WaitFrame;
 			}
