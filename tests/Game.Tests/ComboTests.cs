@@ -74,8 +74,9 @@ namespace Game.Tests
 		{
 			using Session session = new Session();
 			session.PlayToBattle();
-			string log = session.Play("tap Menu_UI.OnClick_Combo", "tap UIToggle.Set@ConceptTabBtn0 true",
-				"tap ComboTree_ComboSlot.OnClick@ComboSlot01", "screen", "key Escape", "key Escape");
+			// Concept 2's tab, then back to concept 1's.
+			string log = session.Play("tap Menu_UI.OnClick_Combo", "tap UIToggle.Set@ConceptTabBtn0 true", "tap UIToggle.Set@ConceptTabBtn1 true",
+				"tap UIToggle.Set@ConceptTabBtn0 true", "tap ComboTree_ComboSlot.OnClick@ComboSlot01", "screen", "key Escape", "key Escape");
 			Assert.Contains("StateLabel: Equipped", log);
 			Assert.Contains("Name: Rising Blade", log);
 			Assert.Contains("Notify: Requires level 3", log);
@@ -171,6 +172,15 @@ namespace Game.Tests
 			Assert.Equal(0, Hero().ExCombo[2]);
 			Assert.Equal(0, Singleton<MyCharacter>.Instance.CurrentCharInfo.SlotExComboIndex[2]);
 			Assert.Contains("StateLabel: Owned", log.Substring(log.LastIndexOf("> screen")));
+
+			// Each unequip empties the slot, however soon the server answers.
+			for (int i = 0; i < 3; i++)
+			{
+				log = session.Play("tap ComboTree_SpecialSlot.OnClick_ComboItem", "tap ComboBoxWindow_UI.OnclickMultiAct",
+					"tap ComboTree_SpecialSlot.OnClick_ComboItem", "tap ComboBoxWindow_UI.OnclickMultiAct", "screen");
+				Assert.Contains("StateLabel: Owned", log.Substring(log.LastIndexOf("> screen")));
+				Assert.Equal(0, Singleton<MyCharacter>.Instance.CurrentCharInfo.SlotExComboIndex[2]);
+			}
 		}
 	}
 }
