@@ -141,7 +141,7 @@ namespace Game.Tests
 
 				// Link: the token belongs to no account yet, so this one is linked to it.
 				string log = null;
-				Session.WithSetting("GAME_FB_USER", fb, () => log = session.Play("tap Panel_Option.OnClcik_Facebook", "screen", "tap Panel_Option.OnClick_FacebookOk", "wait 1"));
+				Session.WithSetting("GAME_FB_USER", fb, () => log = session.Play("tap Panel_Option.OnClcik_Facebook", "screen", "tap UIButton.OnClick@BtnOK", "wait 1"));
 				Assert.Contains("Label_Msg: Link this account to the SNS account?", log);
 				Assert.Contains("[Recv] findauth {\"i_Result\":0,\"s_UUID\":\"\"}", log);
 				Assert.Contains("[Send] overrideauth {\"s_Token\":\"" + fb + "\"", log);
@@ -149,7 +149,7 @@ namespace Game.Tests
 				Assert.False(GameObject.Find("Button_Facebook").GetComponent<UIButton>().isEnabled);
 				linkedUuid = PlayerPrefs.GetString("UserID", string.Empty);
 
-				screen = session.Play("tap Panel_CommonBox.OnClickClose", "tap Panel_Option.OnClick_GameExit", "screen");
+				screen = session.Play("tap Panel_Option.OnClick_GameExit", "screen");
 				Assert.Contains("Label_Msg: Quit the game?", screen);
 				Assert.Contains("Application.Quit", session.Play("tap GameManager.OnOK_Exit"));
 				Assert.True(session.HasQuit);
@@ -183,8 +183,9 @@ namespace Game.Tests
 				Assert.Contains("Label: Load that account", log);
 				Assert.Contains("Label: Link this account", log);
 
-				log = session.Play("tap MyAccount.Account_Recovery", "wait 8", "screen");
+				log = session.Play("tap UIButton.OnClick@BtnOK", "wait 8", "screen");
 				Assert.Contains("[Send] Auth {\"s_UUID\":\"" + linkedUuid + "\"", log);
+				Assert.DoesNotContain("[Send] overrideauth", log);   // the box closed: the scene change runs no Cancel
 				Assert.Contains("Scene loaded: Battle", log);
 				Assert.Contains("Label_NickName: [00B0EA]" + nick, log);
 				Assert.Equal(linkedUuid, PlayerPrefs.GetString("UserID", string.Empty));

@@ -36,7 +36,7 @@ namespace Game.Tests
 			// The server's gold went elsewhere (the HUD still shows the old amount): the raise is refused.
 			// Then the test gives the account 1,000 gold, so that the prices after the raise show.
 			Session.OnServer(a => a.Gold = 0);
-			log = session.Play("tap Button_Battle_Slot.OnClick_SlotUp@Slot0", "screen", "tap Panel_CommonBox.OnClickClose");
+			log = session.Play("tap Button_Battle_Slot.OnClick_SlotUp@Slot0", "screen", "tap UIButton.OnClick@BtnOK");
 			Assert.Contains("[Recv] comboboxlv {\"i_Result\":2001}", log);
 			Assert.Contains("Label_Msg: Not enough gold.", log);
 			Assert.Equal(50f, Session.Server(a => a.ComboSlots[0].Rate));
@@ -49,6 +49,7 @@ namespace Game.Tests
 			Assert.Equal(112, Number(reply, "i_SlotUpgradePrice"));
 			Assert.Contains("ProbLabel: 51%", log);
 			Assert.Contains("UpgradeGold: 112", log);
+			Assert.DoesNotContain("[Panel_CommonBox]", log);   // its OK closed the message box
 			Assert.Equal(890, Number(reply, "i_Gold"));
 			Assert.Equal(51f, Session.Server(a => a.ComboSlots[0].Rate));
 
