@@ -117,6 +117,12 @@ namespace Game.Tests
 				screen = session.Play("tap Panel_CouponReward.OnClick_Ok", "tap Panel_Option.OnClick_Coupon", "input Input welcome", "tap Panel_Coupon.OnClick_Ok", "screen");
 				Assert.Contains("Label_Error: Coupon already used.", screen);
 				Assert.DoesNotContain("[Panel_CouponReward]", screen);
+
+				// The next coupon's popup lists only its own reward (100 diamonds).
+				screen = session.Play("input Input DIAMOND", "tap Panel_Coupon.OnClick_Ok", "screen");
+				Assert.Contains("[Panel_CouponReward]", screen);
+				Assert.Contains("Label: 100", screen);
+				Assert.DoesNotContain("Label: 10,000", screen);
 			}
 		}
 
