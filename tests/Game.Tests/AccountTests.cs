@@ -82,6 +82,7 @@ namespace Game.Tests
 				log = session.Play("tap Character_PassiveSkill.OnClickLevelUpBtn", "wait 5", "screen");
 				Assert.Contains("[Recv] passiveup {\"i_Result\":0", log);
 				Assert.Contains("\"i_Powder\":" + (before - 110) + ",\"iLevel\":1,", log);
+				Assert.DoesNotContain("Not enough powder.", log);   // the message bar has faded out
 				Assert.Contains("Label: Time left", log);
 				Assert.Matches("ReqTime: 1m [0-6]s", log);     // counting down from 1m 10s
 
