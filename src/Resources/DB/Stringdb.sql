@@ -262,6 +262,7 @@ INSERT INTO UiStringinfo VALUES ('CouponReward_ButtonOk', '확인', 'OK', NULL, 
 INSERT INTO UiStringinfo VALUES ('CouponReward_Title', '쿠폰 보상', 'Coupon Reward', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Coupon_Input', '쿠폰 번호를 입력하세요', 'Enter coupon code', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('Coupon_Title', '쿠폰', 'Coupon', NULL, NULL);
+INSERT INTO UiStringinfo VALUES ('DailyBasicDaily_Title', '일일 패키지 보상', 'Daily Package Reward', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('DailyRewardList', '{0}일차', 'Day {0}', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('DailyRewardResult_ButtonOk', '확인', 'OK', NULL, NULL);
 INSERT INTO UiStringinfo VALUES ('DailyRewardResult_Title', '일일 보상', 'Daily Reward', NULL, NULL);
