@@ -41,8 +41,6 @@ public class Packet_SlotLevelUp : BasePacket
 			return false;
 		
 	
-		// The server sends the new gold balance after the upgrade cost is taken.
-		Singleton<MyAccount>.Instance.SetGold(GetLongData("i_Gold"), 2);		
 
 
 
@@ -58,6 +56,10 @@ public class Packet_SlotLevelUp : BasePacket
 			// open.
 			UI.Battle.InitUpgradeGold(Singleton<SceneLoadingManager>.Instance.CurrentSceneType);
 		}
+
+		// The server sends the new gold balance after the upgrade cost is taken.
+		// Set after the slot shows its new price, so a price it no longer pays hides with its new text.
+		Singleton<MyAccount>.Instance.SetGold(GetLongData("i_Gold"), 2);
 
 		return true;
 	}

@@ -68,6 +68,11 @@ namespace Game.Tests
 			log = session.Play("tap Button_Battle_Slot.OnClick_SlotUp@Slot0", "screen");
 			Assert.DoesNotContain("[Send] comboboxlv", log);
 			Assert.DoesNotContain("UpgradeGold:", log);
+
+			// Gold from a coupon: the price comes back, the one the raise left.
+			log = session.Play("tap Menu_UI.OnClick_Option", "tap Panel_Option.OnClick_Coupon", "input Input WELCOME", "tap Panel_Coupon.OnClick_Ok", "wait 1",
+				"tap Panel_CouponReward.OnClick_Ok", "tap Panel_Option.OnClick_Cancel", "screen");
+			Assert.Contains("UpgradeGold: " + Number(reply, "i_SlotUpgradePrice"), log);
 		}
 
 		[Fact]
