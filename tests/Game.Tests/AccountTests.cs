@@ -82,6 +82,7 @@ namespace Game.Tests
 				log = session.Play("tap Character_PassiveSkill.OnClickLevelUpBtn", "wait 5", "screen");
 				Assert.Contains("[Recv] passiveup {\"i_Result\":0", log);
 				Assert.Contains("\"i_Powder\":" + (before - 110) + ",\"iLevel\":1,", log);
+				Assert.DoesNotContain("Not enough powder.", log);   // the message bar has faded out
 				Assert.Contains("Label: Time left", log);
 				Assert.Matches("ReqTime: 1m [0-6]s", log);     // counting down from 1m 10s
 
@@ -117,6 +118,12 @@ namespace Game.Tests
 				screen = session.Play("tap Panel_CouponReward.OnClick_Ok", "tap Panel_Option.OnClick_Coupon", "input Input welcome", "tap Panel_Coupon.OnClick_Ok", "screen");
 				Assert.Contains("Label_Error: Coupon already used.", screen);
 				Assert.DoesNotContain("[Panel_CouponReward]", screen);
+
+				// The next coupon's popup lists only its own reward (100 diamonds).
+				screen = session.Play("input Input DIAMOND", "tap Panel_Coupon.OnClick_Ok", "screen");
+				Assert.Contains("[Panel_CouponReward]", screen);
+				Assert.Contains("Label: 100", screen);
+				Assert.DoesNotContain("Label: 10,000", screen);
 			}
 		}
 
@@ -141,7 +148,7 @@ namespace Game.Tests
 
 				// Link: the token belongs to no account yet, so this one is linked to it.
 				string log = null;
-				Session.WithSetting("GAME_FB_USER", fb, () => log = session.Play("tap Panel_Option.OnClcik_Facebook", "screen", "tap Panel_Option.OnClick_FacebookOk", "wait 1"));
+				Session.WithSetting("GAME_FB_USER", fb, () => log = session.Play("tap Panel_Option.OnClcik_Facebook", "screen", "tap UIButton.OnClick@BtnOK", "wait 1"));
 				Assert.Contains("Label_Msg: Link this account to the SNS account?", log);
 				Assert.Contains("[Recv] findauth {\"i_Result\":0,\"s_UUID\":\"\"}", log);
 				Assert.Contains("[Send] overrideauth {\"s_Token\":\"" + fb + "\"", log);
@@ -149,7 +156,7 @@ namespace Game.Tests
 				Assert.False(GameObject.Find("Button_Facebook").GetComponent<UIButton>().isEnabled);
 				linkedUuid = PlayerPrefs.GetString("UserID", string.Empty);
 
-				screen = session.Play("tap Panel_CommonBox.OnClickClose", "tap Panel_Option.OnClick_GameExit", "screen");
+				screen = session.Play("tap Panel_Option.OnClick_GameExit", "screen");
 				Assert.Contains("Label_Msg: Quit the game?", screen);
 				Assert.Contains("Application.Quit", session.Play("tap GameManager.OnOK_Exit"));
 				Assert.True(session.HasQuit);
@@ -183,8 +190,9 @@ namespace Game.Tests
 				Assert.Contains("Label: Load that account", log);
 				Assert.Contains("Label: Link this account", log);
 
-				log = session.Play("tap MyAccount.Account_Recovery", "wait 8", "screen");
+				log = session.Play("tap UIButton.OnClick@BtnOK", "wait 8", "screen");
 				Assert.Contains("[Send] Auth {\"s_UUID\":\"" + linkedUuid + "\"", log);
+				Assert.DoesNotContain("[Send] overrideauth", log);   // the box closed: the scene change runs no Cancel
 				Assert.Contains("Scene loaded: Battle", log);
 				Assert.Contains("Label_NickName: [00B0EA]" + nick, log);
 				Assert.Equal(linkedUuid, PlayerPrefs.GetString("UserID", string.Empty));

@@ -36,7 +36,7 @@ namespace Game.Tests
 			// The server's gold went elsewhere (the HUD still shows the old amount): the raise is refused.
 			// Then the test gives the account 1,000 gold, so that the prices after the raise show.
 			Session.OnServer(a => a.Gold = 0);
-			log = session.Play("tap Button_Battle_Slot.OnClick_SlotUp@Slot0", "screen", "tap Panel_CommonBox.OnClickClose");
+			log = session.Play("tap Button_Battle_Slot.OnClick_SlotUp@Slot0", "screen", "tap UIButton.OnClick@BtnOK");
 			Assert.Contains("[Recv] comboboxlv {\"i_Result\":2001}", log);
 			Assert.Contains("Label_Msg: Not enough gold.", log);
 			Assert.Equal(50f, Session.Server(a => a.ComboSlots[0].Rate));
@@ -49,6 +49,7 @@ namespace Game.Tests
 			Assert.Equal(112, Number(reply, "i_SlotUpgradePrice"));
 			Assert.Contains("ProbLabel: 51%", log);
 			Assert.Contains("UpgradeGold: 112", log);
+			Assert.DoesNotContain("[Panel_CommonBox]", log);   // its OK closed the message box
 			Assert.Equal(890, Number(reply, "i_Gold"));
 			Assert.Equal(51f, Session.Server(a => a.ComboSlots[0].Rate));
 
@@ -67,6 +68,11 @@ namespace Game.Tests
 			log = session.Play("tap Button_Battle_Slot.OnClick_SlotUp@Slot0", "screen");
 			Assert.DoesNotContain("[Send] comboboxlv", log);
 			Assert.DoesNotContain("UpgradeGold:", log);
+
+			// Gold from a coupon: the price comes back, the one the raise left.
+			log = session.Play("tap Menu_UI.OnClick_Option", "tap Panel_Option.OnClick_Coupon", "input Input WELCOME", "tap Panel_Coupon.OnClick_Ok", "wait 1",
+				"tap Panel_CouponReward.OnClick_Ok", "tap Panel_Option.OnClick_Cancel", "screen");
+			Assert.Contains("UpgradeGold: " + Number(reply, "i_SlotUpgradePrice"), log);
 		}
 
 		[Fact]
