@@ -138,11 +138,6 @@ namespace Game.Tests
 				Assert.Contains("Label_TodayReward_0: Today's reward (day 2)", log);
 				Assert.Equal(30, Session.Server(a => a.Cash));
 				Assert.Equal(30, Singleton<MyAccount>.Instance.Cash);
-
-				// A basic daily package (bought through billing elsewhere; here the test gives it) pays under its title.
-				Session.OnServer(a => a.PackageDays["basicdaily"] = 30);
-				log = session.Play("tap Panel_DailyRewardResult.OnClick_Ok", "tap Menu_UI.SetBasicDaily", "wait 1", "screen");
-				Assert.Contains("Label_Title: Daily Package Reward", log);
 			}
 		}
 
@@ -187,6 +182,7 @@ namespace Game.Tests
 				log = session.Play("tap Shop_Main.Close", "tap Menu_UI.SetBasicDaily", "wait 1", "screen");
 				Assert.Contains("\"i_Today\":10,\"i_Remain\":29}", log);
 				Assert.Contains("[Panel_BasicDailyReward]", log);
+				Assert.Contains("Label_Title: Daily Package Reward", log);
 				Assert.Equal(90, Session.Server(a => a.Cash));
 				Assert.Equal(90, Singleton<MyAccount>.Instance.Cash);
 			}
