@@ -69,14 +69,17 @@ namespace Game.Tests
 				string log = session.Play("touch " + monster.name);
 				Assert.DoesNotContain("TouchEvent", log);
 
-				// A stunned monster opens the tap window by chance (the slot rates in per mille): roll until it opens.
-				for (int i = 0; i < 200 && !monster.IsClickEvent; i++)
-					Singleton<BattleScene>.Instance.CombatEvent();
-				Assert.True(monster.IsClickEvent);
+				// The hero's combos stun a monster (its stun gauge a fraction of its HP, StatsVarinfo), and a stun opens the tap
+				// window by chance (the slot rates in per mille): play on until it opens.
+				log = session.PlayUntil(_ => Singleton<ObjectManager>.Instance.CurrentEnemy != null && Singleton<ObjectManager>.Instance.CurrentEnemy.IsClickEvent, "tap window", 300, log);
+				monster = Singleton<ObjectManager>.Instance.CurrentEnemy;
 				long hp = monster.thisStackInfo.Hp;
+				int stage = Stage;
 				log += session.Play("touch " + monster.name);
 				Assert.Contains("### TouchEvent Damage : ", log);
 				Assert.True(monster.thisStackInfo.Hp < hp || monster.IsDead);
+				// The battle goes on after the tap: the next monster spawns and falls.
+				log = session.PlayUntil(_ => Stage > stage + 1, "two more clears", 120, log);
 				AssertNoBattleFault(log);
 			}
 		}
@@ -120,7 +123,9 @@ namespace Game.Tests
 				hero.thisAttackCtrl.Attack(null, atk, DBDefine.e_MovePowerType.Low, 100);
 				long cleanHit = full - monster.thisStackInfo.Hp;
 
+				// The clean hit stunned it, and a stunned monster cannot guard: its gauge refills as at a turn's change.
 				monster.thisStackInfo.SetMaxHp();
+				monster.thisStackInfo.SetMaxStun();
 				monster.SetAIState(AIDefine.e_AIState.GuardUpper);
 				UnityEngine.Random.InitState(11);
 				attack.InitCriticalCount(0f, 0f);
