@@ -115,10 +115,11 @@ namespace GameServer
 			return Row("Itemdb", "SELECT * FROM Itemdb WHERE i_Index = $0", index);
 		}
 
-		/// <summary>Equipment a hero can wear: its own weapons, and armour/accessories for anyone or for it.</summary>
+		/// <summary>Equipment a hero can wear: its own weapons and outfits (i_CharacterIndex the hero or one of its costume
+		/// sets, which share the hero's index / 100), and armour/accessories for anyone.</summary>
 		public static List<Dictionary<string, object>> DropItems(int heroIndex)
 		{
-			return Rows("Itemdb", "SELECT * FROM Itemdb WHERE i_CharacterIndex = $0 OR (i_Kind <> 1 AND i_CharacterIndex = 0) ORDER BY i_Index", heroIndex);
+			return Rows("Itemdb", "SELECT * FROM Itemdb WHERE i_CharacterIndex / 100 = $0 / 100 OR (i_Kind <> 1 AND i_CharacterIndex = 0) ORDER BY i_Index", heroIndex);
 		}
 
 		public static Dictionary<string, object> ItemVar(int index)

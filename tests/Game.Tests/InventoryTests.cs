@@ -52,10 +52,14 @@ namespace Game.Tests
 			using (Session session = new Session())
 			{
 				session.PlayToBattle();
-				GameServer.Item outfit = null;
-				Session.OnServer(a => { Give(a, 620010000); outfit = Give(a, 620030000); });
+				// The outfit comes as a battle drop. Drops are rare (3% to 100% a clear by the monster's tier, then one of the
+				// hero's nine pieces), so the server's rolls for this account are seeded: the play repeats, the outfit at stage 3.
+				Session.OnServer(a => { Give(a, 620010000); a.Rng = new System.Random(28); });
+				string log = session.PlayUntil(l => l.Contains("{\"i_Type\":20,\"i_EA\":1}"), "armour drop", 60);
+				GameServer.Item outfit = Session.Server(a => Hero(a).Inventory.Find(i => i.Index == 620030000));
+				Assert.NotNull(outfit);
 
-				string log = session.Play("tap Menu_UI.OnClick_CharacterInfo", "wait 1", "screen", "key Escape");
+				log = session.Play("tap Menu_UI.OnClick_CharacterInfo", "wait 1", "screen", "key Escape");
 				long defBefore = Last(log, @"Lexi Dias[^\[]*?DEF_U: ([\d,]+)");
 
 				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "tap UIToggle.Set@Armor0 true", "screen");
