@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Stand-in for the Google Analytics wrapper (the analytics service is not rebuilt). Analytics are not sent anywhere: each event and the user id are only
-/// written to the log.
+/// Stand-in for the Google Analytics wrapper (the analytics service is not rebuilt). Analytics are not
+/// sent anywhere: each event and the user id are only written to the log.
 /// </summary>
 public class GoogleAnalyticsController
 {
