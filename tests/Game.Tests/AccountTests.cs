@@ -20,7 +20,7 @@ namespace Game.Tests
 				// Signed in to Google Play (linked from the options), the battle's level and stage reach its leaderboards.
 				string user = "gpgs" + Guid.NewGuid().ToString("N");
 				Session.WithSetting("GAME_GOOGLE_USER", user, () => log = session.Play("tap Menu_UI.OnClick_Option", "tap Panel_Option.OnClick_Google",
-					"tap Panel_Option.OnClick_GoogleOk", "tap Panel_CommonBox.OnClickClose", "tap Panel_Option.OnClick_Cancel", "wait 1"));
+					"tap UIButton.OnClick@BtnOK", "tap Panel_Option.OnClick_Cancel", "wait 1"));
 				Assert.Contains("[Send] overrideauth {\"s_Token\":\"" + user + "\"", log);
 				Assert.Equal(user, Session.Server(a => a.SnsToken));
 

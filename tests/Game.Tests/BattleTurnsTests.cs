@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The battle's other turns: death and continue, timeleap, hardcore, hero switch, leaving a mode.
-	/// A dialog's OK is played by tapping the handler its button calls, then Panel_CommonBox.OnClickClose.</summary>
+	/// A dialog's OK is pressed as a finger would (tap UIButton.OnClick@BtnOK).</summary>
 	public class BattleTurnsTests
 	{
 		/// <summary>A new guest up to the battle, its account changed on the server, then the returning user's start into the battle.</summary>
@@ -155,7 +155,7 @@ namespace Game.Tests
 
 				log = session.Play("tap Panel_CharInfo.OnClick_CharChange", "screen");
 				Assert.Contains("Label_Msg: Switch heroes?", log);
-				log = session.Play("tap Panel_CharInfo.OnOkCharacterChange", "tap Panel_CommonBox.OnClickClose", "wait 2", "screen");
+				log = session.Play("tap UIButton.OnClick@BtnOK", "wait 2", "screen");
 				Assert.Contains("[Recv] setcharacter {\"i_Result\":0}", log);
 				Assert.Contains("Label: Lv 1 Sherin Leonhardt", log);
 				Assert.Equal(1, Session.Server(a => a.CurrentSlot));
@@ -172,7 +172,7 @@ namespace Game.Tests
 				// After the cooldown (60 s of play), with both fighters standing, the switch back goes through.
 				session.PlayUntil(_ => !Singleton<MyCharacter>.Instance.IsChangeCoolTime && Singleton<ObjectManager>.Instance.CurrentEnemy != null
 					&& !Singleton<ObjectManager>.Instance.CurrentEnemy.IsDead && !Singleton<ObjectManager>.Instance.CurrentPlayer.IsDead, "switch allowed again", 90);
-				log = session.Play("tap Panel_CharInfo.OnClick_CharChange", "tap Panel_CharInfo.OnOkCharacterChange", "tap Panel_CommonBox.OnClickClose", "wait 2", "screen");
+				log = session.Play("tap Panel_CharInfo.OnClick_CharChange", "tap UIButton.OnClick@BtnOK", "wait 2", "screen");
 				Assert.Contains("[Recv] setcharacter {\"i_Result\":0}", log);
 				Assert.Contains("Label: Lv 1 Lexi Dias", log);
 				Assert.Equal(0, Session.Server(a => a.CurrentSlot));
@@ -189,7 +189,7 @@ namespace Game.Tests
 			{
 				log = session.Play("tap Menu_UI.OnClick_HardCore", "tap Panel_HardCore.OnClick_Ok", "wait 3", "tap Menu_UI.OnClick_Exit", "screen");
 				Assert.Contains("Label_Msg: Leave hardcore mode?", log);
-				log = session.Play("tap Menu_UI.OnOkExit", "tap Panel_CommonBox.OnClickClose", "wait 1", "screen");
+				log = session.Play("tap UIButton.OnClick@BtnOK", "wait 1", "screen");
 				Assert.Contains("[Recv] endhard {\"i_Result\":0,", log);
 				Assert.Contains("Label_Title: Hardcore Result", log);
 				log = session.Play("tap Panel_Result.OnClick_Ok", "wait 5", "screen");
@@ -201,7 +201,7 @@ namespace Game.Tests
 					"tap Panel_Pvp.OnClick_Search", "wait 1", "tap Panel_Pvp.OnClick_Start", "wait 3", "tap Menu_UI.OnClick_Exit", "screen");
 				Assert.Contains("Scene loaded: Pvp", log);
 				Assert.Contains("Label_Msg: Leave the duel?", log);
-				log = session.Play("tap Menu_UI.OnOkExit", "tap Panel_CommonBox.OnClickClose", "wait 1", "screen");
+				log = session.Play("tap UIButton.OnClick@BtnOK", "wait 1", "screen");
 				Assert.Contains("\"b_Win\":false", log);
 				Assert.Contains("Label_Win: Defeat", log);
 				log = session.Play("tap Panel_Result.OnClick_Ok", "wait 5", "screen");

@@ -173,7 +173,7 @@ namespace Game.Tests
 				Session.OnServer(a => { helm = Give(a, 620010000); helm.Lock = true; a.MaxStage = 501; });
 
 				// The next stage clear reports floor 101: auto-sell unlocks.
-				string log = session.Play("wait 15", "screen", "tap Panel_CommonBox.OnClickClose");
+				string log = session.Play("wait 15", "screen", "tap UIButton.OnClick@BtnOK");
 				Assert.Contains("Label_Msg: Auto-sell unlocked!", log);
 
 				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "tap UIToggle.Set@Armor0 true", "tap Character_InvenItem.OnClickItem", "wait 1", "screen");
