@@ -47,13 +47,17 @@ namespace Game.Tests
 			return session.Play("tap Menu_UI.OnClick_Pvp", "wait 1", "tap Button_Battle_Slot.OnPress_Long@ComboSlotInfo", "wait 1", "screen");
 		}
 
-		/// <summary>Fight, then plays until the result (the duel lasts at most Pvpinfo's 60 s).</summary>
+		/// <summary>Fight, then plays until the result (the duel lasts at most Pvpinfo's 60 s), touching the opponent
+		/// whenever its tap window is open (both duelists are Lexi; the opponent's hero is the second).</summary>
 		static string Fight(Session session)
 		{
 			string log = session.Play("tap Panel_Pvp.OnClick_Start", "wait 3");
 			Assert.Contains("Scene loaded: Pvp", log);
 			Assert.IsType<OtherPlayerObject>(Singleton<ObjectManager>.Instance.CurrentEnemy);
-			return session.PlayUntil(l => l.Contains("[Recv] pvpend"), "duel result", 70, log) + session.Play("wait 1", "screen");
+			for (int i = 0; i < 70 && !log.Contains("[Recv] pvpend"); i++)
+				log += session.Play(Singleton<ObjectManager>.Instance.CurrentEnemy.IsClickEvent ? "touch Lexi#2" : "wait 1");
+			Assert.Contains("[Recv] pvpend", log);
+			return log + session.Play("wait 1", "screen");
 		}
 
 		[Fact]
@@ -91,6 +95,17 @@ namespace Game.Tests
 				log = session.Play("tap Panel_Result.OnClick_Ok", "wait 5", "screen");
 				Assert.Contains("Scene loaded: Battle", log);
 				Assert.Contains("Label: Shop", log);
+
+				// A stun of the opponent (its stun gauge a fraction of its HP) opens the tap window by chance (the slot's
+				// 90 in per mille), and the touch there hits: duel on, each win paying the next search, until it opens.
+				for (int i = 0; i < 20 && !log.Contains("### TouchEvent Damage : "); i++)
+				{
+					session.Play("tap Menu_UI.OnClick_Pvp", "wait 1", "tap Panel_Pvp.OnClick_Search", "wait 1");
+					log = Fight(session);
+					Assert.Contains("Label_Win: Victory", log);
+					session.Play("tap Panel_Result.OnClick_Ok", "wait 5");
+				}
+				Assert.Contains("### TouchEvent Damage : ", log);
 			});
 		}
 

@@ -7,8 +7,8 @@ INSERT INTO CharStatsBasicinfo VALUES (121000000, 10, 2, 10, 2, 10, 2, 10, 2, 0.
 INSERT INTO CharStatsBasicinfo VALUES (122000000, 12, 2, 12, 2, 12, 2, 12, 2, 0.5, 0.5, 0.5, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 0.5, 0.5, 0.5, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 0.5, 0.5, 0.5, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 0.5, 0.5, 0.5, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0);
 INSERT INTO CharStatsBasicinfo VALUES (123000000, 14, 2, 14, 2, 14, 2, 14, 2, 0.5, 0.5, 0.5, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 0.5, 0.5, 0.5, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 0.5, 0.5, 0.5, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 0.5, 0.5, 0.5, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0);
 CREATE TABLE StatsVarinfo (i_Index INTEGER, f_Atkvar REAL, f_Defvar REAL, f_AtkUpvar REAL, f_DefUpvar REAL, f_AtkDownvar REAL, f_DefDownvar REAL, i_Hpvar1 INTEGER, f_Hpvar2 REAL, f_Evaupvar REAL, f_Evadnvar REAL, f_Spdatkvar REAL, f_Spdwalkvar REAL, f_Spdrunvar REAL, f_Ctavar REAL, f_Crivar REAL, f_Dcrivar REAL, f_StunResistBase REAL, f_StunResist0 REAL, f_StunResist1 REAL, f_StunResistMin REAL, f_StunResistMax REAL);
-INSERT INTO StatsVarinfo VALUES (1, 1.0, 1.0, 0.05, 0.03, 0.05, 0.03, 500, 2.0, 0.0015, 0.0015, 1.0, 1.0, 1.0, 0.1, 0.1, 0.05, 10.0, 1.0, 1.0, 0.0, 50.0);
-INSERT INTO StatsVarinfo VALUES (2, 1.0, 1.0, 0.05, 0.03, 0.05, 0.03, 500, 2.0, 0.0015, 0.0015, 1.0, 1.0, 1.0, 0.1, 0.1, 0.05, 10.0, 1.0, 1.0, 0.0, 50.0);
+INSERT INTO StatsVarinfo VALUES (1, 1.0, 1.0, 0.05, 0.03, 0.05, 0.03, 500, 2.0, 0.0015, 0.0015, 1.0, 1.0, 1.0, 0.1, 0.1, 0.05, 0.2, 0.01, 1.0, 0.0, 50.0);
+INSERT INTO StatsVarinfo VALUES (2, 1.0, 1.0, 0.05, 0.03, 0.05, 0.03, 500, 2.0, 0.0015, 0.0015, 1.0, 1.0, 1.0, 0.1, 0.1, 0.05, 0.2, 0.01, 1.0, 0.0, 50.0);
 INSERT INTO StatsVarinfo VALUES (120000000, 1.0, 1.0, 0.05, 0.03, 0.05, 0.03, 20, 2.0, 0.0015, 0.0015, 1.0, 1.0, 1.0, 0.1, 0.1, 0.05, 0.2, 0.01, 1.0, 0.0, 50.0);
 INSERT INTO StatsVarinfo VALUES (121000000, 1.0, 1.0, 0.05, 0.03, 0.05, 0.03, 20, 2.0, 0.0015, 0.0015, 1.0, 1.0, 1.0, 0.1, 0.1, 0.05, 0.2, 0.01, 1.0, 0.0, 50.0);
 INSERT INTO StatsVarinfo VALUES (122000000, 1.0, 1.0, 0.05, 0.03, 0.05, 0.03, 20, 2.0, 0.0015, 0.0015, 1.0, 1.0, 1.0, 0.1, 0.1, 0.05, 0.2, 0.01, 1.0, 0.0, 50.0);
