@@ -48,14 +48,18 @@ namespace Game.Tests
 		}
 
 		/// <summary>Fight, then plays until the result (the duel lasts at most Pvpinfo's 60 s), touching the opponent
-		/// whenever its tap window is open (both duelists are Lexi; the opponent's hero is the second).</summary>
+		/// whenever its tap window is open (both duelists are Lexi; the opponent's hero is the second). Once the
+		/// opponent dies it is removed before pvpend's reply is read: with no enemy, the loop waits on.</summary>
 		static string Fight(Session session)
 		{
 			string log = session.Play("tap Panel_Pvp.OnClick_Start", "wait 3");
 			Assert.Contains("Scene loaded: Pvp", log);
 			Assert.IsType<OtherPlayerObject>(Singleton<ObjectManager>.Instance.CurrentEnemy);
 			for (int i = 0; i < 70 && !log.Contains("[Recv] pvpend"); i++)
-				log += session.Play(Singleton<ObjectManager>.Instance.CurrentEnemy.IsClickEvent ? "touch Lexi#2" : "wait 1");
+			{
+				var enemy = Singleton<ObjectManager>.Instance.CurrentEnemy;
+				log += session.Play(enemy != null && enemy.IsClickEvent ? "touch Lexi#2" : "wait 1");
+			}
 			Assert.Contains("[Recv] pvpend", log);
 			return log + session.Play("wait 1", "screen");
 		}
@@ -98,7 +102,7 @@ namespace Game.Tests
 
 				// A stun of the opponent (its stun gauge a fraction of its HP) opens the tap window by chance (the slot's
 				// 90 in per mille), and the touch there hits: duel on, each win paying the next search, until it opens.
-				for (int i = 0; i < 20 && !log.Contains("### TouchEvent Damage : "); i++)
+				for (int i = 0; i < 60 && !log.Contains("### TouchEvent Damage : "); i++)
 				{
 					session.Play("tap Menu_UI.OnClick_Pvp", "wait 1", "tap Panel_Pvp.OnClick_Search", "wait 1");
 					log = Fight(session);
