@@ -19,10 +19,17 @@ public class ADMOBHelper : MonoBehaviour {
 
 	public void RequestInterstitial()
 	{
-		// Each call attaches the handlers again to the shared RewardBasedVideoAd.Instance, so
-		// after repeated calls one event can run a handler more than once.
+		// Each call detaches the handlers before attaching them to the shared RewardBasedVideoAd.Instance,
+		// so each handler stays attached only once.
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
 		rewardBasedVideo.LoadAd(request, adUnitId);
+		rewardBasedVideo.OnAdOpening -= HandleOpen;
+		rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted;
+		rewardBasedVideo.OnAdLoaded -= HandleOnAdLoaded;
+		rewardBasedVideo.OnAdClosed -= HandleClose;
+		rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+		rewardBasedVideo.OnAdLeavingApplication -= HandleLeave;
+		rewardBasedVideo.OnAdFailedToLoad -= HandleOnAdFailedToLoad;
 		rewardBasedVideo.OnAdOpening += HandleOpen;
 		rewardBasedVideo.OnAdStarted += HandleRewardBasedVideoStarted;
 		rewardBasedVideo.OnAdLoaded += HandleOnAdLoaded;
