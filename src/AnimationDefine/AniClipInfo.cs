@@ -42,9 +42,11 @@ namespace AnimationDefine
 			// Lowercasing lets "Idle_A" and "idle_a" map to the same state.
 			string ClipName = m_Clip.name.ToLower();
 			string[] StrSplit = ClipName.Split( new char[] { '_' } );
+			if( StrSplit.Length < 2 )
+				StrSplit = new string[] { StrSplit[0], "" };
 
-			// A name with no underscore gives a one-element array, so the cases that read
-			// StrSplit[1] need a second part in the name.
+			// A name with no underscore gets an empty second part, so the cases that read
+			// StrSplit[1] see no variant.
 			switch( StrSplit[0] )
 			{
 				case "idle":
