@@ -445,7 +445,7 @@ public class BattleMap : MonoBehaviour
         int _iMaxVariation = 0;
         if (m_dicMobMaxVariation.TryGetValue(_iSpawnId, out _iMaxVariation))
         {
-            while (_iSelectTableMaxVariation > _iMaxVariation)
+            while (_iMaxVariation > 0 && _iSelectTableMaxVariation > _iMaxVariation)
             {
                 _iSelectTableMaxVariation -= _iMaxVariation;
                 if (_iSelectTableMaxVariation < 0)
@@ -455,7 +455,7 @@ public class BattleMap : MonoBehaviour
 
         // Random variation is added inside the middle-boss band; if no such id exists, the base id
         // is used.
-        int _iRandVariation = _iSpawnMiddleBoss * m_MobSpawnInfo.iMosterVariation + Random.Range(0, m_MobSpawnInfo.iMosterVariation);
+        int _iRandVariation = _iSelectTableMaxVariation * m_MobSpawnInfo.iMosterVariation + Random.Range(0, m_MobSpawnInfo.iMosterVariation);
         _iSpawnId += _iRandVariation;
 
         SpawnMonsterDB = Singleton<TableManager>.Instance.GetCharacterInfo(_iSpawnId);
