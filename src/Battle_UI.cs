@@ -185,6 +185,7 @@ public class Battle_UI : MonoBehaviour
 				}
 
 				Button_Slot[i].SetUpgradeGold( cInfo.UpgradeGold, cInfo.IsMaxRate );
+				Button_Slot[i].isEnabled = !cInfo.IsMaxRate && Singleton<SceneLoadingManager>.Instance.CurrentSceneType != GameDefine.e_SceneType.Pvp;
 				UpdateUpgradableSlot( i );
 			}
 		}
