@@ -17,7 +17,7 @@ public class CFBLogin : MonoBehaviour
     {
         IsLoginApply = IsLogin;
         // The login prompt is only requested from InitCallback. Once the SDK is initialized, later
-        // calls just activate the app.
+        // calls go straight to InitCallback.
         if (!FB.IsInitialized)
         {
             FB.Init(this.InitCallback, this.OnHideUnity);
@@ -25,8 +25,8 @@ public class CFBLogin : MonoBehaviour
         }
         else
         {
-            // Already initialized, just activate the app
-            FB.ActivateApp();
+            // Already initialized, request login and activate the app
+            InitCallback();
         }
     }
 
