@@ -418,8 +418,7 @@ public class CharacterScene : Singleton<CharacterScene>
 	}
 	
 	/// <summary>
-	/// Index 2 of m_Pos is past the two-element array sized by MaxCharPos, so this throws
-	/// IndexOutOfRangeException.
+	/// Puts each of the two players back at its own slot position in m_Pos.
 	/// </summary>
 	public void ChangePlayer(ObjectDefine.e_PlayerType OldPlayerType, ObjectDefine.e_PlayerType NewPlayerType)
 	{
@@ -428,7 +427,7 @@ public class CharacterScene : Singleton<CharacterScene>
 		m_CurrentPlayer[oldIdx].gameObject.transform.localPosition = new Vector3(0, 0, 0);
 		
 		int newIdx = (int)NewPlayerType;
-		m_CurrentPlayer[newIdx].gameObject.transform.parent = m_Pos[2];
+		m_CurrentPlayer[newIdx].gameObject.transform.parent = m_Pos[newIdx];
 		m_CurrentPlayer[newIdx].gameObject.transform.localPosition = new Vector3(0, 0, 0);
 	}
 
