@@ -33,7 +33,7 @@ public class Character_Info_UI : MonoBehaviour
         m_Name = Helper.GetFindChildComponent<UILabel>(this.transform, "NameLabel");
 
         m_Level =   Helper.GetFindChildComponent<UILabel>(this.transform, "Level");
-        UILabel TempLabel = Helper.GetFindChildComponent<UILabel>( m_Level.transform , "LevelLabel");
+        UILabel TempLabel = Helper.GetFindChildComponent<UILabel>( m_Level.transform , "Label");
         TempLabel.text = Helper.GetUIString("Stat_Level");
 
         m_HP =      Helper.GetFindChildComponent<UILabel>(this.transform, "HP");
