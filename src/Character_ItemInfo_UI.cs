@@ -293,6 +293,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 
 			Singleton<NetworkManager>.Instance.Send_LockItems();
 
+			m_bInitLock = m_Lock.value;
 		}
 	}
 
@@ -925,6 +926,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 			return;
 		}
 
+		ClearSetEffectOption();
 		int iCheckFirst = 0;
 		DBDefine.SetOptionInfo setInfo = null;
 
