@@ -41,7 +41,7 @@ public class ComboTree_OpenNow : MonoBehaviour, IEscProcessor
 		HaveCashLabel.text =  Helper.GetUIString("HardCore_Have");		
 		CostLabel.text = Helper.GetUIString("HardCore_Use");
 		
-		// Owned cash is captured once in Awake, so it can be stale on later openings.
+		// Owned cash is first set in Awake and refreshed again in UpdateOpenNowInfo.
 		HaveCash.text = MyAccount.Instance.Cash.ToString("#,##0");
 	}
 	
@@ -53,6 +53,7 @@ public class ComboTree_OpenNow : MonoBehaviour, IEscProcessor
 		int iReqCash = System.Convert.ToInt32(refSlotInfo.fRemainTime) * 10;
 		
 		ReqCash.text = (iReqCash).ToString("#,##0");
+		HaveCash.text = MyAccount.Instance.Cash.ToString("#,##0");
 		
 		// Called on every one-second tick as well as the first one.
 		UIPopupManager.Instance.PushPopupUI(this);
