@@ -143,9 +143,8 @@ public class MapDB : BaseDB
         {
             mapID--;
             int currentMapStageLevel = currentStageLevel / m_TotalStageLevel[mapID];
-            currentStageLevel = currentStageLevel % m_TotalStageLevel[mapID];
 
-            if( currentMapStageLevel == 1 && currentStageLevel == 0 )
+            if( currentMapStageLevel == 1 && currentStageLevel % m_TotalStageLevel[mapID] == 0 )
             {
                 return true;
             }
