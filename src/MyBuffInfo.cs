@@ -102,6 +102,14 @@ public class MyBuffInfo : Singleton<MyBuffInfo>
         // The UI clone is made only for a new index; a refreshed buff keeps its existing icon.
         if (m_dicActiveBuff.ContainsKey(BuffIndex))
         {
+            BuffSetInfo oldBuff = m_dicActiveBuff[BuffIndex];
+            for (int ix = 0; ix < 3; ++ix)
+            {
+                if (oldBuff.Buff[ix] != null)
+                {
+                    oldBuff.Buff[ix].Release();
+                }
+            }
             m_dicActiveBuff[BuffIndex] = buff;
         }
         else
