@@ -40,6 +40,7 @@ public class MyInventory : Singleton<MyInventory>
         RemoveResultItem();
         ClearCompleteItem();
         StopAllCoroutines();
+        m_SendCheckCompleteItem = null;
 
         m_dicInven.Clear();
         SellList.Clear();
@@ -95,9 +96,10 @@ public class MyInventory : Singleton<MyInventory>
 
     public void ClearInven(string CharID)
     {
-        // Also stops the upgrade polling coroutine without clearing its handle, so
-        // StartCheckCompleteItem will not restart it afterwards.
+        // Also stops the upgrade polling coroutine and clears its handle, so
+        // StartCheckCompleteItem can restart it afterwards.
         StopAllCoroutines();
+        m_SendCheckCompleteItem = null;
         CharInventory Inven = GetInventory(CharID);
         if (Inven != null)
         {
