@@ -170,8 +170,8 @@ namespace ObjectDefine
             Equip PreEquipItem = EquipItem[Slot];
             InvenItem inven = charInven.GetItem( targetKind, strInvenUID );
 
-            // The inventory entry is removed below even when the item is not equipable, and the
-            // old piece is then still moved back to the inventory.
+            // A non-equipable item leaves the slot, the inventory entry and the old piece as they
+            // are.
             if (inven.BaseInfo.bEquipable)
             {
                 if ( ( 0 <= Slot ) || ( Slot < 8 ) )
@@ -184,6 +184,11 @@ namespace ObjectDefine
                 {
                     UI.Panel_Dialog.SetInfo( string.Empty, "Error_Invaild_Equip_Slot_Postion", true );
                 }
+            }
+
+            if ( !inven.BaseInfo.bEquipable )
+            {
+                return;
             }
 
             charInven.RemoveItem( targetKind, strInvenUID );
@@ -213,12 +218,15 @@ namespace ObjectDefine
             switch ( EquipItem[Slot].EquipType )
             {
                 case e_EquipPartType.Weapon:
-                    player.ChangeWeapon(EquipItem[Slot].TableIndex, EquipItem[Slot].Grade);
+                    if ( player != null )
+                    {
+                        player.ChangeWeapon(EquipItem[Slot].TableIndex, EquipItem[Slot].Grade);
+                    }
                     break;
 
                 case e_EquipPartType.Outfit:
                     DBDefine.CommonItemInfo ItemInfoDB = TableManager.Instance.GetItemInfo( EquipItem[Slot].TableIndex );
-                    if ( ItemInfoDB != null )
+                    if ( ItemInfoDB != null && player != null )
                     {
                         MyCharacter.Instance.EquipItemCharChange(
                             player.thisBaseCharInfo.CharacterUID,
@@ -535,9 +543,9 @@ namespace ObjectDefine
                         {
                             dicOptionSet[info.iSetOption] = ++iEquipCount;
 
-                            // This fires again for every piece past the requirement. Each time it
-                            // adds the option values to the passives once more.
-                            if ( iEquipCount >= optionInfo.iSetRequire )
+                            // This fires once, when the count reaches the requirement, and adds
+                            // the option values to the passives.
+                            if ( iEquipCount == optionInfo.iSetRequire )
                             {
                                 SetOptionInfo[1] = optionInfo;
                                 Helper.LogFormat( "이름 세트 옵션 {0} 조건확인", info.iSetOption );
