@@ -49,11 +49,11 @@ public class ObjectManager : Singleton<ObjectManager>
     public GameObject CreateBatleObject(ResourceDefine.e_PathType eType, string strName, Vector3 Pos, Quaternion Rot, Transform Parent = null)
     {
         GameObject pObject = ResourceManager.Instance.GetGameObject(eType, strName);
-        // A missing prefab is only logged here; execution goes on, and pObject.name below then
-        // throws on the null reference.
+        // A missing prefab is logged here and nothing is spawned; null is returned.
         if (pObject == null)
         {
             Debug.LogErrorFormat("{0}{1} 해당 파일이 없습니다.", eType.ToString(), strName);
+            return null;
         }
 
         // All battle objects go into the Character pool whatever their path type, so DeleteEnemy
