@@ -64,11 +64,12 @@ public class Packet_InquiryPassive : BasePacket {
                 battleCharInfo.UpdatePassive(iKind, iLevel, sendtime, (iStatus == 1));
             }
         }
-        // This runs even when battleCharInfo is null, which the loop above guards against.
-        battleCharInfo.CheckSetEffectCount();
+        // This runs only when battleCharInfo is present, as in the loop above.
+        if (battleCharInfo != null)
+            battleCharInfo.CheckSetEffectCount();
 
         BattleObject player = Singleton<MyCharacter>.Instance.GetPlayer(requestSlot);
-        if(player != null)
+        if(player != null && battleCharInfo != null)
             player.SetBattleInfo(battleCharInfo);
             
         Singleton<MyCharacter>.Instance.RequireCharIndex = string.Empty;
