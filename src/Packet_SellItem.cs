@@ -27,9 +27,8 @@ public class Packet_SellItem : BasePacket
 	protected override void GetSendData()
 	{
 		base.GetSendData();
-		// This is the shared list from MyInventory, not a copy, so ItemUID is appended to the
-		// inventory's own list.
-		listSell = Singleton<MyInventory>.Instance.SellList;
+		// This is a copy of the list from MyInventory, so ItemUID is appended to the copy only.
+		listSell = new List<object>(Singleton<MyInventory>.Instance.SellList);
 
 		listSell.Add(ItemUID);
 		
@@ -38,18 +37,18 @@ public class Packet_SellItem : BasePacket
 		dicSendData.Add(	"list_indexs", 	listSell);
 		
 		m_SendData = FXJson.Write(dicSendData);
-
-		// The queued items are removed and the screen refreshed at send time, before the server
-		// has replied.
-		Singleton<MyInventory>.Instance.RemoveFromSellList(listSell);
-		Singleton<MyInventory>.Instance.ClearSellListInven();
-		UI.EquipInven.RefreshInven();
 	}
 
 	public override bool Receive ()
 	{
 		if (false == base.Receive())
 			return false;
+
+		// The sent items are removed and the screen refreshed once the server has replied.
+		Singleton<MyInventory>.Instance.RemoveFromSellList(listSell);
+		Singleton<MyInventory>.Instance.SellList.Add(ItemUID);
+		Singleton<MyInventory>.Instance.ClearSellListInven();
+		UI.EquipInven.RefreshInven();
 		
 		long goldMine	= GetLongData("i_Gold");
 		// goldGet must be computed before SetGold, because afterwards Money_Gold already holds the
