@@ -35,8 +35,7 @@ public class Packet_UpgradeEquip : BasePacket
         long moneyPowder        = GetLongData("i_MoneyPowder");
         Singleton<MyAccount>.Instance.SetMoneyPowder(moneyPowder);
 
-        // remainTime is read here but not passed on; ResumeUpgrade below receives the item's own
-        // RemainTime.
+        // remainTime is read here and passed on to ResumeUpgrade below.
         long RemainTime         = (long)GetLongData("l_Time");
         float remainTime        = Helper.GetRemainTime(RemainTime);
 
@@ -64,7 +63,7 @@ public class Packet_UpgradeEquip : BasePacket
         }
         if (upgradeItem != null)
         {
-            upgradeItem.ResumeUpgrade(upgradeItem.RemainTime, ItemDefine.e_UpgradeMode.Grade, location);
+            upgradeItem.ResumeUpgrade(remainTime, ItemDefine.e_UpgradeMode.Grade, location);
 
             // UI.EquipInven is not checked for null here, unlike in reinforce.
             if (UI.EquipInven.IsShow())
