@@ -56,7 +56,7 @@ public class Panel_AutoSell : MonoBehaviour, IEscProcessor
     // Use this for initialization
     void Start()
     {
-        SetDefault();
+        SelectGrade(Selected);
     }
 
     // 선택한 단계 이하의 장비는 자동으로 판매한다.
