@@ -160,8 +160,12 @@ public class Panel_CommonBox : MonoBehaviour
         // with no callback.
         if (m_TwoButton.activeSelf)
         {
-            if (CancelEventDelegate != null)
+            if (CancelEventDelegate != null && m_buttonTwoCancel.onClick.Contains(CancelEventDelegate))
+            {
+                EventDelegate.Remove(m_buttonTwoCancel.onClick, CancelEventDelegate);
                 CancelEventDelegate.Execute();
+            }
+            CancelEventDelegate = null;
         }
 
         OnClickClose();
