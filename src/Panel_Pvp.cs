@@ -299,9 +299,9 @@ public class Panel_Pvp : MonoBehaviour {
 		else
 		{
 			Singleton<NetworkManager>.Instance.Send_PvpSearch();
-			// Start is enabled before the search reply arrives; SetTargetInfo fills in the target
+			// Start stays disabled until the search reply arrives; SetTargetInfo fills in the target
 			// later.
-			m_buttonStart.isEnabled = true;
+			m_buttonStart.isEnabled = false;
 			
 			GoogleAnalyticsController.Instance.EventLog("PVP", "PVP", "Search", 1);
 		}
