@@ -9,6 +9,7 @@ public class Panel_PvpRank : MonoBehaviour {
 	
 	UISprite m_spriteSelectRank;
 	UISprite m_spriteSelectHistory;
+	Color m_colorRewardLabel = Color.white;
 
 	public PvpRank_Ranking m_Ranking{ get; private set; }
 	public PvpRank_History m_History{ get; private set; }
@@ -35,6 +36,10 @@ public class Panel_PvpRank : MonoBehaviour {
 
 		m_Ranking = Helper.GetFindChildComponent<PvpRank_Ranking>(thisTransform, "RankInfo");
 		m_History = Helper.GetFindChildComponent<PvpRank_History>(thisTransform, "HistoryInfo");
+
+		Transform transRewardLabel = thisTransform.FindChild("TitleImg/Button_Reward/Label");
+		if(transRewardLabel != null)
+			m_colorRewardLabel = transRewardLabel.GetComponent<UILabel>().color;
 
 		UILabel labeldesc = Helper.GetFindChildComponent<UILabel>(thisTransform, "Label_SeasonExplain");
 		
@@ -71,6 +76,12 @@ public class Panel_PvpRank : MonoBehaviour {
 				transform.FindChild("TitleImg/Button_Reward").GetComponent<UIButton>().enabled = false;
 				transform.FindChild("TitleImg/Button_Reward/Sprite").gameObject.SetActive(false);
 				label.color = new Color(0.5f, 0.5f, 0.5f);
+			}
+			else
+			{
+				transform.FindChild("TitleImg/Button_Reward").GetComponent<UIButton>().enabled = true;
+				transform.FindChild("TitleImg/Button_Reward/Sprite").gameObject.SetActive(true);
+				label.color = m_colorRewardLabel;
 			}
 		}
 
