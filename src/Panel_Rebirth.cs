@@ -95,6 +95,7 @@ public class Panel_Rebirth : MonoBehaviour {
 		}
 
 		// Start Timer
+		StopAllCoroutines();
 		m_CurTime = 0.0f;
 		// m_CurTime is reset before starting so a fresh popup counts the full fPopupTime rather
 		// than the remainder of an earlier run.
@@ -145,6 +146,9 @@ public class Panel_Rebirth : MonoBehaviour {
 
 	public void OnClick_Rebirth()
 	{
+		if ( m_ContinueInfo == null )
+			return;
+
 		// Stop Time.
 		StopAllCoroutines();
 
