@@ -242,5 +242,21 @@ public class PartsChangeController : MonoBehaviour
         smr.enabled = false;
 
         smr = ChangeSMR;
+
+        // 교체된 Parts를 해당 Parts 변수에 저장
+        switch (ePartsType)
+        {
+            case ObjectDefine.e_ObjectPartsType.Hair:  m_HairSMR  = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.Face:  m_FaceSMR  = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.Body:  m_BodySMR  = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.ArmL:  m_ArmLSMR  = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.ArmR:  m_ArmRSMR  = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.HandL: m_HandLSMR = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.HandR: m_HandRSMR = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.LegL:  m_LegLSMR  = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.LegR:  m_LegRSMR  = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.FootL: m_FootLSMR = ChangeSMR; break;
+            case ObjectDefine.e_ObjectPartsType.FootR: m_FootRSMR = ChangeSMR; break;
+        }
     }
 }
