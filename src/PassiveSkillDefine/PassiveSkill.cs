@@ -33,6 +33,10 @@ namespace PassiveSkillDefine
         int                         iSetOptionValue;
         public float                fValue;
 
+        /// <summary>
+        /// The next level's base value, before any set-option bonus.
+        /// </summary>
+        float                       fOrgUpValue;
         public float                fUpValue;
         public int                  ReqPowder;
         public float                fReqTime;
@@ -61,12 +65,14 @@ namespace PassiveSkillDefine
             iSetOptionValue = SetOptionValue;
             var NewValue = ( ( float )iSetOptionValue / 10000.0f ) * fOrgValue;
             fValue = fOrgValue + NewValue;
+            fUpValue = fOrgUpValue + ( ( float )iSetOptionValue / 10000.0f ) * fOrgUpValue;
         }
 
         public void AddOptionValue( int SetOptionValue )
         {
             iSetOptionValue += SetOptionValue;
             fValue = fOrgValue + ( ( float )iSetOptionValue / 10000.0f * fOrgValue );
+            fUpValue = fOrgUpValue + ( ( float )iSetOptionValue / 10000.0f * fOrgUpValue );
         }
 
         public void SetLevel( int iLevel, bool bPlayerStat = true, bool bUI = true  )
@@ -108,18 +114,19 @@ namespace PassiveSkillDefine
             // 강화 목표는 다음 레벨에 표시
             if ( iLevel == DBInfo.iMaxLevel )
             {
-                fUpValue = fValue;
+                fOrgUpValue = fOrgValue;
             }
             else
             {
                 int UpLv = iLevel + 1;
                 StatFloor = Mathf.Floor( UpLv / ( float )DBInfo.fStatIncreaseCondition );
-                fUpValue =
+                fOrgUpValue =
                     DBInfo.fStatBase +      // 초기값
                     UpLv * DBInfo.fStatIncreaseVar0 +         // + (레벨 * 계수 (초기 표시 계수))
                     StatFloor * DBInfo.fStatIncreaseVar1          // + ('레벨 / 조건' 내림 * 계수 (조건마다 증가량))
                     ;
             }
+            fUpValue = fOrgUpValue + ( ( float )iSetOptionValue / 10000.0f ) * fOrgUpValue;
 
             // 다음 레벨 분말 필요량과 시간은 현재 레벨 기준.
             var Result = Mathf.Pow( ( DBInfo.fCostIncreaseVar0 * iLevel ), 2 ) + ( DBInfo.fCostIncreaseVar1 * iLevel ) + DBInfo.fCostIncreaseVar2;
@@ -193,7 +200,7 @@ namespace PassiveSkillDefine
                 // is scaled.
                 fRemainTime -= Time.realtimeSinceStartup - fElapsedTime;
                 fElapsedTime = Time.realtimeSinceStartup;
-                if ( UI.Character.IsShow() )
+                if ( UI.Character != null && UI.Character.IsShow() )
                 {
                     UI.Character.UpdatePassiveSkillTimer( this );
                 }
