@@ -107,11 +107,13 @@ public class ReinforceComplete : MonoBehaviour, IEscProcessor
 			Singleton<UIPopupManager>.Instance.PushPopupUI(this);
 		}
 
+		CompleteEquip = equip;
+		SetSell(false);
+
 		// An item that is not upgrading leaves the popup open without content, with no timer
 		// running.
 		if (equip.Mode == ItemDefine.e_UpgradeMode.None) return;
 
-		CompleteEquip = equip;
 		// Each Show call starts a new coroutine and overwrites m_coUpdate, so _Close can only stop
 		// the most recent one.
 		m_coUpdate = StartCoroutine(Coroutine_UpdateOpenNowInfo());
@@ -146,6 +148,13 @@ public class ReinforceComplete : MonoBehaviour, IEscProcessor
 			Singleton<UIPopupManager>.Instance.PushPopupUI(this);
 		}
 
+		if (m_coUpdate != null)
+		{
+			StopCoroutine(m_coUpdate);
+			m_coUpdate = null;
+		}
+
+		CompleteEquip = equip;
 		SetSell(true);
 
 		m_Title.text = Helper.GetUIString("Shop_Sell");
@@ -185,9 +194,6 @@ public class ReinforceComplete : MonoBehaviour, IEscProcessor
 		m_ReqCashValue.text = sellPrice.ToString("#,##0");
 
 		m_ExeBtnLabel.text = Helper.GetUIString("Shop_Sell");
-
-		// Set last, so an item with no table entry leaves the previous item as the sell target.
-		CompleteEquip = equip;
 	}
 
 	void SetSell(bool bSet)
