@@ -169,8 +169,8 @@ public class Shop_Item : MonoBehaviour
     }
 
     /// <summary>
-    /// Fills the row from a shop table entry. If the item lookup fails, the name stays empty and
-    /// the price shows "0", but CanBuy is still computed from the price.
+    /// Fills the row from a shop table entry. If the item lookup fails, the name stays empty, the
+    /// price shows "0" and CanBuy is false.
     /// </summary>
     public void SetShopItem(DBDefine.ShopItemInfo Info)
     {
@@ -242,7 +242,8 @@ public class Shop_Item : MonoBehaviour
             default: m_UseTypeLabel.text = string.Empty; break;
         }
 
-        // CanBuy keeps its previous value when the money type matches none of these cases.
+        // CanBuy stays false when the money type matches none of these cases.
+        CanBuy = false;
         ItemDefine.e_MoneyType MoneyType = ItemHelper.GetMoneyType(moneytype);
         switch( MoneyType )
         {
@@ -495,8 +496,8 @@ public class Shop_Item : MonoBehaviour
     }
 
     /// <summary>
-    /// Rechecks affordability after balances change; unlike SetShopItem it only recolors the price
-    /// and leaves the buy button's enabled state alone. ItemDBInfo must already be set.
+    /// Rechecks affordability after balances change; like SetShopItem it recolors the price
+    /// and sets the buy button's enabled state. ItemDBInfo must already be set.
     /// </summary>
     public void UpdatePrice()
     {
@@ -529,6 +530,7 @@ public class Shop_Item : MonoBehaviour
         {
             m_MoneyVal.color = Color.red;
         }
+        m_BuyBtn.isEnabled = CanBuy;
     }
 
     #region 구매 처리
