@@ -306,6 +306,11 @@ public class SimpleAIController : MonoBehaviour
 		case AIDefine.e_AIState.Skill_Normal_End:
 		case AIDefine.e_AIState.Skill_Finish_End:
 			{
+				if(thisBattleObject.TargetObject == null)
+				{
+					break;
+				}
+
 				{
 					// Turns pass to the other side only when neither object is knocked; otherwise
 					// the combo restarts and this object keeps attacking.
