@@ -101,11 +101,15 @@ namespace Simulate.Combo
 
 		IEnumerator Coroutine_Action()
 		{
-			// Unlike the shop scene, walks every action and move slot and only skips entries with
-			// no clip.
+			// As the shop scene does, walks the actions up to the first zero action index and every
+			// move slot, skipping move entries with no clip.
 			for (int ixAct = 0; ixAct < m_ComboInfo.Action.Length; ixAct++)
 			{
 				ActionInfo actionInfo = m_ComboInfo.Action[ixAct];
+				if (0 == actionInfo.ActionTableIndex)
+				{
+					break;
+				}
 
 				//구간별 재생
 				for (int ixType = 0; ixType < actionInfo.MoveUnit.Length; ixType++)
@@ -283,6 +287,12 @@ namespace Simulate.Combo
 				{
 					m_ComboInfo.ErrorMsg = Helper.GetAppendString("{0}정보가 액션테이블에 없습니다", m_ComboInfo.Action[ixAct].ActionTableIndex.ToString());
 					return;
+				}
+
+				// The previous combo's clips are cleared, so a shorter action plays none of them.
+				for (int ixMove = 0; ixMove < 3; ixMove++)
+				{
+					m_ComboInfo.Action[ixAct].MoveUnit[ixMove].Clip = null;
 				}
 
 				for (int ixMove = 0; ixMove < 3; ixMove++)
