@@ -543,7 +543,7 @@ public class SkillController : MonoBehaviour
 
         // 콤보 종료
         m_CurrentActionNum++;
-        if (m_CurrentActionNum + 1 > actionList.Count)
+        if (actionList == null || m_CurrentActionNum + 1 > actionList.Count)
         {
             // 콤보 종료 조건 검색
             m_PrevComboSlot     = m_CurrentComboSlot;
@@ -573,6 +573,12 @@ public class SkillController : MonoBehaviour
 
                 return;
             }
+        }
+
+        if (actionList == null)
+        {
+            PlayNormalAction();
+            return;
         }
 
         CurrentAction = actionList[m_CurrentActionNum];
@@ -751,7 +757,7 @@ public class SkillController : MonoBehaviour
         if (thisBattleObject.IsDead)
             return;
 
-        CurrentSkill = CurrentAction.GetUseSkill();
+        CurrentSkill = (CurrentAction != null) ? CurrentAction.GetUseSkill() : null;
         if (CurrentSkill != null)
         {
             // PlayMove runs after the attack-distance coroutine. PlayMove then starts the
