@@ -28,9 +28,10 @@ public class CGooglePlayService : MonoBehaviour
     {
         IsLoginApply = IsLogin;
 
-        // Once signed in, later calls send nothing to the server, whatever IsLogin is.
+        // Once signed in, later calls go straight to the sign-in callback.
         if (isAuthenticate)
         {
+            callbackGoogleLogin(true);
             return;
         }
 
