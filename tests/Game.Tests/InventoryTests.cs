@@ -166,7 +166,8 @@ namespace Game.Tests
 		[Fact]
 		public void Sell_LockedItemCannot_UnlockedSellsForGold_AutoSellFromFloor101SellsNewDrops()
 		{
-			using (Session session = new Session())
+			Session session = new Session();
+			try
 			{
 				session.PlayToBattle();
 				GameServer.Item helm = null;
@@ -185,11 +186,25 @@ namespace Game.Tests
 				log = session.Play("tap Item_InfoWindow.OnClickClose", "wait 1", "screen");
 				Assert.Contains("\"i_Lock\":0}]}", log);
 				long goldBefore = Last(log, @"Label_Gold: ([\d,]+)");
+				long count = Last(log, @"ItemCount: \[(\d+)/");
 
+				// A sale cancelled, then the finish-now popup of the weapon (not upgrading) executed: the helm is not sold.
+				log = session.Play("tap Character_InvenItem.OnClickItem", "wait 1", "tap Character_ItemInfo_UI.OnClickSell@ItemInfo", "tap ReinforceComplete.OnClickCancel",
+					"tap Item_InfoWindow.OnClickClose", "tap UIToggle.Set@Weapon true", "tap Character_InvenItem.OnClickUpgrade", "wait 1",
+					"tap ReinforceWindow.OnClickCompleteNowBtn", "tap ReinforceComplete.OnClickExecute", "wait 1", "tap UIButton.OnClick@BtnOK", "key Escape", "tap UIToggle.Set@Armor0 true");
+				Assert.DoesNotContain("[Send] sellitem", log);
+
+				// A sale the server refuses (the helm locked there meanwhile) leaves the helm in the bag.
 				log = session.Play("tap Character_InvenItem.OnClickItem", "wait 1", "tap Character_ItemInfo_UI.OnClickSell@ItemInfo", "wait 1", "screen");
 				Assert.Contains("Label_Message: Sell this item?", log);
 				long price = Last(log, @"Label_ReqCashVal: ([\d,]+)");
-				log = session.Play("tap ReinforceComplete.OnClickExecute", "wait 3", "screen");
+				Session.OnServer(a => helm.Lock = true);
+				log = session.Play("tap ReinforceComplete.OnClickExecute", "wait 1", "tap UIButton.OnClick@BtnOK", "screen");
+				Assert.Contains("[Recv] sellitem {\"i_Result\":3012}", log);
+				Assert.Equal(count, Last(log, @"ItemCount: \[(\d+)/"));
+				Session.OnServer(a => helm.Lock = false);
+				log = session.Play("tap Character_ItemInfo_UI.OnClickSell@ItemInfo", "tap ReinforceComplete.OnClickExecute", "wait 3", "screen");
+				Assert.Equal(count - 1, Last(log, @"ItemCount: \[(\d+)/"));
 				long gold = Last(log, @"\[Recv\] sellitem .*""i_Gold"":(\d+)");
 				Assert.True(Last(log, @"Label_Gold: ([\d,]+)") >= gold);
 				Assert.True(gold >= goldBefore + price);
@@ -210,6 +225,16 @@ namespace Game.Tests
 				Assert.Contains("[Push] autosell", log);
 				Assert.DoesNotContain(drop, Session.Server(a => Hero(a).Inventory));
 				Assert.True(Last(log, @"Label_Gold: ([\d,]+)") > gold);
+
+				// Grade 4 chosen; at the panel's first opening after a return, closing it keeps and sends grade 4.
+				session.Play("tap EquipInven_UI.OnClickAutoSellBtn", "tap Panel_AutoSell.SelectGrade 4", "tap Panel_AutoSell.Close", "wait 1");
+				session = Restart(session, out log);
+				log = session.Play("tap Menu_UI.OnClick_Inventory", "wait 1", "tap EquipInven_UI.OnClickAutoSellBtn", "wait 1", "tap Panel_AutoSell.Close", "wait 1");
+				Assert.Contains("\"i_SellGrade\":4}", log);
+			}
+			finally
+			{
+				session.Dispose();
 			}
 		}
 
