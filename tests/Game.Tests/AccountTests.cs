@@ -54,8 +54,10 @@ namespace Game.Tests
 		[Fact]
 		public void HeroWindowShowsItsTabsAndAPassiveLevelUpCostsPowderAndRunsItsTimer()
 		{
+			string dataDir;
 			using (Session session = new Session())
 			{
+				dataDir = session.DataDir;
 				session.PlayToBattle();
 				string screen = session.Play("tap Menu_UI.OnClick_CharacterInfo", "wait 0.1", "screen");
 				Assert.Contains("[Character_UI]", screen);
@@ -90,6 +92,18 @@ namespace Game.Tests
 				Assert.Contains("ReinforceLabel: 1/50", screen);
 				Assert.Contains("Stat0: 1.00%", screen);
 				Assert.Contains("Cost: 121", screen);
+			}
+
+			// The server's timer runs on the real clock, so the returning user's passive is still upgrading there: its timer
+			// starts at login, before the battle UI exists, and still ends in the level.
+			using (Session session = Session.Return(dataDir, out _))
+			{
+				string screen = session.Play("tap Menu_UI.OnClick_CharacterInfo", "tap UIToggle.Set@Caption1 true", "wait 0.1", "screen");
+				Assert.Contains("ReinforceLabel: 0/50", screen);
+				Assert.Contains("Label: Time left", screen);
+				screen = session.Play("wait 70", "screen");
+				Assert.Contains("ReinforceLabel: 1/50", screen);
+				Assert.DoesNotContain("Label: Time left", screen);
 			}
 		}
 

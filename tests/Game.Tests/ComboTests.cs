@@ -139,6 +139,36 @@ namespace Game.Tests
 			Assert.Equal(0, ShopScene.Instance.Action[0].ActionTableIndex);
 		}
 
+		/// <summary>Each node of the tree equips into its own slot: node 2's combo equipped with node 1's left in the tree
+		/// leaves slot 1 empty, and the hero's combos run on past it while the battle goes on.</summary>
+		[Fact]
+		public void AComboEquippedPastAnEmptySlotKeepsTheBattleGoing()
+		{
+			string dataDir;
+			using (Session first = new Session())
+			{
+				dataDir = first.DataDir;
+				first.PlayToBattle();
+				// Slots 0 and 2 at the most that gold raises them to (long to play), seen at the next login.
+				Session.OnServer(a => { a.ComboSlots[0].Rate = 90; a.ComboSlots[2].Rate = 90; });
+			}
+			using Session session = Session.Return(dataDir, out _);
+			session.PlayUntil(_ => Hero().Level >= 5, "level 5", 300);
+			Session.OnServer(a => a.Cash = 100);
+			string log = session.Play("tap Menu_UI.OnClick_Combo",
+				"tap ComboTree_ComboSlot.OnClick@ComboSlot01", "tap ComboBoxWindow_UI.OnclickMultiAct", "tap ComboTree_ComboSlot.OnClick@ComboSlot01",
+				"tap ComboBoxWindow_UI.OnclickMultiAct", "tap ComboTree_CompleteNow.OnClickExecute", "tap ComboResult.OnClickOk",
+				"tap ComboTree_ComboSlot.OnClick@ComboSlot02", "tap ComboBoxWindow_UI.OnclickMultiAct", "tap ComboTree_ComboSlot.OnClick@ComboSlot02",
+				"tap ComboBoxWindow_UI.OnclickMultiAct", "tap ComboTree_CompleteNow.OnClickExecute", "tap ComboResult.OnClickOk",
+				"tap ComboTree_ComboSlot.OnClick@ComboSlot02", "tap ComboBoxWindow_UI.OnclickMultiAct", "key Escape");
+			Assert.Contains("\"i_comboIdx\":210106003,\"i_slot\":2}", log);
+			Assert.Equal(new[] { 210106001, 0, 210106003, 0, 0 }, Hero().Combo);
+
+			int stage = Singleton<MyAccount>.Instance.BattleNormalInfo.CurLevel;
+			log = session.PlayUntil(_ => Singleton<MyAccount>.Instance.BattleNormalInfo.CurLevel >= stage + 2, "two more clears", 120);
+			Assert.DoesNotContain("NullReferenceException", log);
+		}
+
 		[Fact]
 		public void SpecialCombosAreBoughtEquippedAndUnequipped()
 		{
