@@ -78,6 +78,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARowTooDearWhenTheShopOpenedCanBeBoughtOnceABuyLeavesEnoughGold()
+		{
+			using (Session session = new Session())
+			{
+				// Battle gold for the helm (500) but not for the 800-gold row; the battle goes on earning behind the open shop.
+				session.PlayToBattle();
+				session.PlayUntil(_ => Singleton<MyAccount>.Instance.Money_Gold >= 500, "500 gold", 120);
+				session.Play("tap Menu_UI.OnClick_Shop", "tap Shop_SecondMenu.OnClick_Equipment");
+				Assert.True(Singleton<MyAccount>.Instance.Money_Gold < 800);
+				Assert.DoesNotContain("[Send] buyitem", session.Play("tap UIButton.OnClick@BuyBtn" + Row(4)));
+
+				// Enough for both: buying the helm rechecks the rows, and the 800-gold row's button now buys.
+				session.PlayUntil(_ => Singleton<MyAccount>.Instance.Money_Gold >= 1300, "1300 gold", 180);
+				string log = session.Play("tap UIButton.OnClick@BuyBtn" + Row(3), "wait 1", "tap Shop_Result.OnClickOk");
+				Assert.Contains("\"i_buyidx\":3,\"i_Count\":1}", log);
+				log = session.Play("tap UIButton.OnClick@BuyBtn" + Row(4), "wait 1");
+				Assert.Contains("\"i_buyidx\":4,\"i_Count\":1}", log);
+			}
+		}
+
+		[Fact]
 		public void ShopAdRowPlaysAnAdGivesItsRewardAndItsCooldownRefusesTheNext()
 		{
 			using (Session session = new Session())
