@@ -1,208 +1,333 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
+using ItemDefine;
+using System;
 
 /// <summary>
-/// One item kind's items, keyed by item UID. DicItem exposes the same live dictionary, not a copy.
+/// Holds one CharInventory per character ID and polls the server for finished equipment upgrades,
+/// keeping unseen results in arrival order.
 /// </summary>
-public class Inventory
+public class MyInventory : Singleton<MyInventory>
 {
-    private Dictionary<string, ItemDefine.InvenItem>    m_DicItem = new Dictionary<string, ItemDefine.InvenItem>();
-
-    public Dictionary<string, ItemDefine.InvenItem> DicItem { get; private set; }
-
-    public Inventory()
-    {
-        DicItem = m_DicItem;
-    }
-
-    public bool FindItem(string strUID)
-        { return m_DicItem.ContainsKey(strUID); }
-
-    public bool AddItem(ItemDefine.InvenItem Item)
-    {
-        if (FindItem(Item.BaseInfo.strUID))
-            { return false; }
-
-        m_DicItem.Add(Item.BaseInfo.strUID, Item);
-
-        return true;
-    }
-
-    public bool RemoveItem(string strUID)
-    {
-        if (FindItem(strUID) == false)
-            { return false; }
-
-        m_DicItem.Remove(strUID);
-
-        return true;
-    }
-
+    private Dictionary<string, CharInventory> m_dicInven = new Dictionary<string, CharInventory>();
     /// <summary>
-    /// Removes every unlocked item whose GradeLimit is at or below Grade and returns how many went.
-    /// Keys are collected first because the dictionary cannot change during foreach.
+    /// Init points this at m_dicInven, so it is null until Init runs and afterwards shares the same
+    /// dictionary rather than a copy.
     /// </summary>
-    public int RemoveItem(int Grade)
+    public Dictionary<string, CharInventory> Inven { get; private set; }
+
+    public List<System.Object> SellList = new List<System.Object>();
+    private List<Equip> m_ListComplteItem = new List<Equip>();
+
+    public bool IsAlert { get; set; }
+    public bool CheckCompleteItem { get; set; }
+
+    private int m_CharSlot = 0;
+    private int m_CntSend = 0;
+    private int m_CntCompleted = 0;
+
+    private Coroutine m_SendCheckCompleteItem;
+
+    public Equip ReqEquipItem { get; set; }
+    public Character_InvenItem ReqInvenItem { get; set; }
+
+    #region Public Func
+
+    public override void Release()
     {
-        int Count = 0;
+        base.Release();
+        RemoveResultItem();
+        ClearCompleteItem();
+        StopAllCoroutines();
+        m_SendCheckCompleteItem = null;
 
-        List<string> listDelete = new List<string>();
+        m_dicInven.Clear();
+        SellList.Clear();
+    }
 
-        foreach (var Item in m_DicItem)
+    public override void Init()
+    {
+        base.Init();
+        this.Inven = m_dicInven;
+
+
+        CheckCompleteItem = true;
+
+        this.thisGameObject.name = "MyInventory";
+        DontDestroyOnLoad(this.thisGameObject);
+    }
+
+    public CharInventory GetInventory(string CharID)
+    {
+        CharInventory Inven = null;
+        m_dicInven.TryGetValue(CharID, out Inven);
+        return Inven;
+    }
+
+    public CharInventory GetInventory()
+    {
+        CharInventory Inven = null;
+        // Looks up by the current character's index, so it returns null if no inventory was
+        // created under that key.
+        m_dicInven.TryGetValue(Singleton<MyCharacter>.Instance.GetCurrentCharIndex(), out Inven);
+        return Inven;
+    }
+
+    public void CreateInventory(string CharID)
+    {
+        // A second call for the same ID keeps the existing inventory and its items.
+        if (m_dicInven.ContainsKey(CharID))
         {
-            ItemDefine.InvenItem info = Item.Value;
+            return;
+        }
+        m_dicInven.Add(CharID, new CharInventory());
+    }
 
-            if (info.BaseInfo.GradeLimit <= Grade &&
-                info.BaseInfo.bLock == false)
+    public bool AddItem(string CharID, InvenItem Item)
+    {
+        CharInventory Inven = GetInventory(CharID);
+        if (Inven != null)
+        {
+            return Inven.AddItem(Item);
+        }
+        return false;
+    }
+
+    public void ClearInven(string CharID)
+    {
+        // Also stops the upgrade polling coroutine and clears its handle, so
+        // StartCheckCompleteItem can restart it afterwards.
+        StopAllCoroutines();
+        m_SendCheckCompleteItem = null;
+        CharInventory Inven = GetInventory(CharID);
+        if (Inven != null)
+        {
+            Inven.ClearAll();
+        }
+    }
+
+    public void TestCreateInvenData()
+    {
+        ObjectDefine.BaseCharacterInfo Info = Singleton<MyCharacter>.Instance.CurrentCharInfo;
+        CharInventory Inventory = Singleton<MyInventory>.Instance.GetInventory(Info.CharacterUID);
+        Inventory.ClearAll();
+        int Index = 0;
+        switch (Info.CurrentPlayerType())
+        {
+            case ObjectDefine.e_PlayerType.Lexi: Index = 600200000; break;
+            case ObjectDefine.e_PlayerType.Sherin: Index = 610200000; break;
+        }
+
+        int CurChar = Singleton<MyCharacter>.Instance.GetPlayerSlot(Info.CharacterUID);
+        DBDefine.CommonItemInfo CommonItem = Singleton<TableManager>.Instance.GetItemInfo(Index);
+        if (CommonItem != null)
+        {
+            InvenItem NewItem = ItemCreator.CreateInvenItem(CommonItem.iKind, CommonItem.iType);
+            NewItem.BaseInfo.strUID = Helper.GetAppendString("고유ID{0}", UnityEngine.Time.time);
+            NewItem.BaseInfo.TableIndex = Index;
+            NewItem.BaseInfo.Level = 1;
+            NewItem.BaseInfo.Grade = 1;
+            NewItem.BaseInfo.bLock = false;
+            NewItem.BaseInfo.bPVPLock = false;
+            NewItem.BaseInfo.OwnPlayer = CurChar;
+            NewItem.Count = 1;
+            ItemHelper.SetItem(Info, NewItem.BaseInfo, 0, 0, 0, 0);
+            Inventory.AddItem(NewItem);
+        }
+    }
+
+    public void ClearSellListInven()
+    {
+        // Every entry is removed from the current character's inventory, keyed by the entry's
+        // ToString().
+        for (int i = 0; i < this.SellList.Count; i++)
+        {
+            CharInventory Inven = GetInventory();
+            Inven.RemoveItem(this.SellList[i].ToString());
+        }
+        this.SellList.Clear();
+    }
+
+    public void AddCompleteItem(Equip CmpltItem)
+    {
+        if (m_ListComplteItem.Contains(CmpltItem))
+        {
+            return;
+        }
+
+        // Matching by strUID as well catches a different Equip object for the same item, so one
+        // result is never queued twice.
+        for (int i = 0; i < m_ListComplteItem.Count; i++)
+        {
+            if (m_ListComplteItem[i].strUID == CmpltItem.strUID)
             {
-                listDelete.Add(Item.Key);
+                return;
             }
         }
 
-        Count = listDelete.Count;
+        m_ListComplteItem.Add(CmpltItem);
 
-        for (int ix = 0; ix < listDelete.Count; ++ix)
+        // A finished item still in the inventory turns off further polling until the flag is set
+        // again.
+        if (CmpltItem.Location == e_ItemLocationType.Inventory)
         {
-            m_DicItem.Remove(listDelete[ix]);
+            this.CheckCompleteItem = false;
         }
-
-        listDelete.Clear();
-
-        return Count;
     }
 
-    public ItemDefine.InvenItem GetItem(string strUID)
+    public void ClearCompleteItem()
     {
-        ItemDefine.InvenItem Info = null;
-        m_DicItem.TryGetValue(strUID, out Info);
-
-        return Info;
+        m_ListComplteItem.Clear();
     }
 
-    public bool UpdateItem(ItemDefine.InvenItem Item)
+    /// <summary>
+    /// Only the oldest result is shown; RemoveResultItem must drop it before the next one can
+    /// appear.
+    /// </summary>
+    public void ShowCompleteItem()
     {
-        if (FindItem(Item.BaseInfo.strUID) == false)
-        { return false; }
-
-        m_DicItem[Item.BaseInfo.strUID] = Item;
-
-        return true;
-    }
-
-    public void ClearAll()
-        { m_DicItem.Clear(); }
-}
-
-/// <summary>
-/// Per-character items split into one Inventory for each item kind. Count is kept by hand and must
-/// change together with every add or remove.
-/// </summary>
-public class CharInventory
-{
-    private Dictionary<int, Inventory>  dicInven = new Dictionary<int, Inventory>();
-    public int Count { get; private set; }
-
-	public CharInventory()
-    {
-        dicInven.Add((int)ItemDefine.e_ItemKind.Weapon,         new Inventory());
-        dicInven.Add((int)ItemDefine.e_ItemKind.Armor,          new Inventory());
-        dicInven.Add((int)ItemDefine.e_ItemKind.Accessory,      new Inventory());
-        dicInven.Add((int)ItemDefine.e_ItemKind.Etc,            new Inventory());
-
-        Count = 0;
-    }
-
-    public Inventory GetInventory(int Kind)
-    {
-        Inventory Info = null;
-
-        dicInven.TryGetValue(Kind, out Info);
-
-        return Info;
-    }
-
-    public bool FindItem(int Kind, string strUID)
-    {
-        Inventory Info = GetInventory(Kind);
-        if (Info != null)
-            { return Info.FindItem(strUID); }
-
-        return false;
-    }
-
-    public bool AddItem(ItemDefine.InvenItem Item)
-    {
-        // An item of a kind with no inventory here is refused and not counted.
-        Inventory Info = GetInventory(Item.BaseInfo.ItemKind);
-        if (Info != null)
+        if (m_ListComplteItem.Count > 0)
         {
-            bool bAdd = Info.AddItem(Item);   
-            if (bAdd == true) ++Count;
-
-            return bAdd;
+            Equip Item = m_ListComplteItem[0];
+            if (Item != null)
+            {
+                if (UI.ReinforceResult != null)
+                    UI.ReinforceResult.Show(Item);
+            }
         }
-
-        return false;
     }
 
-    public void RemoveItem(int Kind, string strUID)
+    public void RemoveResultItem()
     {
-        Inventory Info = GetInventory(Kind);
-        if (Info != null)
+        //강화 결과 확인했으니 넘어가준다.
+        if (m_ListComplteItem.Count > 0)
         {
-            if (Info.RemoveItem(strUID)) --Count;
+            m_ListComplteItem.RemoveAt(0);
+        }
+    }
+
+    public void StartCheckCompleteItem()
+    {
+        if (CheckCompleteItem == false)
+            return;
+
+        if (IsAlert == true)
+            return;
+
+        if (m_SendCheckCompleteItem == null)
+        {
+            m_CntCompleted = 0;
+            m_CntSend = 0;
+            m_CharSlot = Singleton<MyCharacter>.Instance.CurrentCharacterSlot;
+
+            m_SendCheckCompleteItem = StartCoroutine(Coroutine_SendCheckCompleteItem());
         }
     }
 
     /// <summary>
-    /// Searches every kind, lowering Count once for each inventory that held the UID.
+    /// Sends one check at once, then waits 60 seconds; later passes only wait 30 seconds while a
+    /// round is still in progress, and the loop ends as soon as the equipment inventory UI is open.
     /// </summary>
-    public void RemoveItem(string strUID)
+    IEnumerator Coroutine_SendCheckCompleteItem()
     {
-        foreach (var inven in dicInven)
+        while (true)
         {
-            if (inven.Value.RemoveItem(strUID))
-            { --Count; }
+            bool bInven = (UI.EquipInven != null && UI.EquipInven.gameObject.activeSelf);
+            if (m_CntSend == 0 && bInven == false)
+            {
+                String CharID = Singleton<MyCharacter>.Instance.GetCharIndex(m_CharSlot); //강화 결과 체크를 위한 캐릭터 선택
+                Singleton<NetworkManager>.Instance.Send_CheckCompleteItem(CharID);
+
+                //60초 뒤에 한번더 확인
+                yield return new WaitForSecondsRealtime(60.0f);
+            }
+            else if (bInven == false)
+            {
+                yield return new WaitForSecondsRealtime(30.0f);
+            }
+            else
+            {
+                m_SendCheckCompleteItem = null;
+                yield break;
+            }
         }
     }
 
-    public void RemoveItem(int Grade)
+    public void StopCheckCompleteItem()
     {
-        foreach (var inven in dicInven)
+        CheckCompleteItem = false;
+
+        if (m_SendCheckCompleteItem != null)
         {
-            Count -= inven.Value.RemoveItem(Grade);
+            StopCoroutine(m_SendCheckCompleteItem);
+            m_SendCheckCompleteItem = null;
+            Helper.Log("강화 완료 확인 종료");
         }
     }
 
-    public ItemDefine.InvenItem GetItem(int Kind, string strUID)
+    public void OnReceiveCheckCompleteItem(bool bComplete)
     {
-        Inventory Info = GetInventory(Kind);
-        if (Info != null)
-            { return Info.GetItem(strUID); }
-
-        return null;
-    }
-
-    public ItemDefine.InvenItem GetItem(string strUID)
-    {
-        foreach (var inven in dicInven)
+        // Steps through slots 0 and 1 only, so each reply moves the next check to the other
+        // character.
+        if (++m_CharSlot == 2)
         {
-            ItemDefine.InvenItem Item = inven.Value.GetItem(strUID);
-
-            if (Item != null)
-            { return Item; }
+            m_CharSlot = 0;
         }
 
-        return null;
-    }
-
-    public void ClearAll()
-    {
-        foreach (var inven in dicInven)
+        if (bComplete)
         {
-            inven.Value.ClearAll();
+            // m_CntCompleted starts at 0 and only grows, so any completed reply stops the polling.
+            if (++m_CntCompleted > 0)
+            {
+                //완료된 장비가 있다면 정지
+                StopCheckCompleteItem();
+                return;
+            }
         }
 
-        Count = 0;
+        // After two replies, one per slot, the counter resets so the coroutine's next pass sends a
+        // fresh round.
+        if (++m_CntSend == 2)
+        {
+            //모든 캐릭터를 확인했다면 정지하지 않는다.
+            m_CntSend = 0;
+            return;
+        }
+
+        String CharID = Singleton<MyCharacter>.Instance.GetCharIndex(m_CharSlot); //강화 결과 체크를 위한 캐릭터 선택
+        Singleton<NetworkManager>.Instance.Send_CheckCompleteItem(CharID);
     }
+
+    public void RemoveFromSellList(List<System.Object> listSell)
+    {
+        List<int> listRemoveIndex = new List<int>();
+
+        for (int i = 0; i < listSell.Count; i++)
+        {
+            object obj = listSell[i];
+
+            for (int j = 0; j < m_ListComplteItem.Count; j++)
+            {
+                Equip complteItem = m_ListComplteItem[j];
+
+                if (complteItem.strUID == obj.ToString())
+                {
+                    listRemoveIndex.Add(j);
+                }
+            }
+        }
+
+        // Indices are removed from highest to lowest so earlier removals do not shift the ones
+        // still to be removed.
+        listRemoveIndex.Sort();
+        for (int i = listRemoveIndex.Count - 1; i >= 0; i--)
+        {
+            m_ListComplteItem.RemoveAt(listRemoveIndex[i]);
+        }
+
+        listRemoveIndex.Clear();
+
+    }
+    #endregion
 }
