@@ -120,7 +120,7 @@ public class CharacterScene : Singleton<CharacterScene>
 
 						GameObject charObj = Singleton<ObjectPoolManager>.Instance.GetPrefab(ObjectDefine.e_ObjectPoolType.Character, iter.CharCodename);
 						
-						GameObject mainWeapon = (GameObject)Singleton<ObjectPoolManager>.Instance.GetPrefab(ObjectDefine.e_ObjectPoolType.Weapon, iter.PrimaryWeapon);
+						GameObject mainWeapon = Singleton<ObjectPoolManager>.Instance.GetPrefab(ObjectDefine.e_ObjectPoolType.Weapon, iter.PrimaryWeapon);
 						ObjectDefine.ObjectSocketInfo socketInfo = new ObjectDefine.ObjectSocketInfo();
 						
 						// The weapons go onto the pooled character prefab itself, so every later
@@ -130,7 +130,7 @@ public class CharacterScene : Singleton<CharacterScene>
 						instMain.transform.parent = socketInfo.GetSocket(ObjectDefine.e_SocketType.Weapon_R);
 						instMain.name = mainWeapon.name;
 						
-						GameObject subWeapon = (GameObject)Singleton<ObjectPoolManager>.Instance.GetPrefab(ObjectDefine.e_ObjectPoolType.Weapon, iter.SecondaryWeapon);
+						GameObject subWeapon = Singleton<ObjectPoolManager>.Instance.GetPrefab(ObjectDefine.e_ObjectPoolType.Weapon, iter.SecondaryWeapon);
 						// A hero with one weapon has no left prefab.
 						if (subWeapon != null)
 						{

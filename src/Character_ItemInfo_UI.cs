@@ -482,7 +482,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 							{
                                 SetStatDiff(0, CompareStatValue(0, Equip.StatInfo.UpperAtk));
                                 SetStatDiff(1, CompareStatValue(0, Equip.StatInfo.LowerAtk));
-                                SetStatDiff(2, CompareStatValue((float)0f, (float)Equip.StatInfo.Critical));
+                                SetStatDiff(2, CompareStatValue(0f, Equip.StatInfo.Critical));
 							}
 							else
 							{
@@ -490,7 +490,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 								{
 									SetStatDiff(0, CompareStatValue(CurEquip.StatInfo.UpperAtk, Equip.StatInfo.UpperAtk));
 									SetStatDiff(1, CompareStatValue(CurEquip.StatInfo.LowerAtk, Equip.StatInfo.LowerAtk));
-									SetStatDiff(2, CompareStatValue((float)CurEquip.StatInfo.Critical, (float)Equip.StatInfo.Critical));
+									SetStatDiff(2, CompareStatValue(CurEquip.StatInfo.Critical, Equip.StatInfo.Critical));
 								}
 								else
 								{
@@ -523,14 +523,14 @@ public class Character_ItemInfo_UI : MonoBehaviour
 							if (CurEquip == null)
 							{
 								SetStatDiff(0, CompareStatValue((ulong)0, Equip.StatInfo.Def));
-								SetStatDiff(1, CompareStatValue((float)0, (float)Equip.StatInfo.DefProb));
+								SetStatDiff(1, CompareStatValue(0f, Equip.StatInfo.DefProb));
 							}
 							else
 							{
 								if (bDiff)
 								{
 									SetStatDiff(0, CompareStatValue(CurEquip.StatInfo.Def, Equip.StatInfo.Def));
-									SetStatDiff(1, CompareStatValue((float)CurEquip.StatInfo.DefProb, (float)Equip.StatInfo.DefProb));
+									SetStatDiff(1, CompareStatValue(CurEquip.StatInfo.DefProb, Equip.StatInfo.DefProb));
 								}
 								else
 								{
@@ -563,14 +563,14 @@ public class Character_ItemInfo_UI : MonoBehaviour
 							if (CurEquip == null)
 							{
 								SetStatDiff(0, CompareStatValue((ulong)0, Equip.StatInfo.Def));
-								SetStatDiff(1, CompareStatValue((float)0, (float)Equip.StatInfo.DefProb));
+								SetStatDiff(1, CompareStatValue(0f, Equip.StatInfo.DefProb));
 							}
 							else
 							{
 								if (bDiff)
 								{
 									SetStatDiff(0, CompareStatValue(CurEquip.StatInfo.Def, Equip.StatInfo.Def));
-									SetStatDiff(1, CompareStatValue((float)CurEquip.StatInfo.DefProb, (float)Equip.StatInfo.DefProb));
+									SetStatDiff(1, CompareStatValue(CurEquip.StatInfo.DefProb, Equip.StatInfo.DefProb));
 								}
 								else
 								{
@@ -647,16 +647,16 @@ public class Character_ItemInfo_UI : MonoBehaviour
 							if (CurEquip == null)
 							{
 								SetStatDiff(0, CompareStatValue(0f, (float)Ring.StatInfo.HP));
-								SetStatDiff(1, CompareStatValue(0f, (float)Ring.StatInfo.UpperDefProb));
-								SetStatDiff(2, CompareStatValue(0f, (float)Ring.StatInfo.LowerDefProb));
+								SetStatDiff(1, CompareStatValue(0f, Ring.StatInfo.UpperDefProb));
+								SetStatDiff(2, CompareStatValue(0f, Ring.StatInfo.LowerDefProb));
 							}
 							else
 							{
 								if (bDiff)
 								{
 									SetStatDiff(0, CompareStatValue((float)CurEquip.StatInfo.HP, (float)Ring.StatInfo.HP));
-                                    SetStatDiff(1, CompareStatValue((float)CurEquip.StatInfo.UpperDefProb, (float)Ring.StatInfo.UpperDefProb));
-                                    SetStatDiff(2, CompareStatValue((float)CurEquip.StatInfo.LowerDefProb, (float)Ring.StatInfo.LowerDefProb));
+                                    SetStatDiff(1, CompareStatValue(CurEquip.StatInfo.UpperDefProb, Ring.StatInfo.UpperDefProb));
+                                    SetStatDiff(2, CompareStatValue(CurEquip.StatInfo.LowerDefProb, Ring.StatInfo.LowerDefProb));
                                 }
                                 else
 								{
@@ -695,7 +695,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 							{
 								SetStatDiff(0, CompareStatValue(0ul, Amulet.StatInfo.UpperAtk));
 								SetStatDiff(1, CompareStatValue(0ul, Amulet.StatInfo.LowerAtk));
-								SetStatDiff(2, CompareStatValue((float)0f, (float)Amulet.StatInfo.DoubleCritical));
+								SetStatDiff(2, CompareStatValue(0f, Amulet.StatInfo.DoubleCritical));
 							}
 							else
 							{
@@ -703,7 +703,7 @@ public class Character_ItemInfo_UI : MonoBehaviour
 								{
 									SetStatDiff(0, CompareStatValue(CurEquip.StatInfo.UpperAtk, Amulet.StatInfo.UpperAtk));
 									SetStatDiff(1, CompareStatValue(CurEquip.StatInfo.LowerAtk, Amulet.StatInfo.LowerAtk));
-									SetStatDiff(2, CompareStatValue((float)CurEquip.StatInfo.DoubleCritical, (float)Amulet.StatInfo.DoubleCritical));
+									SetStatDiff(2, CompareStatValue(CurEquip.StatInfo.DoubleCritical, Amulet.StatInfo.DoubleCritical));
 								}
 								else
 								{

@@ -21,9 +21,9 @@ public class ComboTreeExecution_UI_Dialog : UEN.MonoBehaviour
         InputBlock = GetComponent<UEN.BoxCollider>();
 
         // 즉시 완료
-        UEN.GameObject CompleteNowPanel = transform.FindChild( "CompleteNowPanel" ).gameObject as UEN.GameObject;
+        UEN.GameObject CompleteNowPanel = transform.FindChild( "CompleteNowPanel" ).gameObject;
         // Requires a child named "CompleteNowPanel" with a ComboTree_CompleteNow component.
         // Without it, ComboBoxWindow_UI's Opening button has no panel to show.
-        CompleteNow = CompleteNowPanel.GetComponent<ComboTree_CompleteNow>() as ComboTree_CompleteNow;
+        CompleteNow = CompleteNowPanel.GetComponent<ComboTree_CompleteNow>();
     }
 }

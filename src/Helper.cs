@@ -648,21 +648,21 @@ public class Helper : Singleton<Helper>
 	{
 		string OutputString = string.Empty;
 
-		long Output = (long)Int / 1000000000;
+		long Output = Int / 1000000000;
 		if( Output > 0 )
 		{
 			OutputString = string.Format("{0}B", Output);
 		}
 		else
 		{
-			Output = (long)Int / 1000000;
+			Output = Int / 1000000;
 			if( Output > 0 )
 			{
 				OutputString = string.Format("{0}M", Output);
 			}
 			else
 			{
-				Output = (long)Int / 1000;
+				Output = Int / 1000;
 				if( Output > 0 )
 				{
 					OutputString = string.Format("{0}K", Output);

@@ -42,7 +42,7 @@ public class Packet_ReinforceEquip : BasePacket
         long moneyPowder        = GetLongData("i_MoneyPowder");
         Singleton<MyAccount>.Instance.SetMoneyPowder(moneyPowder);
 
-        long RemainTime         = (long)GetLongData("l_Time");
+        long RemainTime         = GetLongData("l_Time");
         // The server time is converted into seconds remaining before it is handed to
         // ResumeUpgrade.
         float remainTime        = Helper.GetRemainTime(RemainTime);

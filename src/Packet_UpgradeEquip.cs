@@ -36,7 +36,7 @@ public class Packet_UpgradeEquip : BasePacket
         Singleton<MyAccount>.Instance.SetMoneyPowder(moneyPowder);
 
         // remainTime is read here and passed on to ResumeUpgrade below.
-        long RemainTime         = (long)GetLongData("l_Time");
+        long RemainTime         = GetLongData("l_Time");
         float remainTime        = Helper.GetRemainTime(RemainTime);
 
 

@@ -341,9 +341,9 @@ public class ReinforceWindow : MonoBehaviour, IEscProcessor {
 				ItemDefine.WeaponStatInfo BeforeValue;
 				// The attack value is the table factor times Str times Dex, floored before the
 				// cast to ulong. For example, 0.5 × 10 × 7 = 35.
-				float AddUpperAtk = (float)Stats.fAtkUpvar * NewValue.Str * NewValue.Dex;
+				float AddUpperAtk = Stats.fAtkUpvar * NewValue.Str * NewValue.Dex;
 				BeforeValue.UpperAtk = (ulong)Mathf.Floor( AddUpperAtk );
-				float AddLowerAtk = (float)Stats.fAtkDownvar * NewValue.Str * NewValue.Dex;
+				float AddLowerAtk = Stats.fAtkDownvar * NewValue.Str * NewValue.Dex;
 				BeforeValue.LowerAtk = (ulong)Mathf.Floor( AddLowerAtk );
 				BeforeValue.Critical = NewValue.Luc * Stats.fCrivar;
 	
@@ -359,7 +359,7 @@ public class ReinforceWindow : MonoBehaviour, IEscProcessor {
 				ItemDefine.ArmorStatInfo BeforeValue;
 				// Defence uses Dur times Luc and is floored. Evasion uses Dex plus Luc times the
 				// evasion factor, and the "0.00%" format multiplies it by 100 for display.
-				float AddDef = (float)Stats.fDefUpvar * NewValue.Dur * NewValue.Luc;
+				float AddDef = Stats.fDefUpvar * NewValue.Dur * NewValue.Luc;
 				BeforeValue.Def = (ulong)Mathf.Floor( AddDef );
 				BeforeValue.DefProb = (float)( NewValue.Dex + NewValue.Luc ) * Stats.fEvaupvar;
 
@@ -375,7 +375,7 @@ public class ReinforceWindow : MonoBehaviour, IEscProcessor {
 				ItemDefine.EquipArmorLower EquipArmor = m_Equip as ItemDefine.EquipArmorLower;
 
 				ItemDefine.ArmorStatInfo BeforeValue;
-				float AddDef = (float)Stats.fDefDownvar * NewValue.Dur * NewValue.Luc;
+				float AddDef = Stats.fDefDownvar * NewValue.Dur * NewValue.Luc;
 				BeforeValue.Def = (ulong)Mathf.Floor( AddDef );
 				BeforeValue.DefProb = (float)( NewValue.Dex + NewValue.Luc ) * Stats.fEvadnvar;
 
@@ -389,8 +389,8 @@ public class ReinforceWindow : MonoBehaviour, IEscProcessor {
 				ItemDefine.EquipOutfit EquipOutfit = m_Equip as ItemDefine.EquipOutfit;
 
 				ItemDefine.OutfitStatInfo BeforeValue;
-				BeforeValue.UpperDef = (ulong)Mathf.Floor( (float)Stats.fDefUpvar * NewValue.Dur * NewValue.Luc );
-				BeforeValue.LowerDef = (ulong)Mathf.Floor( (float)Stats.fDefDownvar * NewValue.Dur * NewValue.Luc );
+				BeforeValue.UpperDef = (ulong)Mathf.Floor( Stats.fDefUpvar * NewValue.Dur * NewValue.Luc );
+				BeforeValue.LowerDef = (ulong)Mathf.Floor( Stats.fDefDownvar * NewValue.Dur * NewValue.Luc );
 				ItemHelper.CalcOutfitOption( EquipOutfit , BeforeValue , Grade );
 
 				SetStatInfo( 0 , Helper.GetUIString("Stat_DefUpper") , EquipOutfit.StatInfo.UpperDef.ToString("#,##0" ) , BeforeValue.UpperDef.ToString("#,##0") );
@@ -403,7 +403,7 @@ public class ReinforceWindow : MonoBehaviour, IEscProcessor {
 				ItemDefine.EquipRing EquipRing = m_Equip as ItemDefine.EquipRing;
 
 				ItemDefine.RingStatInfo BeforeValue;
-				BeforeValue.HP = (long)Mathf.Floor( (float)Stats.fHpvar2 * NewValue.Str * NewValue.Dur );
+				BeforeValue.HP = (long)Mathf.Floor( Stats.fHpvar2 * NewValue.Str * NewValue.Dur );
 				BeforeValue.UpperDefProb = (float)( NewValue.Dex + NewValue.Luc ) * Stats.fEvaupvar;
 				BeforeValue.LowerDefProb = (float)( NewValue.Dex + NewValue.Luc ) * Stats.fEvadnvar;
 				ItemHelper.CalcRingOption( EquipRing , BeforeValue , Grade );
@@ -419,8 +419,8 @@ public class ReinforceWindow : MonoBehaviour, IEscProcessor {
 				ItemDefine.EquipAmulet EquipAmulet = m_Equip as ItemDefine.EquipAmulet;
 
 				ItemDefine.AmuletStatInfo BeforeValue;
-				BeforeValue.UpperAtk = (ulong)Mathf.Floor( (float)Stats.fAtkUpvar * NewValue.Str * NewValue.Dex );
-				BeforeValue.LowerAtk = (ulong)Mathf.Floor( (float)Stats.fAtkDownvar * NewValue.Str * NewValue.Dex );
+				BeforeValue.UpperAtk = (ulong)Mathf.Floor( Stats.fAtkUpvar * NewValue.Str * NewValue.Dex );
+				BeforeValue.LowerAtk = (ulong)Mathf.Floor( Stats.fAtkDownvar * NewValue.Str * NewValue.Dex );
 				BeforeValue.DoubleCritical = (float)NewValue.Luc * Stats.fDcrivar;
 				ItemHelper.CalcAmuletOption( EquipAmulet , BeforeValue , Grade );
 

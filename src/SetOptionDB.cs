@@ -47,7 +47,7 @@ public class SetOptionDB : BaseDB
 		SQLiteQuery qr = ReadQuery(tableName);
 		if (qr == null)
 		{
-			Debug.LogError((object)Helper.GetAppendString("{0} table is null",tableName));
+			Debug.LogError(Helper.GetAppendString("{0} table is null",tableName));
 			return;
 		}
 		
@@ -72,7 +72,7 @@ public class SetOptionDB : BaseDB
 		SQLiteQuery qr = ReadQuery(tableName);
 		if (qr == null)
 		{
-			Debug.LogError((object)Helper.GetAppendString("{0} table is null", tableName));
+			Debug.LogError(Helper.GetAppendString("{0} table is null", tableName));
 			return;
 		}
 		while (qr.Step())
@@ -98,7 +98,7 @@ public class SetOptionDB : BaseDB
 		SQLiteQuery qr = ReadQuery(tableName);
 		if (qr == null)
 		{
-			Debug.LogError((object)Helper.GetAppendString("{0} table is null", tableName));
+			Debug.LogError(Helper.GetAppendString("{0} table is null", tableName));
 			return;
 		}
 		while (qr.Step())

@@ -65,7 +65,7 @@ public class ShopDB : BaseDB
 		SQLiteQuery qr = ReadQuery("Shopinfo");
 		if (qr == null)
 		{
-			Debug.LogError((object)"Shopinfo table is null");
+			Debug.LogError("Shopinfo table is null");
 			return;
 		}
 		

@@ -15,7 +15,7 @@ public class Shop_Main : MonoBehaviour, IEscProcessor
 
 
     void Awake() {
-        GameObject goSecondMenu = ((Transform)this.transform.FindChild("2ndMenu")).gameObject;
+        GameObject goSecondMenu = this.transform.FindChild("2ndMenu").gameObject;
         this.Menu = goSecondMenu.GetComponent<Shop_SecondMenu>();
         this.Result = Helper.GetFindChildComponent<Shop_Result>(transform, "ShopResultPanel");
         this.MultiBuy = Helper.GetFindChildrenComponent<Shop_MultiBuy>(transform, "ShopMultiBuyPanel");

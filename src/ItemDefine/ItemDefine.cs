@@ -529,12 +529,12 @@ namespace ItemDefine
 			StatsVarInfo StatsVarInfo = Singleton<TableManager>.Instance.GetStatsInfo (ItemHelper.GetStatVarIndex (DBInfo.iIndex));
 
 			// Upper Attack
-			float fUpperAtk = (float)StatsVarInfo.fAtkUpvar * Str * Dex;
+			float fUpperAtk = StatsVarInfo.fAtkUpvar * Str * Dex;
 			// FloorToInt returns int, so a result above int range wraps before the cast to ulong.
 			StatInfo.UpperAtk = (ulong)Mathf.FloorToInt (fUpperAtk);
 			
 			// Lower Attack
-			float fLowerAtk = (float)StatsVarInfo.fAtkDownvar * Str * Dex;
+			float fLowerAtk = StatsVarInfo.fAtkDownvar * Str * Dex;
             StatInfo.LowerAtk = (ulong)Mathf.FloorToInt(fLowerAtk);
 
 			StatInfo.Critical = Luc * StatsVarInfo.fCrivar;
@@ -607,7 +607,7 @@ namespace ItemDefine
                 return;
 
             // Defence
-            float fDefence = (float)StatsVarInfo.fDefUpvar * Dur * Luc;
+            float fDefence = StatsVarInfo.fDefUpvar * Dur * Luc;
             StatInfo.Def = (ulong)Mathf.FloorToInt(fDefence);
 
             // Defence Prob
@@ -731,7 +731,7 @@ namespace ItemDefine
                 return;
 
             // Defence
-            float fDefence = (float)StatsVarInfo.fDefDownvar * Dur * Luc;
+            float fDefence = StatsVarInfo.fDefDownvar * Dur * Luc;
             StatInfo.Def = (ulong)Mathf.FloorToInt(fDefence);
 
             // Defence Prob
@@ -794,11 +794,11 @@ namespace ItemDefine
                 return;
 		
 			// Upper Attack
-			float fUpperAtk = (float)StatsVarInfo.fAtkUpvar * Str * Dex;
+			float fUpperAtk = StatsVarInfo.fAtkUpvar * Str * Dex;
 			StatInfo.UpperAtk = (ulong)Mathf.FloorToInt (fUpperAtk);
 			
 			// Lower Attack
-			float fLowerAtk = (float)StatsVarInfo.fAtkDownvar * Str * Dex;
+			float fLowerAtk = StatsVarInfo.fAtkDownvar * Str * Dex;
             StatInfo.LowerAtk = (ulong)Mathf.FloorToInt(fLowerAtk);
 
 			// Crit is used only for power here; it is not stored on the amulet.
@@ -862,7 +862,7 @@ namespace ItemDefine
             if (StatsVarInfo == null)
                 return;
 
-            float fHP = (float)StatsVarInfo.fHpvar2 * Str * Dur;
+            float fHP = StatsVarInfo.fHpvar2 * Str * Dur;
 			StatInfo.HP = (long)Mathf.Floor (fHP);
 
 			// The cached power is HP times fHpTransVar, not the result of CalcItemPow.

@@ -101,7 +101,7 @@ namespace PassiveSkillDefine
 
             // The level is divided by a float condition before flooring, so the step bonus applies
             // every fStatIncreaseCondition levels.
-            var StatFloor = Mathf.Floor( iLevel / ( float )DBInfo.fStatIncreaseCondition );
+            var StatFloor = Mathf.Floor( iLevel / DBInfo.fStatIncreaseCondition );
             fOrgValue =
                 DBInfo.fStatBase +      // 초기값
                 iLevel * DBInfo.fStatIncreaseVar0 +         // + (레벨 * 계수 (초기 표시 계수))
@@ -119,7 +119,7 @@ namespace PassiveSkillDefine
             else
             {
                 int UpLv = iLevel + 1;
-                StatFloor = Mathf.Floor( UpLv / ( float )DBInfo.fStatIncreaseCondition );
+                StatFloor = Mathf.Floor( UpLv / DBInfo.fStatIncreaseCondition );
                 fOrgUpValue =
                     DBInfo.fStatBase +      // 초기값
                     UpLv * DBInfo.fStatIncreaseVar0 +         // + (레벨 * 계수 (초기 표시 계수))
@@ -133,7 +133,7 @@ namespace PassiveSkillDefine
             // A zero or negative base raised to a fractional power gives NaN or 0, so the table
             // coefficients need to keep Result positive.
             var Cost = Mathf.Pow( Result, DBInfo.fCostIncreaseTrial );
-            ReqPowder = ( int )Mathf.FloorToInt( DBInfo.fCostBase + Cost );
+            ReqPowder = Mathf.FloorToInt( DBInfo.fCostBase + Cost );
 
             var TimeResult = Mathf.Pow( ( DBInfo.fTimeIncreaseVar0 * iLevel ), 2 ) + ( DBInfo.fTimeIncreaseVar1 * iLevel ) + DBInfo.fTimeIncreaseVar2;
             var ReqTime = Mathf.Pow( TimeResult, DBInfo.fTimeIncreaseTrial );
