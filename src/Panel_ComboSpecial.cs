@@ -73,8 +73,7 @@ public class Panel_ComboSpecial : MonoBehaviour
 
        foreach(Transform t in listObjTransform)
        {
-           Transform tran = t;
-           Singleton<ObjectPoolManager>.Instance.Recycle(ObjectDefine.e_ObjectPoolType.GUI, tran.gameObject);
+           Singleton<ObjectPoolManager>.Instance.Recycle(ObjectDefine.e_ObjectPoolType.GUI, t.gameObject);
        }
        // Detaches whatever is left so the grid is empty before respawning.
        GridTransform.DetachChildren();

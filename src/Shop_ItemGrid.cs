@@ -76,10 +76,9 @@ public class Shop_ItemGrid : MonoBehaviour
 
         foreach (Transform Child in ItemList)
         {
-            Transform child = Child;
-            Singleton<ObjectPoolManager>.Instance.Recycle( ObjectDefine.e_ObjectPoolType.GUI, child.gameObject );
+            Singleton<ObjectPoolManager>.Instance.Recycle( ObjectDefine.e_ObjectPoolType.GUI, Child.gameObject );
 
-            Shop_Item item = child.gameObject.GetComponent<Shop_Item>();
+            Shop_Item item = Child.gameObject.GetComponent<Shop_Item>();
             item.OnClear();
         }
 

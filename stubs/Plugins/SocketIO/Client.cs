@@ -180,8 +180,7 @@ namespace SocketIOClient
 				}
 				catch (Exception e) when (!token.IsCancellationRequested)
 				{
-					Exception error = e;
-					Post(() => { if (Error != null) Error(this, new ErrorEventArgs(error.Message, error)); });
+					Post(() => { if (Error != null) Error(this, new ErrorEventArgs(e.Message, e)); });
 				}
 				catch (Exception)
 				{
