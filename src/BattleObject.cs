@@ -410,10 +410,10 @@ public class BattleObject : BaseObject
 		// PassiveSkill 특수 속도 추가
 		float fExSpeed = 0.0f;
 		PassiveSkillDefine.PassiveSkill passive = null;
-		// Passive key 14 adds run speed. The move call gets only the extra, RunSpeed * fValue,
+		// The run-speed passive adds run speed. The move call gets only the extra, RunSpeed * fValue,
 		// while the animation plays at 1 + fValue. With no such passive the extra is 0 and the
 		// animation rate is 1.
-		if(thisBaseCharInfo.PassiveSkill.TryGetValue(14, out passive))
+		if(thisBaseCharInfo.PassiveSkill.TryGetValue((int)DBDefine.e_PassiveKind.RunSpeedUp, out passive))
 			fExSpeed = passive.fValue;
 
 		// 이동 방향 (앞 우선, 뒤)

@@ -350,19 +350,19 @@ public class Character_ItemInfo_UI : MonoBehaviour
 		else
 		{
 			Grade = DBInfo.iGrade;
-			switch ((int)(DBInfo.iIndex / 10000000))
+			switch ((ItemDefine.e_SetItemPrefix)(DBInfo.iIndex / 10000000))
             {
-                case 60: // 상급장비
+                case ItemDefine.e_SetItemPrefix.Sky: // 상급장비
 					{
 						m_ItemDesc.text = Helper.GetUIString("Item_UpperDesc");
 					}
 					break;
-				case 61:
+				case ItemDefine.e_SetItemPrefix.Balanced:
 					{
 						m_ItemDesc.text = Helper.GetUIString("Item_BalanceDesc");
 					}
 					break;
-				case 62:
+				case ItemDefine.e_SetItemPrefix.Earth:
 					{
 						m_ItemDesc.text = Helper.GetUIString("Item_LowerDesc");
 					}

@@ -48,11 +48,11 @@ public class Packet_PvpOpen : BasePacket
 			Singleton<MyPvpInfo>.Instance.SetIsSeason(false);
 		}
 
-		if(UIType == 1)//Pvp 창 : 랭킹창을 열어줌
+		if(UIType == (int)ObjectDefine.e_EnterPvp.Rank)//Pvp 창 : 랭킹창을 열어줌
 		{
 			UI.BattlePopup.SetActivePvpRank();
 		}
-		else if(UIType == 2)
+		else if(UIType == (int)ObjectDefine.e_EnterPvp.Normal)
 		{
 			UI.BattlePopup.SetActivePvp();
 		}

@@ -2,8 +2,6 @@ namespace DBDefine
 {
 	/// <summary>
 	/// Passive skill kind, from the passive table's i_PassiveKind; BaseCharacterInfo.PassiveSkill is keyed by it.
-	/// The code reads keys 11 (attack speed, BaseSkill), 12 (attack), 13 (max HP), 14 (run speed, BattleObject),
-	/// 15 (critical rate) and 16 (critical damage) directly (CharacterStackInfo).
 	/// </summary>
 	public enum e_PassiveKind
 	{

@@ -199,19 +199,19 @@ namespace ObjectDefine
             fCritical               = fCharCritical;
             fDoubleCritical         = fCharDoubleCritical;
 
-            // Passive skill slots 12, 13, 15 and 16 are read by fixed position, so PassiveSkill
-            // must have at least 17 entries. Percentage bonuses apply to the bare values first,
+            // The attack, max HP, critical rate and critical damage passives are read by their kind,
+            // so PassiveSkill must hold all four. Percentage bonuses apply to the bare values first,
             // and flat equipment bonuses are added afterwards.
             if (CharInfo != null)
             {
-                AtkUp               = (ulong)UnityEngine.Mathf.FloorToInt((1.0f + CharInfo.PassiveSkill[12].fValue) * CharAtkUp);
-                AtkDown             = (ulong)UnityEngine.Mathf.FloorToInt((1.0f + CharInfo.PassiveSkill[12].fValue) * CharAtkDown);
+                AtkUp               = (ulong)UnityEngine.Mathf.FloorToInt((1.0f + CharInfo.PassiveSkill[(int)DBDefine.e_PassiveKind.AttackValueUp].fValue) * CharAtkUp);
+                AtkDown             = (ulong)UnityEngine.Mathf.FloorToInt((1.0f + CharInfo.PassiveSkill[(int)DBDefine.e_PassiveKind.AttackValueUp].fValue) * CharAtkDown);
                 //  치명타율 UP
-                fCritical          += CharInfo.PassiveSkill[15].fValue;
+                fCritical          += CharInfo.PassiveSkill[(int)DBDefine.e_PassiveKind.CriticalRateUp].fValue;
                 //  치명타 데미지 UP
-                fDoubleCritical    += CharInfo.PassiveSkill[16].fValue;
+                fDoubleCritical    += CharInfo.PassiveSkill[(int)DBDefine.e_PassiveKind.DoubleCriticalRateUp].fValue;
                 // 최대 생명력 증가
-                MaxHp               = (long)((1.0f + CharInfo.PassiveSkill[13].fValue) * CharMaxHp);
+                MaxHp               = (long)((1.0f + CharInfo.PassiveSkill[(int)DBDefine.e_PassiveKind.HpUp].fValue) * CharMaxHp);
 
                 AtkUp        += CharInfo.EquipStatInfo.TotalUpAtk;
                 AtkDown      += CharInfo.EquipStatInfo.TotalLoAtk;
