@@ -138,7 +138,8 @@ public class Panel_ComboSpecial : MonoBehaviour
        {
            Transform child = GridTransform.GetChild(i);
            tempSlot = child.GetComponent<ComboTree_SpecialSlot>();
-           // The pressed slot itself may match here if it is now InUse, and would be toggled back.
+           // The pressed slot itself may match here; UpdateComboState recomputes its state from the
+           // equipped index, so it stays InUse.
            if (tempSlot != null 
                && (tempSlot.ixSlot == Slot.ixSlot)
                && (tempSlot.ExComboState == ShopDefine.e_ExComboState.InUse))
