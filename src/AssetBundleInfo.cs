@@ -70,8 +70,9 @@ public class AssetBundleInfo {
     }
 
     public void UnLoad(bool IsAll) {
-        // Passing true also destroys objects held in dicObject.
-        AssetBundle.Unload(IsAll);
+        // Passing true also destroys objects held in dicObject. A bundle whose download failed has none to unload.
+        if (AssetBundle != null)
+            AssetBundle.Unload(IsAll);
 
     }
 }

@@ -387,6 +387,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
         // 파일 지우기
         MyPlayerPrefs.DeleteAll();
         m_CurBundlVer = 0;
+        IsDownloadFail = false;
                 
         // true skips the confirmation prompt in the check flow.
         CheckPatch(true);
@@ -464,8 +465,10 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
             if (IsFullLoad == true)
             {
                 // A full download has no local version to compare against, so it adopts the
-                // server's newest version, and m_iPatchVer stays null.
+                // server's newest version, and every version on the list is read as a patch, so
+                // each bundle comes from the newest version that lists it.
                 m_CurBundlVer = ServerBuldleVer;
+                m_iPatchVer = Array.ConvertAll<string, int>(pString, Convert.ToInt32);
             }else
             {
                 // For example, with m_CurBundlVer 3 and the list "5/4/3/2/1", Count is 2,
@@ -740,6 +743,10 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
                 }
             }
         }
+
+        // A bundle that could not be downloaded or opened fails the download, and ReDownload offers it again.
+        if (data.AssetBundle == null)
+            IsDownloadFail = true;
     }
     #endregion
 

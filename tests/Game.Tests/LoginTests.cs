@@ -79,6 +79,27 @@ namespace Game.Tests
 			});
 		}
 
+		/// <summary>A first start with the patch server at version 2 takes each bundle from the newest version that lists it. When the
+		/// server cannot be reached during the download, the failure shows and its OK downloads again.</summary>
+		[Fact]
+		public void AFirstDownloadTakesTheNewestBundlesAndOneThatFailsIsOfferedAgain()
+		{
+			Session.WithSetting("GAME_PATCHVER", "2", () =>
+			{
+				using (Session session = new Session())
+				{
+					string screen = session.Play("wait 1", "tap Panel_SelectLanguage.OnClick_Eng", "tap Panel_SelectLanguage.OnClick_Ok", "wait 2");
+					Session.WithSetting("GAME_SERVER", "localhost:1", () => screen = session.Play("tap AssetBundleManager.OnClick_MainDownload", "wait 5", "screen"));
+					Assert.Contains("The download failed. Please try again.", screen);
+					Assert.DoesNotContain("Scene loaded: Login", screen);
+
+					screen = session.Play("tap AssetBundleManager.OnClick_ReAllDownload", "wait 5", "screen");
+					Assert.Contains("[Panel_Login]", screen);
+					Assert.Equal(2, PlayerPrefs.GetInt("Resource_prefabs_ui"));
+				}
+			});
+		}
+
 		/// <summary>Ticks the box of that agreement block, whose toggle reports to the block.</summary>
 		static void Tick(Session session, string block)
 		{
