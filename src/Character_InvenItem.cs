@@ -181,7 +181,10 @@ public class Character_InvenItem : MonoBehaviour
                         break;
                 }
                 string sFormat = Helper.GetUIString(sOption); 
-                m_OptionInfo[ix].text = sFormat;
+                // The value shows as in the item window: a percent kind's 0.05 as "5.0%", a constant's 10 as "10".
+                float fValue = EquipItem.Option.DBInfo.Options[ix].fValue;
+                bool bPercent = iOptionType % 2 == 1 || iOptionType >= (int)ItemDefine.e_ItemOptionType.UpLoGuardProb_Percent;
+                m_OptionInfo[ix].text = Helper.GetAppendString(sFormat, bPercent ? fValue.ToString("0.0%") : fValue.ToString());
             }
             else
             {

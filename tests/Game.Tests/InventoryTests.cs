@@ -54,7 +54,7 @@ namespace Game.Tests
 				session.PlayToBattle();
 				// The outfit comes as a battle drop. Drops are rare (3% to 100% a clear by the monster's tier, then one of the
 				// hero's nine pieces), so the server's rolls for this account are seeded: the play repeats, the outfit at stage 3.
-				Session.OnServer(a => { Give(a, 620010000); a.Rng = new System.Random(28); });
+				Session.OnServer(a => { Give(a, 620010000).Option = 1; a.Rng = new System.Random(28); });
 				string log = session.PlayUntil(l => l.Contains("{\"i_Type\":20,\"i_EA\":1}"), "armour drop", 60);
 				GameServer.Item outfit = Session.Server(a => Hero(a).Inventory.Find(i => i.Index == 620030000));
 				Assert.NotNull(outfit);
@@ -70,6 +70,8 @@ namespace Game.Tests
 				log = session.Play("tap Character_InvenItem.OnClickEquip", "wait 1", "screen");
 				Assert.Contains("[Recv] changeequipment {\"i_Result\":0,\"i_Equipslot\":1", log);
 				Assert.Contains("Label: In Use", log);
+				// The helm's grade opens its first option line: 5% upper and lower attack.
+				Assert.Contains("Option0: ATK +5.0%", log);
 
 				// The weapon tab lists the weapons again.
 				log = session.Play("tap UIToggle.Set@Weapon true", "screen");
