@@ -37,12 +37,6 @@ public class Packet_Rebirth : BasePacket
 		int iMoveSty = ((MoveStageNum-1) / 5) + 1;
 
 
-		// The rebirth cost is taken from the local cash while the request is built, before the
-		// server answers, and is not restored if the request fails.
-		if(IsStrength == true)
-			Singleton<MyAccount>.Instance.SetCash(Singleton<MyAccount>.Instance.Cash
-				- Singleton<TableManager>.Instance.GetRebirthRewardInfo(2).iMoneyValue,2);		
-
 		GoogleAnalyticsController.Instance.EventLog("TimeLeap", 
 			iCurSty + "Stage", iMoveSty + "Stage");		
 
@@ -59,6 +53,11 @@ public class Packet_Rebirth : BasePacket
 
 
 		CGooglePlayService.IncrementingAchievement("ACHIEVEMENT_ID_REBIRTH", 1);
+
+		// The rebirth cost is taken from the local cash once the server has made the rebirth.
+		if(IsStrength == true)
+			Singleton<MyAccount>.Instance.SetCash(Singleton<MyAccount>.Instance.Cash
+				- Singleton<TableManager>.Instance.GetRebirthRewardInfo(2).iMoneyValue,2);		
 
 		// 레벨업 콤보박스 확률 및 업글 비용 리셋
 		for(int i = 0; i < 5; ++i)
