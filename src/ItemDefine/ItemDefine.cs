@@ -326,8 +326,9 @@ namespace ItemDefine
             // subtracts only the time since this call.
             fElapsedTime = Time.realtimeSinceStartup;
 
-            m_corUpgrading = Singleton<MyInventory>.Instance.StartCoroutine(Coroutine_Upgrade());
+            // Set before the coroutine starts: with no time left it runs Complete at once, which reads Location.
             Location = ItemLocation;
+            m_corUpgrading = Singleton<MyInventory>.Instance.StartCoroutine(Coroutine_Upgrade());
         }
 
         protected virtual void PrivateComplete()
