@@ -104,8 +104,8 @@ public class BattleMap : MonoBehaviour
             if (m_WallPos[i] == null)
                 continue;
 
-            // Example: Wall_4 at x=10 with depth 2 gives an edge of 11; Wall_5 at x=-10 with depth
-            // 2 gives -11.
+            // The edge kept is the face toward the stage. Example: Wall_4 (left) at x=-10 with depth 2
+            // gives -9; Wall_5 (right) at x=10 with depth 2 gives 9.
             bool _IsRight = i % 2 == 0;
             if (_IsRight)
                 m_fWallRealPos[i] = m_WallPos[i].position.x + m_WallPos[i].lossyScale.z * 0.5f;
@@ -191,8 +191,8 @@ public class BattleMap : MonoBehaviour
     {
         fDistance = 0.0f;
         
-        // Picks this stage's wall pair by facing: forward along +x uses the even (right) wall,
-        // otherwise the odd one.
+        // Picks the wall behind the object on this stage: facing +x, the even (left) wall,
+        // otherwise the odd (right) one.
         int index = m_CurStageId * 2;
         if (Origin.transform.forward.x < 0.0f)
             index += 1;
@@ -215,7 +215,7 @@ public class BattleMap : MonoBehaviour
         if (m_CurStageId < 0 || m_CurStageId >= 15)
             return false;
 
-        // This index rule is opposite to GetBackWallDistance: here IsRight selects the odd wall.
+        // The same pairing as GetBackWallDistance: the even wall is the left one, IsRight selects the odd one.
         int _iIndex = m_CurStageId * 2;
         if (IsRight)
             _iIndex += 1;
